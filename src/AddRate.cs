@@ -1,0 +1,18 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.Windows.Forms;
+
+namespace Homebuh
+{
+	// First version: constructor and the members its callers use; its issue finishes it.
+	public class AddRate : System.Windows.Forms.Form
+	{
+		private MainForm mainForm;
+
+		public AddRate(MainForm aForm, string date)
+		{
+			mainForm = aForm;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.Windows.Forms;
+
+namespace Homebuh
+{
+	// First version: constructor and the members its callers use; its issue finishes it.
+	public class CheckPass : System.Windows.Forms.Form
+	{
+		public Label name = new Label();
+		public string pass;
+		public DataRow row;
+
+		public CheckPass()
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.Windows.Forms;
+
+namespace Homebuh
+{
+	// First version: constructor and the members its callers use; its issue finishes it.
+	public class ColOrder : System.Windows.Forms.Form
+	{
+
+		public ColOrder(SizableColumnHeaderDataGrid grid)
+		{
+			
+		}
+	}
+}

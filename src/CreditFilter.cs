@@ -1,0 +1,28 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.Windows.Forms;
+
+namespace Homebuh
+{
+	// First version: constructor and the members its callers use; its issue finishes it.
+	public class CreditFilter : System.Windows.Forms.Form
+	{
+		private MainForm mainForm;
+		public CheckBox fromCheckBox = new CheckBox();
+		public DateTimePicker dateFrom = new DateTimePicker();
+		public CheckBox toCheckBox = new CheckBox();
+		public DateTimePicker dateTo = new DateTimePicker();
+		public CheckBox accCheckBox = new CheckBox();
+		public ComboBox accListComboBox = new ComboBox();
+		public CheckBox credCheckBox = new CheckBox();
+		public ComboBox credListComboBox = new ComboBox();
+		public CheckBox statCheckBox = new CheckBox();
+		public ComboBox statListComboBox = new ComboBox();
+
+		public CreditFilter(MainForm aForm, string aType)
+		{
+			mainForm = aForm;
+		}
+	}
+}

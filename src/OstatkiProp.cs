@@ -1,0 +1,22 @@
+using System;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.Windows.Forms;
+
+namespace Homebuh
+{
+	// First version: constructor and the members its callers use; its issue finishes it.
+	public class OstatkiProp : System.Windows.Forms.Form
+	{
+		private MainForm mainForm;
+		public ComboBox group = new ComboBox();
+		public DateTimePicker dateFrom = new DateTimePicker();
+		public DateTimePicker dateTo = new DateTimePicker();
+		public ComboBox names = new ComboBox();
+
+		public OstatkiProp(MainForm aForm)
+		{
+			mainForm = aForm;
+		}
+	}
+}
