@@ -329,17 +329,17 @@ namespace Homebuh
 				{
                     flt="";
 					if ((mainForm.accFilter.fromCheckBox.Checked)&&(mainForm.accFilter.toCheckBox.Checked))
-						flt = "(datediff(day,MyDate,'" + mainForm.accFilter.dateFrom.Value.ToShortDateString() + "')<=0 and datediff(day,MyDate,'" + mainForm.accFilter.dateTo.Value.ToShortDateString()+"')>=0)";
+						flt = "(MyDate>=#" + mainForm.accFilter.dateFrom.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "# and MyDate<=#" + mainForm.accFilter.dateTo.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)+"#)";
 					else
 						if (mainForm.accFilter.fromCheckBox.Checked)
-						flt = "datediff(day,MyDate,'" + mainForm.accFilter.dateFrom.Value.ToShortDateString() + "')<=0";
+						flt = "MyDate>=#" + mainForm.accFilter.dateFrom.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#";
 					else
 						if (mainForm.accFilter.toCheckBox.Checked)
-						flt = "datediff(day,MyDate,'" + mainForm.accFilter.dateTo.Value.ToShortDateString() + "')>=0";
+						flt = "MyDate<=#" + mainForm.accFilter.dateTo.Value.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "#";
 
 					if (mainForm.accFilter.accCheckBox.Checked)
 						if (mainForm.accFilter.accListComboBox.SelectedValue != null)
-							flt=flt + (flt=="" ? "" : " and ")+"Cikl=" + mainForm.accFilter.accListComboBox.SelectedValue.ToString();
+							flt=flt + (flt=="" ? "" : " and ")+"acikl=" + mainForm.accFilter.accListComboBox.SelectedValue.ToString();
 
 					applyFilter();
 				}
@@ -382,6 +382,7 @@ namespace Homebuh
             AddExchange dg = new AddExchange(mainForm);
             dg.curIn.SelectedValue=dr["NumCurrencyIn"].ToString();
             dg.curOut.SelectedValue=dr["NumCurrencyOut"].ToString();
+            dg.mydate.Value=Convert.ToDateTime(dr["mydate"]);
             dg.account.SelectedValue=dr["acikl"].ToString();
             dg.moneyIn.Text=dr["MoneyIn"].ToString();
             dg.moneyOut.Text=dr["MoneyOut"].ToString();

@@ -5,22 +5,108 @@ using System.Windows.Forms;
 
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class TransferFilter : System.Windows.Forms.Form
+	/// <summary>
+	/// Filter of the transfers: the date filter with its account as the source account, plus the
+	/// destination account.
+	/// </summary>
+	public class TransferFilter : AccFilter
 	{
-		private MainForm mainForm;
-		public CheckBox fromCheckBox = new CheckBox();
-		public DateTimePicker dateFrom = new DateTimePicker();
-		public CheckBox toCheckBox = new CheckBox();
-		public DateTimePicker dateTo = new DateTimePicker();
-		public CheckBox accOutCheckBox = new CheckBox();
-		public ComboBox accOutListComboBox = new ComboBox();
-		public CheckBox accInCheckBox = new CheckBox();
-		public ComboBox accInListComboBox = new ComboBox();
+		public System.Windows.Forms.CheckBox accInCheckBox;
+		public System.Windows.Forms.ComboBox accInListComboBox;
+		private SqlCeDataAdapter da_accountsIn;
+		private DataSet ds_accountsIn;
 
-		public TransferFilter(MainForm aForm)
+		public System.Windows.Forms.CheckBox accOutCheckBox
 		{
-			mainForm = aForm;
+			get { return accCheckBox; }
+		}
+
+		public System.Windows.Forms.ComboBox accOutListComboBox
+		{
+			get { return accListComboBox; }
+		}
+
+		private void InitializeComponent()
+		{
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TransferFilter));
+			this.accInCheckBox = new System.Windows.Forms.CheckBox();
+			this.accInListComboBox = new System.Windows.Forms.ComboBox();
+			this.SuspendLayout();
+			// 
+			// accCheckBox
+			// 
+			resources.ApplyResources(this.accCheckBox, "accCheckBox");
+			// 
+			// accInCheckBox
+			// 
+			resources.ApplyResources(this.accInCheckBox, "accInCheckBox");
+			this.accInCheckBox.Name = "accInCheckBox";
+			this.accInCheckBox.CheckStateChanged += new System.EventHandler(this.accInCheckBox_CheckStateChanged);
+			// 
+			// accInListComboBox
+			// 
+			this.accInListComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.accInListComboBox.Enabled = false;
+			resources.ApplyResources(this.accInListComboBox, "accInListComboBox");
+			this.accInListComboBox.Name = "accInListComboBox";
+			// 
+			// TransferFilter
+			// 
+			resources.ApplyResources(this, "$this");
+			this.Controls.Add(this.accInListComboBox);
+			this.Controls.Add(this.accInCheckBox);
+			this.Name = "TransferFilter";
+			this.ResumeLayout(false);
+		}
+
+		public TransferFilter(MainForm aForm) : base(aForm)
+		{
+			InitializeComponent();
+			// Its own table keeps the destination combo off the source combo's binding position.
+			da_accountsIn = new SqlCeDataAdapter("select Account,Cikl from Accounts where Name=@name order by account", mainForm.cn);
+			ds_accountsIn = new DataSet();
+			accInListComboBox.DisplayMember = "Account";
+			accInListComboBox.ValueMember = "Cikl";
+		}
+
+		/// <summary>
+		/// Reads the destination accounts anew on every show, as the base does for the source.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (!Visible)
+				return;
+			object selected = accInListComboBox.SelectedValue;
+			accInListComboBox.DataSource = null;
+			ds_accountsIn.Clear();
+			da_accountsIn.SelectCommand.Parameters.Clear();
+			da_accountsIn.SelectCommand.Parameters.AddWithValue("@name", mainForm.currentUser);
+			da_accountsIn.Fill(ds_accountsIn, "Accounts");
+			accInListComboBox.DataSource = ds_accountsIn.Tables[0];
+			if (selected != null)
+				accInListComboBox.SelectedValue = selected;
+		}
+
+		/// <summary>
+		/// The transfer list reads the chosen accounts without a check, so OK needs one for each
+		/// checked account box.
+		/// </summary>
+		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
+		{
+			if (DialogResult == DialogResult.OK &&
+				((accOutCheckBox.Checked && accOutListComboBox.SelectedValue == null) ||
+				(accInCheckBox.Checked && accInListComboBox.SelectedValue == null)))
+			{
+				MessageBox.Show(Homebuh.Properties.Resources.AccountIncorrect);
+				e.Cancel = true;
+			}
+			base.OnClosing(e);
+		}
+
+		private void accInCheckBox_CheckStateChanged(object sender, System.EventArgs e)
+		{
+			accInListComboBox.Enabled = accInCheckBox.Checked;
 		}
 	}
 }
