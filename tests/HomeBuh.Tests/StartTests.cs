@@ -22,7 +22,7 @@ namespace HomeBuh.Tests
 					DataRow user = f.ds_users.Tables[0].Rows[0];
 					Assert.Equal("Ann", user["Name"]);
 					Assert.Equal(user["Cikl"].ToString(), f.currentUser);
-					Assert.Equal(0, f.ds_accounts.Tables["Accounts"].Select("Cikl is not null").Length);
+					Assert.Empty(f.ds_accounts.Tables["Accounts"].Select("Cikl is not null"));
 					Assert.Equal(f.defaultCurrency, f.selectedCurrency);
 					Assert.Equal("Operations", Ui.Get<TabPage>(f, "tabPage2").Text);
 				}
