@@ -1618,7 +1618,7 @@ namespace Homebuh
 					accFilter.fromCheckBox.Checked=true;
 					accFilter.dateFrom.Value=new DateTime(DateTime.Today.Year,DateTime.Today.Month,1);
 					accFilter.dateFrom.Enabled=true;
-					curFlt="datediff(day,AccountsDetailTemp.MyDate,'"+this.accFilter.dateFrom.Value.ToString("MM.dd.yyyy")+"')>=0";
+					curFlt="datediff(day,AccountsDetailTemp.MyDate,'"+this.accFilter.dateFrom.Value.ToString("MM.dd.yyyy")+"')<=0";
 				}
 				if (this.flt!=curFlt)
 				{

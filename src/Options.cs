@@ -42,9 +42,9 @@ namespace Homebuh
             backupList.Tables[0].Columns.Add(new DataColumn("BackupName", System.Type.GetType("System.String")));
             backupList.Tables[0].Columns.Add(new DataColumn("BackupDate", System.Type.GetType("System.DateTime")));
             backupList.Tables[0].Columns.Add(new DataColumn("BackupSize", System.Type.GetType("System.String")));
-            // CodeBase gives the executable's folder, and backups go in its BackUp subfolder.
+            // The executable's folder (Location: CodeBase is a file: URI), and backups go in its BackUp subfolder.
             // CreateDirectory does nothing if the folder already exists.
-            backuppath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\BackUp";
+            backuppath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\BackUp";
             System.IO.Directory.CreateDirectory(backuppath);
             backupDataGrid.DataSource = backupList.Tables[0];
             refreshData();
@@ -105,8 +105,8 @@ namespace Homebuh
         private void button4_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            string srcFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\homebuh.sdf";
-            string trgFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\homebuh.sdf.tmp";
+            string srcFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\homebuh.sdf";
+            string trgFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\homebuh.sdf.tmp";
             // The source connection string must carry the same password and encryption settings as
             // the live database, or the engine cannot open it.
             SqlCeEngine en = new SqlCeEngine("Data Source = " + srcFile +
@@ -158,7 +158,7 @@ namespace Homebuh
         private void button1_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            string srcFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\" + "homebuh.sdf";
+            string srcFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + "homebuh.sdf";
             // The file name is the local time to the second, e.g. 050324_143015.bak. Two backups
             // within the same second give the same name.
             string trgFile = backuppath + "\\" + DateTime.Now.ToString("ddMMyy_HHmmss") + ".bak";
@@ -220,7 +220,7 @@ namespace Homebuh
         private void button2_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            string trgFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\" + "homebuh.sdf";
+            string trgFile = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + "homebuh.sdf";
             CurrencyManager _cmr = (CurrencyManager)this.backupDataGrid.BindingContext[backupList.Tables[0]];
             if (_cmr.Count == 0)
             {
