@@ -149,7 +149,7 @@ namespace Homebuh
 			UsersComboBox.DataSource=mainForm.ds_users.Tables[0];
 			string lastUser = mainForm.GetExist( "Users", "LastUser=1" );
 			if (lastUser != "")
-				UsersComboBox.SelectedValue=lastUser;
+				UsersComboBox.SelectedValue=Convert.ToInt32(lastUser);
 			UsersComboBox_SelectedValueChanged(null,EventArgs.Empty);
 			Boolean autoLogin = System.Convert.ToBoolean(mainForm.mainRegKey.GetValue("AutoLogin"));
 			DataRow[] datarow;

@@ -593,7 +593,7 @@ namespace Homebuh
 			selectedCurrency=this.defaultCurrency;
 			selectedCurrencyShortName=this.defaultCurrencyShortName;
 			if (selectedCurrency!=null) 
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 			else
 			{
 				selectedCurrency="0";
@@ -1505,7 +1505,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1581,7 +1581,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1657,7 +1657,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1688,7 +1688,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1713,7 +1713,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1740,7 +1740,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2172,7 +2172,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2189,7 +2189,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2206,7 +2206,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2223,7 +2223,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else

@@ -26,6 +26,16 @@ namespace Homebuh
 
         }
 
+        /// <summary>
+        /// Mono's DataGrid refuses a current row before its window exists (the forms set it while
+        /// they are built); the row is then left as it is.
+        /// </summary>
+        public new int CurrentRowIndex
+        {
+            get { return base.CurrentRowIndex; }
+            set { if (IsHandleCreated) base.CurrentRowIndex = value; }
+        }
+
         private System.ComponentModel.Container components = null;
         int multiply = 1;
         #endregion

@@ -133,9 +133,15 @@ namespace System.Data.SqlServerCe
         public override void Prepare() { }
         protected override DbParameter CreateDbParameter() { throw new NotSupportedException(); }
 
-        SqliteCommand Prepared(string sql)
+        Translation Translate()
         {
             if (conn == null || conn.Lite == null) throw new InvalidOperationException("The connection is not open");
+            try { return Translator.Translate(CommandText, conn); }
+            catch (SqliteException e) { throw new SqlCeException(e.Message, e); }
+        }
+
+        SqliteCommand Prepared(string sql)
+        {
             var cmd = conn.Lite.CreateCommand();
             cmd.CommandText = sql;
             foreach (var p in parameters.Items)
@@ -145,7 +151,7 @@ namespace System.Data.SqlServerCe
 
         public override int ExecuteNonQuery()
         {
-            var t = Translator.Translate(CommandText, conn);
+            var t = Translate();
             if (t.Sql == null) return 0;
             try
             {
@@ -157,7 +163,7 @@ namespace System.Data.SqlServerCe
         // Runs the statement and reads every row into a DataTable with the column types of the statement.
         internal DataTable Materialise()
         {
-            var t = Translator.Translate(CommandText, conn);
+            var t = Translate();
             var table = new DataTable();
             if (t.Sql == null) return table;
             try
@@ -177,7 +183,7 @@ namespace System.Data.SqlServerCe
                     {
                         Type type = (t.Types != null && i < t.Types.Count) ? t.Types[i] : null;
                         if (type == null) type = Values.Guess(rows, i);
-                        string name = r.GetName(i);
+                        string name = Text.RegularExpressions.Regex.Replace(r.GetName(i), @":\d+$", "");
                         string unique = name;
                         for (int k = 1; table.Columns.Contains(unique); k++) unique = name + k;
                         table.Columns.Add(unique, type);

@@ -24,7 +24,11 @@ namespace System.Data.SqlServerCe
         public static object Raw(SqliteDataReader r, int i)
         {
             if (r.IsDBNull(i)) return null;
-            object v = r.GetValue(i);
+            object v;
+            try { v = r.GetValue(i); }
+            catch (FormatException) { v = r.GetString(i); }         // e.g. '' in a datetime column
+            catch (InvalidCastException) { v = r.GetString(i); }
+            catch (OverflowException) { v = r.GetString(i); }
             if (v is DateTime) return ((DateTime)v).ToString(DateFormat, Inv);
             if (v is int || v is short || v is byte || v is bool) return Convert.ToInt64(v);
             if (v is decimal || v is float) return Convert.ToDouble(v);
@@ -68,7 +72,7 @@ namespace System.Data.SqlServerCe
                 if (s != null && s.Length == 10 && DateTime.TryParseExact(s, "yyyy-MM-dd", Inv, DateTimeStyles.None, out d)) return d;
                 if (s == "") return new DateTime(1900, 1, 1);
                 if (v is long || v is double) return new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v));
-                return Functions.ParseDate(s) ?? (object)DBNull.Value;
+                var p = Functions.ParseDate(s); return p == null ? (object)DBNull.Value : p.Value;
             }
             if (t == typeof(string))
             {

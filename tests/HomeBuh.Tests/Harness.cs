@@ -77,7 +77,7 @@ namespace HomeBuh.Tests
 		/// <summary>An empty database made as Program.Main makes it, and an empty registry.</summary>
 		public static void Fresh()
 		{
-			Registry.CurrentUser.DeleteSubKeyTree("Software\\SolmeRio", false);
+			Options(false);
 			File.Delete(database);
 			Program.CreateDatabase();
 		}
@@ -90,9 +90,8 @@ namespace HomeBuh.Tests
 		{
 			if (File.Exists(template))
 			{
-				Registry.CurrentUser.DeleteSubKeyTree("Software\\SolmeRio", false);
+				Options(true);
 				File.Copy(template, database, true);
-				Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh").SetValue("AutoLogin", true);
 				current = new MainForm(Program.Arguments());
 				return current;
 			}
@@ -102,7 +101,22 @@ namespace HomeBuh.Tests
 			current.cn.Close();
 			File.Copy(database, template, true);
 			current.cn.Open();
+			Ui.Messages.Clear();
 			return current;
+		}
+
+		/// <summary>
+		/// The options back at their defaults and no registration key. Mono caches registry keys,
+		/// so the values are set back rather than the keys deleted.
+		/// </summary>
+		private static void Options(bool autoLogin)
+		{
+			Registry.CurrentUser.CreateSubKey("Software\\SolmeRio").DeleteValue("HBUH_Info", false);
+			RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh");
+			key.SetValue("AutoLogin", autoLogin);
+			key.SetValue("Top100", true);
+			key.SetValue("LastMonth", false);
+			key.SetValue("CurDescr", true);
 		}
 
 		/// <summary>Answers the first log-in: no users yet, so a user is added and logged in.</summary>
@@ -229,6 +243,10 @@ namespace HomeBuh.Tests
 				try
 				{
 					act(top);
+				}
+				catch (Exception e)
+				{
+					Unexpected.Add("A dialog handler failed: " + e);
 				}
 				finally
 				{
