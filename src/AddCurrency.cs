@@ -130,7 +130,7 @@ namespace Homebuh
 			// 
 			resources.ApplyResources(this.makeDefault, "makeDefault");
 			this.makeDefault.Name = "makeDefault";
-			this.makeDefault.CheckStateChanged += new System.EventHandler(this.makeDefault_EnabledChanged);
+			this.makeDefault.CheckedChanged += new System.EventHandler(this.makeDefault_EnabledChanged);
 			this.makeDefault.EnabledChanged += new System.EventHandler(this.makeDefault_EnabledChanged);
 			// 
 			// label6

@@ -150,7 +150,7 @@ namespace Homebuh
 			currency.DisplayMember = "NameFull";
 			currency.ValueMember = "Cikl";
 			currency.DataSource = mainForm.ds_currency.Tables[0];
-			currency.SelectedValue = mainForm.selectedCurrency;
+			currency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
 			note.ContextMenu = mainForm.copyMenu;
 		}
 

@@ -315,7 +315,7 @@ namespace Homebuh {
 			this.addForm.ds_сurrencylist.Clear();
 			this.addForm.da_сurrencylist.Fill(this.addForm.ds_сurrencylist,"CurrencyList");
 			// Заполняем поля формы добавления
-			addForm.cuListComboBox.SelectedValue = dr["CurrencyList"].ToString();
+			addForm.cuListComboBox.SelectedValue = Convert.ToInt32(dr["CurrencyList"]);
 			addForm.NameCurrency.Text = dr["NameCurrency"].ToString();
 			addForm.NameFull.Text = dr["NameFull"].ToString();
 			addForm.NameShort.Text = dr["NameShort"].ToString();

@@ -380,10 +380,10 @@ namespace Homebuh
             if (dr["Cikl"].ToString()=="") return;
 
             AddExchange dg = new AddExchange(mainForm);
-            dg.curIn.SelectedValue=dr["NumCurrencyIn"].ToString();
-            dg.curOut.SelectedValue=dr["NumCurrencyOut"].ToString();
+            dg.curIn.SelectedValue=Convert.ToInt32(dr["NumCurrencyIn"]);
+            dg.curOut.SelectedValue=Convert.ToInt32(dr["NumCurrencyOut"]);
             dg.mydate.Value=Convert.ToDateTime(dr["mydate"]);
-            dg.account.SelectedValue=dr["acikl"].ToString();
+            dg.account.SelectedValue=Convert.ToInt32(dr["acikl"]);
             dg.moneyIn.Text=dr["MoneyIn"].ToString();
             dg.moneyOut.Text=dr["MoneyOut"].ToString();
             dg.note.Text=dr["Note"].ToString();

@@ -41,7 +41,7 @@ namespace Homebuh
 			// 
 			resources.ApplyResources(this.accInCheckBox, "accInCheckBox");
 			this.accInCheckBox.Name = "accInCheckBox";
-			this.accInCheckBox.CheckStateChanged += new System.EventHandler(this.accInCheckBox_CheckStateChanged);
+			this.accInCheckBox.CheckedChanged += new System.EventHandler(this.accInCheckBox_CheckedChanged);
 			// 
 			// accInListComboBox
 			// 
@@ -104,7 +104,7 @@ namespace Homebuh
 			base.OnClosing(e);
 		}
 
-		private void accInCheckBox_CheckStateChanged(object sender, System.EventArgs e)
+		private void accInCheckBox_CheckedChanged(object sender, System.EventArgs e)
 		{
 			accInListComboBox.Enabled = accInCheckBox.Checked;
 		}

@@ -288,7 +288,6 @@ namespace HomeBuh.Tests
 					Ui.Get<DateTimePicker>(d, "mydate").Value = new DateTime(2024, 5, 7);
 					Ui.Click(d, "menuItem1");
 				});
-				Ui.On<AddRate>(delegate(AddRate d) { Ui.Click(d, "menuItem2"); });
 				Ui.Click(f, "RateMenuItem");
 				Assert.Equal(new int[] { 1, 0 }, rows);
 				Assert.Equal("0", f.SelectSQL("select count(*) from Rate").ToString());
