@@ -2,27 +2,115 @@ using System;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Windows.Forms;
+using Homebuh.Properties;
 
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class CreditFilter : System.Windows.Forms.Form
+	/// <summary>
+	/// Filter of the debts ("Debtors") or credits ("Creditors"): the dates and the account of
+	/// AccFilter, plus the person and the status (open or closed).
+	/// </summary>
+	public class CreditFilter : AccFilter
 	{
-		private MainForm mainForm;
-		public CheckBox fromCheckBox = new CheckBox();
-		public DateTimePicker dateFrom = new DateTimePicker();
-		public CheckBox toCheckBox = new CheckBox();
-		public DateTimePicker dateTo = new DateTimePicker();
-		public CheckBox accCheckBox = new CheckBox();
-		public ComboBox accListComboBox = new ComboBox();
-		public CheckBox credCheckBox = new CheckBox();
-		public ComboBox credListComboBox = new ComboBox();
-		public CheckBox statCheckBox = new CheckBox();
-		public ComboBox statListComboBox = new ComboBox();
+		public System.Windows.Forms.CheckBox credCheckBox;
+		public System.Windows.Forms.ComboBox credListComboBox;
+		public System.Windows.Forms.CheckBox statCheckBox;
+		public System.Windows.Forms.ComboBox statListComboBox;
+		private string type;
+		private SqlCeDataAdapter da_fio;
+		private DataSet ds_fio;
 
-		public CreditFilter(MainForm aForm, string aType)
+		#region Windows Form Designer generated code
+		private void InitializeComponent()
 		{
-			mainForm = aForm;
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CreditFilter));
+			this.credCheckBox = new System.Windows.Forms.CheckBox();
+			this.credListComboBox = new System.Windows.Forms.ComboBox();
+			this.statCheckBox = new System.Windows.Forms.CheckBox();
+			this.statListComboBox = new System.Windows.Forms.ComboBox();
+			this.SuspendLayout();
+			// 
+			// credCheckBox
+			// 
+			resources.ApplyResources(this.credCheckBox, "credCheckBox");
+			this.credCheckBox.Name = "credCheckBox";
+			this.credCheckBox.CheckStateChanged += new System.EventHandler(this.credCheckBox_CheckStateChanged);
+			// 
+			// credListComboBox
+			// 
+			this.credListComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.credListComboBox.Enabled = false;
+			resources.ApplyResources(this.credListComboBox, "credListComboBox");
+			this.credListComboBox.Name = "credListComboBox";
+			// 
+			// statCheckBox
+			// 
+			resources.ApplyResources(this.statCheckBox, "statCheckBox");
+			this.statCheckBox.Name = "statCheckBox";
+			this.statCheckBox.CheckStateChanged += new System.EventHandler(this.statCheckBox_CheckStateChanged);
+			// 
+			// statListComboBox
+			// 
+			this.statListComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.statListComboBox.Enabled = false;
+			resources.ApplyResources(this.statListComboBox, "statListComboBox");
+			this.statListComboBox.Name = "statListComboBox";
+			// 
+			// CreditFilter
+			// 
+			resources.ApplyResources(this, "$this");
+			this.Controls.Add(this.statListComboBox);
+			this.Controls.Add(this.statCheckBox);
+			this.Controls.Add(this.credListComboBox);
+			this.Controls.Add(this.credCheckBox);
+			this.Name = "CreditFilter";
+			this.ResumeLayout(false);
+		}
+		#endregion
+
+		public CreditFilter(MainForm aForm, string aType) : base(aForm)
+		{
+			type = aType;
+			InitializeComponent();
+			da_fio = new SqlCeDataAdapter("", mainForm.cn);
+			ds_fio = new DataSet();
+			// Index 0 keeps the open debts, index 1 the closed ones (Credits.menuItem1_Click).
+			statListComboBox.Items.Add(Resources.DebtNo);
+			statListComboBox.Items.Add(Resources.DebtYes);
+			statListComboBox.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// The persons of the current user are read anew on every show, like the accounts: one may
+		/// have been added from the debt dialog meanwhile.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (!Visible)
+				return;
+			object selected = credListComboBox.SelectedValue;
+			credListComboBox.DataSource = null;
+			ds_fio.Clear();
+			da_fio.SelectCommand.CommandText = "select FIO,Cikl from " + type + "List where Name=@name order by fio";
+			da_fio.SelectCommand.Parameters.Clear();
+			da_fio.SelectCommand.Parameters.AddWithValue("@name", mainForm.currentUser);
+			da_fio.Fill(ds_fio, "FIO");
+			credListComboBox.DisplayMember = "FIO";
+			credListComboBox.ValueMember = "Cikl";
+			credListComboBox.DataSource = ds_fio.Tables[0];
+			if (selected != null)
+				credListComboBox.SelectedValue = selected;
+		}
+
+		private void credCheckBox_CheckStateChanged(object sender, System.EventArgs e)
+		{
+			credListComboBox.Enabled = credCheckBox.Checked;
+		}
+
+		private void statCheckBox_CheckStateChanged(object sender, System.EventArgs e)
+		{
+			statListComboBox.Enabled = statCheckBox.Checked;
 		}
 	}
 }
