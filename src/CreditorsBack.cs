@@ -155,6 +155,7 @@ namespace Homebuh
 			resources.ApplyResources(this.creditorsbackDataGrid, "creditorsbackDataGrid");
 			this.creditorsbackDataGrid.BackgroundColor = System.Drawing.Color.FromArgb(((int)(((byte)(128)))), ((int)(((byte)(128)))), ((int)(((byte)(128)))));
 			this.creditorsbackDataGrid.Name = "creditorsbackDataGrid";
+			this.creditorsbackDataGrid.ReadOnly = true;
 			this.creditorsbackDataGrid.RowHeadersVisible = false;
 			this.creditorsbackDataGrid.CurrentCellChanged += new System.EventHandler(this.creditorsbackDataGrid_CurrentCellChanged);
 			// 

@@ -229,7 +229,7 @@ namespace Homebuh
             TableStyle.Width = 60;
             TableStyle.Format = "0.00";
             TableStyle.NullText = "";
-            TableStyle.HeaderText = Homebuh.Properties.Resources.PayTableSum;
+            TableStyle.HeaderText = Homebuh.Properties.Resources.PayTableRest;
             this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
 
             // Runs after all column styles are added, so the restored layout applies to these
