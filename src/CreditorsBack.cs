@@ -221,6 +221,7 @@ namespace Homebuh
 			{
 				if (dr["Cikl"].ToString() == currencyCikl) shortName = dr["NameShort"].ToString();
 			}
+			creditorsbackDataGrid.DataSource = null;
 			creditorsbackDataGridTableStyle.GridColumnStyles.Clear();
 			ColoredTextBoxColumn col = new ColoredTextBoxColumn();
 			col.MappingName = "MyDate";
@@ -259,8 +260,11 @@ namespace Homebuh
 			mydate_ValueChanged(null, EventArgs.Empty);
 			money.Text = "";
 			note.Text = "";
-			creditorsbackDataGrid.DataSource = ds_creditorsback.Tables[0];
+			// The columns are bound only once they are all in place and in their stored order.
 			mainForm.loadColumns(creditorsbackDataGrid);
+			creditorsbackDataGrid.DataSource = ds_creditorsback.Tables[0];
+			// The new columns need the row count of the totals row again.
+			if (rezRow != null) refreshTotal();
 		}
 
 		/// <summary>
