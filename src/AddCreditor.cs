@@ -375,7 +375,7 @@ namespace Homebuh {
 			button3.Visible = false;
 			
 			//выбираем валюту по умолчанию
-			currency.SelectedValue = mainForm.selectedCurrency;
+			currency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
 			// This handler is empty; the rate is set up by the designer-bound handler when
 			// SelectedValue is assigned above.
 			currency_SelectedValueChanged(null, EventArgs.Empty);

@@ -263,8 +263,6 @@ namespace Homebuh
 			// The columns are bound only once they are all in place and in their stored order.
 			mainForm.loadColumns(creditorsbackDataGrid);
 			creditorsbackDataGrid.DataSource = ds_creditorsback.Tables[0];
-			// The new columns need the row count of the totals row again.
-			if (rezRow != null) refreshTotal();
 		}
 
 		/// <summary>
@@ -291,6 +289,8 @@ namespace Homebuh
 				ds_creditorsback.Tables[0].Rows.Remove(rezRow);
 			}
 			rezRow = (DataRow)mainForm.addRezRow2(creditorsbackDataGrid, ds_creditorsback.Tables[0], null, "MyDate", "Money");
+			// Mono's grid takes in added and removed rows only when its list is refreshed.
+			if (creditorsbackDataGrid.IsHandleCreated) ((CurrencyManager)creditorsbackDataGrid.BindingContext[ds_creditorsback.Tables[0]]).Refresh();
 		}
 
 		/// <summary>
@@ -425,6 +425,17 @@ namespace Homebuh
 			}
 			res.Close();
 			cmd.Dispose();
+		}
+
+		/// <summary>
+		/// The totals row is made anew on every show, also for a debt without repayments: it
+		/// counts for the rebuilt columns, and the grid, which takes the focus on showing, must
+		/// have its rows by then.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			if (Visible) refreshTotal();
+			base.OnVisibleChanged(e);
 		}
 
 		private void menuItem1_Click(object sender, EventArgs e)

@@ -282,7 +282,7 @@ namespace Homebuh
             // both grids are rebuilt.
             if (selcurrency.SelectedValue.ToString() != mainForm.selectedCurrency)
             {
-                selcurrency.SelectedValue = mainForm.selectedCurrency;
+                selcurrency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
                 selcurrency_SelectedValueChanged_1(null, EventArgs.Empty);
             }
             debtDataGrid.ContextMenu = mainForm.columsOrderMenu;
@@ -931,12 +931,12 @@ namespace Homebuh
             AddCreditor ff = new AddCreditor(mainForm, "Debtors");
             ff.cikl = curRow["Cikl"].ToString();
             ff.isAppend = false;
-            ff.account.SelectedValue = curRow["acikl"].ToString();
+            ff.account.SelectedValue = curRow["acikl"];
             ff.mydate.Value = Convert.ToDateTime(curRow["mydate"]);
             ff.percent.Text = Convert.ToDouble(curRow["debtpercent"]).ToString("0.00");
             ff.percentPeriod.Text = curRow["percentperiod"].ToString();
-            ff.credListComboBox.SelectedValue = curRow["dcikl"].ToString();
-            ff.currency.SelectedValue = curRow["Numcurrency"].ToString();
+            ff.credListComboBox.SelectedValue = curRow["dcikl"];
+            ff.currency.SelectedValue = curRow["Numcurrency"];
             ff.currency_SelectedValueChanged_1(null, EventArgs.Empty);
             ff.percentStrComboBox.SelectedIndex = Convert.ToInt32(curRow["percentstr"]);
             ff.percentPeriodStrComboBox.SelectedIndex = Convert.ToInt32(curRow["percentperiodstr"]);
@@ -1066,12 +1066,12 @@ namespace Homebuh
             AddCreditor ff = new AddCreditor(mainForm,"Creditors");
             ff.cikl = curRow["Cikl"].ToString();
             ff.isAppend = false;
-            ff.account.SelectedValue = curRow["acikl"].ToString();
-            ff.credListComboBox.SelectedValue = curRow["ccikl"].ToString();
+            ff.account.SelectedValue = curRow["acikl"];
+            ff.credListComboBox.SelectedValue = curRow["ccikl"];
             ff.mydate.Value = Convert.ToDateTime(curRow["mydate"]);
             ff.percent.Text = Convert.ToDouble(curRow["debtpercent"]).ToString("0.00");
             ff.percentPeriod.Text = curRow["percentperiod"].ToString();
-            ff.currency.SelectedValue = curRow["Numcurrency"].ToString();
+            ff.currency.SelectedValue = curRow["Numcurrency"];
             ff.currency_SelectedValueChanged_1(null, EventArgs.Empty);
             ff.percentStrComboBox.SelectedIndex = Convert.ToInt32(curRow["percentstr"]);
             ff.percentPeriodStrComboBox.SelectedIndex = Convert.ToInt32(curRow["percentperiodstr"]);

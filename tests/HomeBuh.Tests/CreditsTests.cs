@@ -60,8 +60,8 @@ namespace HomeBuh.Tests
 		{
 			Ui.On<AddCreditor>(delegate(AddCreditor a)
 			{
-				a.account.SelectedValue = acc;
-				a.credListComboBox.SelectedValue = person;
+				a.account.SelectedValue = Convert.ToInt32(acc);
+				a.credListComboBox.SelectedValue = Convert.ToInt32(person);
 				a.mydate.Value = date;
 				a.money.Text = money;
 				a.note.Text = "note";
@@ -114,7 +114,7 @@ namespace HomeBuh.Tests
 					Assert.Equal(150, Num(t.Rows[0]["ms"]));
 					Assert.Equal(150, Num(t.Rows[0]["Total"]));
 				});
-				Assert.Equal("2", f.SelectSQL("select count(*) from DebtorsBack where note=''"));
+				Assert.Equal("2", f.SelectSQL("select count(*) from DebtorsBack where note=''").ToString());
 				Assert.Equal(1000 - 300 + 150, Balance(f, acc));
 				DataTable days = Ui.Get<DataSet>(f, "ds_accountsdetail").Tables[0];
 				Assert.Equal(300, Num(days.Select("MyDate=#" + March.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "#")[0]["ex"]));
@@ -195,7 +195,7 @@ namespace HomeBuh.Tests
 					Assert.Equal(110, Num(c.ds_debtors.Tables[0].Rows[0]["ms"]));
 					Assert.Equal(190, Num(c.ds_debtors.Tables[0].Rows[0]["Total"]));
 				});
-				Assert.Equal("1", f.SelectSQL("select count(*) from DebtorsBack where money=80"));
+				Assert.Equal("1", f.SelectSQL("select count(*) from DebtorsBack where money=80").ToString());
 				Assert.Equal(110, Num(f.SelectSQL("select sum(money) from DebtorsBack")));
 				Assert.Equal(1000 - 300 + 110, Balance(f, acc));
 			});
@@ -215,7 +215,7 @@ namespace HomeBuh.Tests
 					Ui.Click(c, "delCatButton");
 					Assert.Single(c.ds_debtors.Tables[0].Rows);
 				});
-				Assert.Equal("0", f.SelectSQL("select count(*) from DebtorsBack"));
+				Assert.Equal("0", f.SelectSQL("select count(*) from DebtorsBack").ToString());
 				Assert.Equal(1000, Balance(f, acc));
 			});
 		}
@@ -252,9 +252,9 @@ namespace HomeBuh.Tests
 					{
 						Assert.Equal(Resources.Debtor, flt.credCheckBox.Text);
 						flt.accCheckBox.Checked = true;
-						flt.accListComboBox.SelectedValue = cash;
+						flt.accListComboBox.SelectedValue = Convert.ToInt32(cash);
 					}, new[] { "Bob" });
-					filter(delegate(CreditFilter flt) { flt.credCheckBox.Checked = true; flt.credListComboBox.SelectedValue = ann; }, new[] { "Ann" });
+					filter(delegate(CreditFilter flt) { flt.credCheckBox.Checked = true; flt.credListComboBox.SelectedValue = Convert.ToInt32(ann); }, new[] { "Ann" });
 					filter(delegate(CreditFilter flt) { flt.statCheckBox.Checked = true; flt.statListComboBox.SelectedIndex = 0; }, new[] { "Bob" });
 					filter(delegate(CreditFilter flt) { flt.statCheckBox.Checked = true; flt.statListComboBox.SelectedIndex = 1; }, new[] { "Ann" });
 					filter(delegate(CreditFilter flt) { }, new[] { "Ann", "Bob" });
@@ -293,14 +293,14 @@ namespace HomeBuh.Tests
 							b.money.Text = "5";
 							b.rate.Text = "0";
 							Ui.Click(b, "addCatButton");
-							Assert.Empty(b.ds_creditorsback.Tables[0].Rows);
+							Assert.Single(b.ds_creditorsback.Tables[0].Rows); // the totals row
 						});
 						Ui.Click(a, "menuItem2");
 					});
 					Ui.Click(c, "addCatButton");
 				});
 				Assert.Equal(new[] { Resources.MoneyIncorrect, Resources.RateIncorrect, Resources.PercentIncorrect, Resources.kredPeriodBad, Resources.MoneyIncorrect, Resources.RateIncorrect }, Ui.Messages);
-				Assert.Equal("0", f.SelectSQL("select count(*) from Debtors"));
+				Assert.Equal("0", f.SelectSQL("select count(*) from Debtors").ToString());
 			});
 		}
 
