@@ -21,8 +21,6 @@ namespace Homebuh
 		public System.Windows.Forms.CheckBox accCheckBox;
 		public System.Windows.Forms.ComboBox accListComboBox;
 		protected MainForm mainForm;
-		private SqlCeDataAdapter da_accounts;
-		private DataSet ds_accounts;
 
 		#region Windows Form Designer generated code
 		private void InitializeComponent()
@@ -115,33 +113,38 @@ namespace Homebuh
 		{
 			mainForm = aForm;
 			InitializeComponent();
-			da_accounts = new SqlCeDataAdapter("", mainForm.cn);
-			ds_accounts = new DataSet();
 			accListComboBox.DisplayMember = "Account";
 			accListComboBox.ValueMember = "Cikl";
 		}
 
 		/// <summary>
 		/// The accounts of the current user, read anew on every show: the user and the accounts
-		/// may have changed since the last one. The previous choice is kept while it exists.
+		/// may have changed since the last one.
 		/// </summary>
 		protected override void OnVisibleChanged(EventArgs e)
 		{
 			base.OnVisibleChanged(e);
-			if (!Visible)
-				return;
-			object selected = accListComboBox.SelectedValue;
-			accListComboBox.DataSource = null;
-			ds_accounts.Clear();
-			da_accounts.SelectCommand.CommandText = "select Account,Cikl from Accounts where Name=@name order by account";
-			da_accounts.SelectCommand.Parameters.Clear();
-			da_accounts.SelectCommand.Parameters.AddWithValue("@name", mainForm.currentUser);
-			da_accounts.Fill(ds_accounts, "Accounts");
-			accListComboBox.DisplayMember = "Account";
-			accListComboBox.ValueMember = "Cikl";
-			accListComboBox.DataSource = ds_accounts.Tables[0];
+			if (Visible)
+				reloadList(accListComboBox, "select Account,Cikl from Accounts where Name=@name order by account", "Account");
+		}
+
+		/// <summary>
+		/// Fills combo from sql (rows of the current user, @name) by their Cikl; the previous choice
+		/// is kept while it exists.
+		/// </summary>
+		protected void reloadList(ComboBox combo, string sql, string display)
+		{
+			object selected = combo.SelectedValue;
+			SqlCeDataAdapter da = new SqlCeDataAdapter(sql, mainForm.cn);
+			da.SelectCommand.Parameters.AddWithValue("@name", mainForm.currentUser);
+			DataTable list = new DataTable();
+			da.Fill(list);
+			combo.DataSource = null;
+			combo.DisplayMember = display;
+			combo.ValueMember = "Cikl";
+			combo.DataSource = list;
 			if (selected != null)
-				accListComboBox.SelectedValue = selected;
+				combo.SelectedValue = selected;
 		}
 
 		private void menuItem1_Click(object sender, System.EventArgs e)

@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.Data.SqlServerCe;
 using System.Windows.Forms;
 using Homebuh.Properties;
 
@@ -17,8 +15,6 @@ namespace Homebuh
 		public System.Windows.Forms.CheckBox statCheckBox;
 		public System.Windows.Forms.ComboBox statListComboBox;
 		private string type;
-		private SqlCeDataAdapter da_fio;
-		private DataSet ds_fio;
 
 		#region Windows Form Designer generated code
 		private void InitializeComponent()
@@ -72,8 +68,6 @@ namespace Homebuh
 		{
 			type = aType;
 			InitializeComponent();
-			da_fio = new SqlCeDataAdapter("", mainForm.cn);
-			ds_fio = new DataSet();
 			// Index 0 keeps the open debts, index 1 the closed ones (Credits.menuItem1_Click).
 			statListComboBox.Items.Add(Resources.DebtNo);
 			statListComboBox.Items.Add(Resources.DebtYes);
@@ -87,20 +81,8 @@ namespace Homebuh
 		protected override void OnVisibleChanged(EventArgs e)
 		{
 			base.OnVisibleChanged(e);
-			if (!Visible)
-				return;
-			object selected = credListComboBox.SelectedValue;
-			credListComboBox.DataSource = null;
-			ds_fio.Clear();
-			da_fio.SelectCommand.CommandText = "select FIO,Cikl from " + type + "List where Name=@name order by fio";
-			da_fio.SelectCommand.Parameters.Clear();
-			da_fio.SelectCommand.Parameters.AddWithValue("@name", mainForm.currentUser);
-			da_fio.Fill(ds_fio, "FIO");
-			credListComboBox.DisplayMember = "FIO";
-			credListComboBox.ValueMember = "Cikl";
-			credListComboBox.DataSource = ds_fio.Tables[0];
-			if (selected != null)
-				credListComboBox.SelectedValue = selected;
+			if (Visible)
+				reloadList(credListComboBox, "select FIO,Cikl from " + type + "List where Name=@name order by fio", "FIO");
 		}
 
 		private void credCheckBox_CheckStateChanged(object sender, System.EventArgs e)

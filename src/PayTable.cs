@@ -178,6 +178,8 @@ namespace Homebuh
             payTableDataGrid.TableStyles.Clear();
             payTableDataGrid.TableStyles.Add(payTableDataGridTableStyle1);
 
+            payTableDataGrid.DataSource = ds.Tables[0];
+
             payTableDataGridTableStyle1.GridColumnStyles.Clear();
             ColoredTextBoxColumn TableStyle;
 
@@ -233,7 +235,6 @@ namespace Homebuh
             // Runs after all column styles are added, so the restored layout applies to these
             // columns.
             mainForm.loadColumns(payTableDataGrid);
-            payTableDataGrid.DataSource = ds.Tables[0];
         }
 
         public void reCalc()
