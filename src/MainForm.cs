@@ -2031,11 +2031,13 @@ namespace Homebuh
 				{
 					grid.TableStyles[0].GridColumnStyles.Add(myReorderedColumns[i]);
 				}
-				// Mono does not bind the columns added to a grid that is already bound
-				if (grid.DataSource!=null && grid.BindingContext!=null)
-					foreach (DataGridColumnStyle dc in grid.TableStyles[0].GridColumnStyles)
-						if (dc.PropertyDescriptor==null)
-							dc.PropertyDescriptor=grid.BindingContext[grid.DataSource,grid.DataMember].GetItemProperties().Find(dc.MappingName,true);
+				// Mono binds the columns added to a bound grid only when its data source is set again
+				if (grid.DataSource!=null)
+				{
+					object source=grid.DataSource;
+					grid.DataSource=null;
+					grid.DataSource=source;
+				}
 			}
 		}
 
