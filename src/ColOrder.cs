@@ -135,6 +135,10 @@ namespace Homebuh
 				kk.SetValue(dc.MappingName + "Index", i);
 			}
 			kk.Close();
+			// Mono binds the re-added columns when the table style is added again
+			DataGridTableStyle ts = grid.TableStyles[0];
+			grid.TableStyles.Remove(ts);
+			grid.TableStyles.Add(ts);
 			grid.Refresh();
 			this.DialogResult = DialogResult.OK;
 		}

@@ -2031,12 +2031,12 @@ namespace Homebuh
 				{
 					grid.TableStyles[0].GridColumnStyles.Add(myReorderedColumns[i]);
 				}
-				// Mono does not bind the columns added to a grid that is already bound
-				if (grid.DataSource!=null && grid.BindingContext!=null)
-					foreach (DataGridColumnStyle dc in grid.TableStyles[0].GridColumnStyles)
-						if (dc.PropertyDescriptor==null)
-							dc.PropertyDescriptor=grid.BindingContext[grid.DataSource,grid.DataMember].GetItemProperties().Find(dc.MappingName,true);
 			}
+			// Mono binds the columns of a grid only when its table style is added: columns made
+			//	anew for a grid that is already bound stay empty until the style is added again
+			DataGridTableStyle ts=grid.TableStyles[0];
+			grid.TableStyles.Remove(ts);
+			grid.TableStyles.Add(ts);
 		}
 
 		private void menuItem1_Popup(object sender, System.EventArgs e)

@@ -90,6 +90,7 @@ namespace HomeBuh.Tests
 			App.Run(delegate
 			{
 				MainForm f = App.Start();
+				f.Show();
 				string cur1 = f.defaultCurrency;
 				string cur2 = AddCurrency(f);
 
@@ -102,7 +103,6 @@ namespace HomeBuh.Tests
 				Assert.Equal(20.5, Convert.ToDouble(Row(f, acc)["sb" + cur2]));
 
 				// change: the dialog shows the stored values; a cleared balance becomes 0
-				Grid(f).CurrentRowIndex = 0;
 				Ui.On<AddAccount>(delegate(AddAccount a)
 				{
 					Assert.Equal("Cash", a.account.Text);
@@ -291,6 +291,9 @@ namespace HomeBuh.Tests
 				{
 					g.cn.Close();
 					g.Dispose();
+					RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh\\mainDataGrid");
+					foreach (string v in key.GetValueNames())
+						key.DeleteValue(v);
 				}
 			});
 		}
