@@ -96,6 +96,8 @@ namespace Homebuh
 			this.curDataGrid.BackgroundColor = System.Drawing.Color.FromArgb(((System.Byte)(128)), ((System.Byte)(128)), ((System.Byte)(128)));
 			resources.ApplyResources(this.curDataGrid, "curDataGrid");
 			this.curDataGrid.Name = "curDataGrid";
+			this.curDataGrid.CaptionVisible = false;
+			this.curDataGrid.ReadOnly = true;
 			this.curDataGrid.RowHeadersVisible = false;
 			this.curDataGrid.AllowSorting = false;
 			this.curDataGrid.TableStyles.Add(this.dataGridTableStyle1);
@@ -107,26 +109,24 @@ namespace Homebuh
 			this.dataGridTableStyle1.GridColumnStyles.Add(this.dataGridTextBoxColumn2);
 			this.dataGridTableStyle1.GridColumnStyles.Add(this.dataGridTextBoxColumn3);
 			this.dataGridTableStyle1.MappingName = "Currency";
+			this.dataGridTableStyle1.RowHeadersVisible = false;
 			// 
 			// dataGridTextBoxColumn1
 			// 
 			this.dataGridTextBoxColumn1.Format = "";
 			this.dataGridTextBoxColumn1.FormatInfo = null;
-			this.dataGridTextBoxColumn1.ReadOnly = true;
 			resources.ApplyResources(this.dataGridTextBoxColumn1, "dataGridTextBoxColumn1");
 			// 
 			// dataGridTextBoxColumn2
 			// 
 			this.dataGridTextBoxColumn2.Format = "0.00";
 			this.dataGridTextBoxColumn2.FormatInfo = null;
-			this.dataGridTextBoxColumn2.ReadOnly = true;
 			resources.ApplyResources(this.dataGridTextBoxColumn2, "dataGridTextBoxColumn2");
 			// 
 			// dataGridTextBoxColumn3
 			// 
 			this.dataGridTextBoxColumn3.Format = "d";
 			this.dataGridTextBoxColumn3.FormatInfo = null;
-			this.dataGridTextBoxColumn3.ReadOnly = true;
 			resources.ApplyResources(this.dataGridTextBoxColumn3, "dataGridTextBoxColumn3");
 			// 
 			// label3

@@ -2236,6 +2236,9 @@ namespace Homebuh
 		}
 		private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			// the finalizer, which saves them too, does not run when the program ends here
+			saveColumns(mainDataGrid);
+			saveColumns(mainDataGridDetail);
 			this.Controls.Remove(this.tabControl1);
 		}
 		public System.Windows.Forms.Control ActiveControl(System.Windows.Forms.Form frm)

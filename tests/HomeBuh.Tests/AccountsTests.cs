@@ -259,43 +259,59 @@ namespace HomeBuh.Tests
 		[Fact]
 		public void ColumnOrderIsAppliedAndComesBackAtTheNextStart()
 		{
-			App.Run(delegate
+			ClearLayout();
+			try
 			{
-				MainForm f = App.Start();
-				ContextMenu menu = f.columsOrderMenu;
-				GridColumnStylesCollection cols = Grid(f).TableStyles[0].GridColumnStyles;
-				string[] before = Names(cols);
-				OpenOn(menu, Grid(f));
-
-				Ui.On<ColOrder>(delegate(ColOrder c) { Ui.Click(c, "downButton"); Ui.Click(c, "menuItem2"); });
-				Ui.Click(f, "menuItem7");
-				Assert.Equal(before, Names(cols));
-
-				cols["Note"].Width = 123;
-				Ui.On<ColOrder>(delegate(ColOrder c) { Ui.Click(c, "downButton"); Ui.Click(c, "downButton"); Ui.Click(c, "menuItem1"); });
-				Ui.Click(f, "menuItem7");
-				Assert.Equal("Account", cols[2].MappingName);
-				string[] after = Names(cols);
-
-				// the next start of the program
-				f.cn.Close();
-				f.Dispose();
-				MainForm g = new MainForm(Program.Arguments());
-				try
+				App.Run(delegate
 				{
-					GridColumnStylesCollection cols2 = Grid(g).TableStyles[0].GridColumnStyles;
-					Assert.Equal(after, Names(cols2));
-					Assert.Equal(123, cols2["Note"].Width);
-				}
-				finally
-				{
-					g.cn.Close();
-					g.Dispose();
-					RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh\\mainDataGrid");
-					foreach (string v in key.GetValueNames())
-						key.DeleteValue(v);
-				}
-			});
+					MainForm f = App.Start();
+					GridColumnStylesCollection cols = Grid(f).TableStyles[0].GridColumnStyles;
+					string[] before = Names(cols);
+					OpenOn(f.columsOrderMenu, Grid(f));
+
+					Ui.On<ColOrder>(delegate(ColOrder c) { Ui.Click(c, "downButton"); Ui.Click(c, "menuItem2"); });
+					Ui.Click(f, "menuItem7");
+					Assert.Equal(before, Names(cols));
+
+					cols["Note"].Width = 123;
+					Ui.On<ColOrder>(delegate(ColOrder c) { Ui.Click(c, "downButton"); Ui.Click(c, "downButton"); Ui.Click(c, "menuItem1"); });
+					Ui.Click(f, "menuItem7");
+					Assert.Equal("Account", cols[2].MappingName);
+					string[] after = Names(cols);
+
+					// a width changed after that is kept when the program ends; then the next start
+					cols["Account"].Width = 77;
+					f.Show();
+					f.Close();
+					f.cn.Close();
+					f.mainRegKey.SetValue("AutoLogin", true);
+					MainForm g = new MainForm(Program.Arguments());
+					try
+					{
+						GridColumnStylesCollection cols2 = Grid(g).TableStyles[0].GridColumnStyles;
+						Assert.Equal(after, Names(cols2));
+						Assert.Equal(123, cols2["Note"].Width);
+						Assert.Equal(77, cols2["Account"].Width);
+					}
+					finally
+					{
+						g.cn.Close();
+						g.Dispose();
+					}
+				});
+			}
+			finally
+			{
+				ClearLayout();
+			}
+		}
+
+		/// <summary>The stored column layout of the accounts grid, which outlives App.Start.</summary>
+		static void ClearLayout()
+		{
+			RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh\\mainDataGrid");
+			foreach (string v in key.GetValueNames())
+				key.DeleteValue(v);
 		}
 
 		static string[] Names(GridColumnStylesCollection cols)
