@@ -2064,7 +2064,8 @@ namespace Homebuh
 			this.copyMenuItem.Enabled=this.cutMenuItem.Enabled;
 			this.clearMenuItem.Enabled=this.cutMenuItem.Enabled;
 			IDataObject iData = Clipboard.GetDataObject();
-			this.pasteMenuItem.Enabled=iData.GetDataPresent(DataFormats.StringFormat);
+			// an empty clipboard has no data object on Mono
+			this.pasteMenuItem.Enabled=iData!=null && iData.GetDataPresent(DataFormats.StringFormat);
 		}
 
 		private void cutMenuItem_Click(object sender, System.EventArgs e)

@@ -78,10 +78,11 @@ namespace HomeBuh.Tests
 			return (DataTable)Ui.Get<DataGrid>(f, "mainDataGridDetail").DataSource;
 		}
 
-		/// <summary>The source control a context menu gets when it opens on a control (Mono's field).</summary>
+		/// <summary>A context menu opening on a control: its source control (Mono's field), then Popup.</summary>
 		static void OpenOn(ContextMenu menu, Control c)
 		{
 			typeof(ContextMenu).GetField("src_control", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(menu, c);
+			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
 		}
 
 		[Fact]
@@ -332,11 +333,17 @@ namespace HomeBuh.Tests
 				{
 					TextBox note = a.note;
 					Assert.Same(f.copyMenu, note.ContextMenu);
+					Clipboard.Clear();
 					OpenOn(f.copyMenu, note);
+					Assert.False(Ui.Get<MenuItem>(f, "pasteMenuItem").Enabled);
+					Assert.False(Ui.Get<MenuItem>(f, "cutMenuItem").Enabled);
 					note.Text = "hello world";
 					note.Select(6, 5);
+					OpenOn(f.copyMenu, note);
 					Ui.Click(f, "cutMenuItem");
 					Assert.Equal("hello ", note.Text);
+					OpenOn(f.copyMenu, note);
+					Assert.True(Ui.Get<MenuItem>(f, "pasteMenuItem").Enabled);
 					note.Select(0, 0);
 					Ui.Click(f, "pasteMenuItem");
 					Assert.Equal("worldhello ", note.Text);
