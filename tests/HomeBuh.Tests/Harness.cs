@@ -67,7 +67,7 @@ namespace HomeBuh.Tests
 					done.Set();
 				}
 			});
-			if (!done.WaitOne(TimeSpan.FromMinutes(3)))
+			if (!done.WaitOne(TimeSpan.FromMinutes(1)))
 				throw new TimeoutException("The UI thread did not finish.");
 			if (failure != null)
 				throw new Exception(failure.GetType().Name + ": " + failure.Message, failure);
