@@ -270,8 +270,9 @@ namespace Homebuh
 				return;
 			}
 			// вызывающий разбирает StartBalans каждой строки: новые пустые строки убираем,
-			//	у записанных пустой баланс - ноль
+			//	у записанных пустой баланс - ноль; грид больше не нужен
 			editRow = -1;
+			curDataGrid.DataSource = null;
 			for (int i = ds_сur.Tables[0].Rows.Count - 1; i >= 0; i--)
 			{
 				DataRow dr = ds_сur.Tables[0].Rows[i];

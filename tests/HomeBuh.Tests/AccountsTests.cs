@@ -14,13 +14,16 @@ namespace HomeBuh.Tests
 		static readonly DateTime day1 = new DateTime(2024, 3, 5);
 		static readonly DateTime day2 = new DateTime(2024, 3, 10);
 
-		/// <summary>A second currency, as the currency list stores it; returns its Cikl.</summary>
-		static string AddCurrency(MainForm f)
+		/// <summary>The main window, shown, with a second currency as the currency list stores it.</summary>
+		static MainForm Start(out string cur1, out string cur2)
 		{
-			string cur = f.InsertValues("Currency", "NameCurrency,NameFull,NameShort,CurDefault,NumCurrencyUser,mrate", "'Dollar','Dollar','$',0,2,0");
+			MainForm f = App.Start();
+			f.Show();
+			cur1 = f.defaultCurrency;
+			cur2 = f.InsertValues("Currency", "NameCurrency,NameFull,NameShort,CurDefault,NumCurrencyUser,mrate", "'Dollar','Dollar','$',0,2,0");
 			f.ds_currency.Clear();
 			f.da_currency.Fill(f.ds_currency, "Currency");
-			return cur;
+			return f;
 		}
 
 		/// <summary>Fills AddAccount: name, note and the start balance and date of each currency row.</summary>
@@ -90,10 +93,8 @@ namespace HomeBuh.Tests
 		{
 			App.Run(delegate
 			{
-				MainForm f = App.Start();
-				f.Show();
-				string cur1 = f.defaultCurrency;
-				string cur2 = AddCurrency(f);
+				string cur1, cur2;
+				MainForm f = Start(out cur1, out cur2);
 
 				Ui.On<AddAccount>(delegate(AddAccount a) { Fill(a, "Cash", "wallet", "100", day1, "20.5", day2); Ui.Click(a, "menuItem1"); });
 				Ui.Click(f, "addCatButton");
@@ -164,9 +165,8 @@ namespace HomeBuh.Tests
 		{
 			App.Run(delegate
 			{
-				MainForm f = App.Start();
-				string cur1 = f.defaultCurrency;
-				string cur2 = AddCurrency(f);
+				string cur1, cur2;
+				MainForm f = Start(out cur1, out cur2);
 				string a = AddAccount(f, "Bank", "100", day1, "20", day1);
 				string b = AddAccount(f, "Cash", "50", day1);
 				Exchange(f, a, day2, cur1, 30, cur2, 10);
@@ -189,9 +189,8 @@ namespace HomeBuh.Tests
 		{
 			App.Run(delegate
 			{
-				MainForm f = App.Start();
-				string cur1 = f.defaultCurrency;
-				string cur2 = AddCurrency(f);
+				string cur1, cur2;
+				MainForm f = Start(out cur1, out cur2);
 				string a = AddAccount(f, "Bank", "100", day1);
 				string b = AddAccount(f, "Cash", "50", day2);
 				Exchange(f, a, day2, cur1, 30, cur2, 10);
