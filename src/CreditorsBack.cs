@@ -221,7 +221,7 @@ namespace Homebuh
 			{
 				if (dr["Cikl"].ToString() == currencyCikl) shortName = dr["NameShort"].ToString();
 			}
-			creditorsbackDataGrid.DataSource = null;
+			creditorsbackDataGrid.DataSource = ds_creditorsback.Tables[0];
 			creditorsbackDataGridTableStyle.GridColumnStyles.Clear();
 			ColoredTextBoxColumn col = new ColoredTextBoxColumn();
 			col.MappingName = "MyDate";
@@ -260,9 +260,7 @@ namespace Homebuh
 			mydate_ValueChanged(null, EventArgs.Empty);
 			money.Text = "";
 			note.Text = "";
-			// The columns are bound only once they are all in place and in their stored order.
 			mainForm.loadColumns(creditorsbackDataGrid);
-			creditorsbackDataGrid.DataSource = ds_creditorsback.Tables[0];
 		}
 
 		/// <summary>
