@@ -403,7 +403,7 @@ namespace Homebuh {
 
 		private void button1_Click(object sender, System.EventArgs e) {
 			if (type != "Creditors")	{
-				if (new DebtorsList(mainForm).addNew()) {
+				if (new DebtorsList(mainForm, "Debtors").addNew()) {
 					ds_fio.Clear();
 					da_fio.Fill(ds_fio, "FIO");
 					// The newest entry in the list is taken as the one just added.
@@ -411,7 +411,7 @@ namespace Homebuh {
 						"List where Name="+mainForm.currentUser);
 				}
 			}	else	{
-				if (new CreditorsList(mainForm).addNew()) {
+				if (new DebtorsList(mainForm, "Creditors").addNew()) {
 					ds_fio.Clear();
 					da_fio.Fill(ds_fio, "FIO");
 					credListComboBox.SelectedValue = mainForm.SelectSQL("select max(cikl) from " + type + 

@@ -539,9 +539,7 @@ namespace Homebuh
 			if (curRow["Cikl"].ToString()=="") return; // Данные не определены
 			mainForm.addCategory.table="SubcategoryExpenses";
 			mainForm.addCategory.fname="Subcategory";
-			// The filter uses the subcategory's own cikl as the category, unlike addSub, which
-			// uses the parent category's cikl.
-			mainForm.addCategory.flt=" category="+curRow["Cikl"].ToString();
+			mainForm.addCategory.flt=" category="+curRow["Category"].ToString();
 			mainForm.addCategory.Text=Homebuh.Properties.Resources.SubcategoryExChange;
 			mainForm.addCategory.descLabel.Text=Homebuh.Properties.Resources.SubcategoryExDesc;
 			mainForm.addCategory.valueTextBox.Text=curRow["Subcategory"].ToString();

@@ -339,7 +339,7 @@ namespace Homebuh {
                 mainForm.categoryNext = "creditorsMenuItem";
             if (sender == debtorsMenuItem)
                 mainForm.categoryNext = "debtorsMenuItem";
-            this.DialogResult = DialogResult.Retry;
+            this.DialogResult = DialogResult.Yes;
         }
 
         private void changeCatButton_Click(object sender, System.EventArgs e) {
@@ -479,7 +479,7 @@ namespace Homebuh {
                 return;
             mainForm.addCategory.table = "SubcategoryIncomes";
             mainForm.addCategory.fname = "Subcategory";
-            mainForm.addCategory.flt = " category=" + myrow["Cikl"].ToString();
+            mainForm.addCategory.flt = " category=" + myrow["Category"].ToString();
             mainForm.addCategory.Text = Properties.Resources.SubcategoryInChange;
             mainForm.addCategory.descLabel.Text = Properties.Resources.SubcategoryInDesc;
             mainForm.addCategory.valueTextBox.Text = myrow["Subcategory"].ToString();

@@ -16,15 +16,23 @@ namespace Homebuh
         MainForm mainForm;
         public SqlCeDataAdapter da_DebtorsList = null;
         public DataSet ds_DebtorsList = null;
-        public DebtorsList(MainForm aForm)
+        // The reference table: "DebtorsList" or "CreditorsList".
+        string list;
+        public DebtorsList(MainForm aForm, string aType)
         {
             mainForm = aForm;
+            list = aType + "List";
             // The filter matches only the current user's rows, so the grid never shows entries
             // that were added to other users through the "all users" option.
-            da_DebtorsList = new SqlCeDataAdapter("SELECT * FROM DebtorsList where name=" + mainForm.currentUser + " order by fio", mainForm.cn);
+            da_DebtorsList = new SqlCeDataAdapter("SELECT * FROM " + list + " where name=" + mainForm.currentUser + " order by fio", mainForm.cn);
             ds_DebtorsList = new DataSet();
             da_DebtorsList.Fill(ds_DebtorsList, "DebtorsList");
             InitializeComponent();
+            if (aType == "Creditors")
+            {
+                Text = creditorsMenuItem.Text;
+                dataGridTextBoxColumn1.HeaderText = Resources.Creditor;
+            }
             // Set after InitializeComponent so the grid exists; the table name "DebtorsList" must
             // match the style's MappingName or the styled column is not applied.
             DebtorsListDataGrid.DataSource = ds_DebtorsList.Tables[0];
@@ -38,11 +46,11 @@ namespace Homebuh
 
         public bool addNew()
         {
-            mainForm.addCategory.table = "DebtorsList";
+            mainForm.addCategory.table = list;
             mainForm.addCategory.fname = "FIO";
             mainForm.addCategory.flt = " name=" + mainForm.currentUser;
-            mainForm.addCategory.Text = Resources.DebtorsListAdd;
-            mainForm.addCategory.descLabel.Text = Resources.DebtorsListDesc;
+            mainForm.addCategory.Text = Resources.ResourceManager.GetString(list + "Add");
+            mainForm.addCategory.descLabel.Text = Resources.ResourceManager.GetString(list + "Desc");
             mainForm.addCategory.currRadioButton.Text = Resources.AddToCurrentUser;
             mainForm.addCategory.allRadioButton.Text = Resources.AddToAllUsers;
             mainForm.addCategory.valueTextBox.Text = "";
@@ -54,10 +62,10 @@ namespace Homebuh
                     // user, each with its own cikl value as name.
                     DataRow[] drs = mainForm.ds_users.Tables[0].Select("cust=1");
                     foreach (DataRow dr in drs)
-                        mainForm.InsertValues("DebtorsList", "[name],FIO", "'" + dr["cikl"] + "','" + mainForm.fixStr( mainForm.addCategory.valueTextBox.Text) + "'");
+                        mainForm.InsertValues(list, "[name],FIO", "'" + dr["cikl"] + "','" + mainForm.fixStr( mainForm.addCategory.valueTextBox.Text) + "'");
                 }
                 else
-                    mainForm.InsertValues("DebtorsList", "[name],FIO", "'" + mainForm.currentUser + "','" + mainForm.fixStr( mainForm.addCategory.valueTextBox.Text) + "'");
+                    mainForm.InsertValues(list, "[name],FIO", "'" + mainForm.currentUser + "','" + mainForm.fixStr( mainForm.addCategory.valueTextBox.Text) + "'");
                 return true;
             }
             return false;
@@ -94,9 +102,9 @@ namespace Homebuh
                 mainForm.categoryNext = "creditorsMenuItem";
             if (sender == debtorsMenuItem)
                 mainForm.categoryNext = "debtorsMenuItem";
-            // Retry tells the caller to close this form and open the list named in categoryNext,
+            // Yes tells the caller to close this form and open the list named in categoryNext,
             // including this same list if its own item is chosen.
-            DialogResult = DialogResult.Retry;
+            DialogResult = DialogResult.Yes;
         }
 
         private void changeCatButton_Click(object sender, EventArgs e)
@@ -110,11 +118,11 @@ namespace Homebuh
             if (dr["Cikl"].ToString() == "")
                 return;
 
-            mainForm.addCategory.table = "DebtorsList";
+            mainForm.addCategory.table = list;
             mainForm.addCategory.fname = "FIO";
             mainForm.addCategory.flt = " name=" + mainForm.currentUser;
-            mainForm.addCategory.Text = Resources.DebtorsListChange;
-            mainForm.addCategory.descLabel.Text = Resources.DebtorsListDesc;
+            mainForm.addCategory.Text = Resources.ResourceManager.GetString(list + "Change");
+            mainForm.addCategory.descLabel.Text = Resources.ResourceManager.GetString(list + "Desc");
             mainForm.addCategory.valueTextBox.Text = dr["FIO"].ToString();
             mainForm.addCategory.currRadioButton.Text = Resources.ChangeInCurrentUser;
             mainForm.addCategory.allRadioButton.Text = Resources.ChangeInAllUsers;
@@ -128,11 +136,11 @@ namespace Homebuh
                         // The change is logged for sync before the update, because the update
                         // rewrites FIO and the FIO filter would then miss these rows; rows without
                         // pkCikl have never been synced and are skipped.
-                        mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) select 'DebtorsList',pkcikl from DebtorsList where not pkcikl is null and FIO='"+mainForm.fixStr(dr["FIO"].ToString()) +"' and Name="+drUser["cikl"].ToString());
+                        mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) select '"+list+"',pkcikl from "+list+" where not pkcikl is null and FIO='"+mainForm.fixStr(dr["FIO"].ToString()) +"' and Name="+drUser["cikl"].ToString());
                         // In the all-users mode rows are matched by the old FIO per user, so every
                         // same-named entry of each such user is renamed, not just the selected
                         // row.
-                        mainForm.ExecSQL("update DebtorsList set FIO='" + mainForm.fixStr(mainForm.addCategory.valueTextBox.Text) + "' where FIO='" + mainForm.fixStr(dr["FIO"].ToString()) + "' and name=" + drUser["cikl"]);
+                        mainForm.ExecSQL("update " + list + " set FIO='" + mainForm.fixStr(mainForm.addCategory.valueTextBox.Text) + "' where FIO='" + mainForm.fixStr(dr["FIO"].ToString()) + "' and name=" + drUser["cikl"]);
                     }
                 }
                 else
@@ -140,11 +148,11 @@ namespace Homebuh
                     if (dr["pkCikl"] != System.DBNull.Value)
                     try
                     {
-                        mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('DebtorsList'," + dr["pkCikl"] + ")");
+                        mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('" + list + "'," + dr["pkCikl"] + ")");
                     }
                     catch
                     {}
-                    mainForm.ExecSQL("update DebtorsList set FIO='" + mainForm.fixStr(mainForm.addCategory.valueTextBox.Text) + "' where cikl="+dr["Cikl"].ToString());
+                    mainForm.ExecSQL("update " + list + " set FIO='" + mainForm.fixStr(mainForm.addCategory.valueTextBox.Text) + "' where cikl="+dr["Cikl"].ToString());
                 }
             }
             // The list is reloaded even when the dialog was cancelled.
@@ -175,8 +183,8 @@ namespace Homebuh
             {
                 // The sync record is written before the delete; once the row is gone its pkCikl
                 // can no longer be read.
-                mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'DebtorsList' as TableName,pkCikl from  DebtorsList where not pkCikl is null and cikl=" + dr["Cikl"]);
-                mainForm.ExecSQL("delete from DebtorsList where cikl=" + dr["Cikl"]);
+                mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select '" + list + "' as TableName,pkCikl from  " + list + " where not pkCikl is null and cikl=" + dr["Cikl"]);
+                mainForm.ExecSQL("delete from " + list + " where cikl=" + dr["Cikl"]);
             }
             catch
             {

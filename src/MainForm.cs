@@ -1810,13 +1810,13 @@ namespace Homebuh
 						{
 							if (categoryNext=="debtorsMenuItem")
 							{
-								fff=new DebtorsList(this);
+								fff=new DebtorsList(this,"Debtors");
 							}
 							else
 							{
 								if (categoryNext=="creditorsMenuItem")
 								{
-									fff=new CreditorsList(this);
+									fff=new DebtorsList(this,"Creditors");
 								}
 								else
 								{
