@@ -189,12 +189,7 @@ namespace HomeBuh.Tests
 				{
 					Enter("kg", true);
 					Ui.Click(u, "addCatButton");
-					Ui.On<AddCategory>(delegate(AddCategory a)
-					{
-						a.valueTextBox.Text = "kilo";
-						Ui.Click(a, "allRadioButton");
-						Ui.Click(a, "menuItem1");
-					});
+					Enter("kilo", true);
 					Ui.Click(u, "changeCatButton");
 					Enter("g");
 					Ui.Click(u, "addCatButton");
