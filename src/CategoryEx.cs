@@ -287,7 +287,7 @@ namespace Homebuh
 			// new row count. Example: if row 5 was selected and only 3 rows come back, row 2 is
 			// selected; with 0 rows, nothing is selected.
 			int row=subcategoryDataGrid.CurrentRowIndex;
-			if (categoryDataGrid.CurrentRowIndex<0) // Текущей строки категории нет
+			if (ds_category.Tables[0].Rows.Count==0) // Текущей строки категории нет
 			{
 				da_subcategory.SelectCommand.CommandText="SELECT * FROM SubCategoryExpenses where 1<>1 order by subcategory";
 				ds_subcategory.Clear();
@@ -385,7 +385,7 @@ namespace Homebuh
 
 		private void changeCatButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки ИЗМЕНИТЬ
-			if (categoryDataGrid.CurrentRowIndex<0) return; // Нет строк
+			if (ds_category.Tables[0].Rows.Count==0) return; // Нет строк
 			CurrencyManager cm=(CurrencyManager)categoryDataGrid.BindingContext[ds_category.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow= curView.Row;
@@ -436,7 +436,7 @@ namespace Homebuh
 
 		private void delCatButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки УДАЛИТЬ
-			if (categoryDataGrid.CurrentRowIndex<0) return; // Нет строк
+			if (ds_category.Tables[0].Rows.Count==0) return; // Нет строк
 			CurrencyManager cm=(CurrencyManager)categoryDataGrid.BindingContext[ds_category.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow= curView.Row;
@@ -532,7 +532,7 @@ namespace Homebuh
 
 		private void changeSubButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки ИЗМЕНИТЬ
-			if (subcategoryDataGrid.CurrentRowIndex<0) return; // Нет подкатегорий для выбранной категории
+			if (ds_subcategory.Tables[0].Rows.Count==0) return; // Нет подкатегорий для выбранной категории
 			CurrencyManager cm=(CurrencyManager)subcategoryDataGrid.BindingContext[ds_subcategory.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow = curView.Row;
@@ -606,7 +606,7 @@ namespace Homebuh
 
 		private void delSubButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки УДАЛИТЬ
-			if (subcategoryDataGrid.CurrentRowIndex<0) return; // Нет строк
+			if (ds_subcategory.Tables[0].Rows.Count==0) return; // Нет строк
 			CurrencyManager cm=(CurrencyManager)subcategoryDataGrid.BindingContext[ds_subcategory.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow= curView.Row;

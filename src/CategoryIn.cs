@@ -265,7 +265,7 @@ namespace Homebuh {
             int iSub;
 
             iSub = subcategoryDataGrid.CurrentRowIndex;
-            if (categoryDataGrid.CurrentRowIndex >= 0) {
+            if (ds_category.Tables[0].Rows.Count > 0) {
                 CurrencyManager cm = (CurrencyManager)BindingContext[ds_category.Tables[0]];
                 DataRowView dv = (DataRowView)cm.Current;
                 DataRow myrow = dv.Row;
@@ -343,7 +343,7 @@ namespace Homebuh {
         }
 
         private void changeCatButton_Click(object sender, System.EventArgs e) {
-            if (categoryDataGrid.CurrentRowIndex < 0)
+            if (ds_category.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_category.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
@@ -388,7 +388,7 @@ namespace Homebuh {
         }
 
         private void delCatButton_Click(object sender, System.EventArgs e) {
-            if (categoryDataGrid.CurrentRowIndex < 0)
+            if (ds_category.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_category.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
@@ -470,7 +470,7 @@ namespace Homebuh {
         }
 
         private void changeSubButton_Click(object sender, System.EventArgs e) {
-            if (subcategoryDataGrid.CurrentRowIndex < 0)
+            if (ds_subcategory.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_subcategory.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
@@ -533,7 +533,7 @@ namespace Homebuh {
         }
 
         private void delSubButton_Click(object sender, System.EventArgs e) {
-            if (subcategoryDataGrid.CurrentRowIndex < 0)
+            if (ds_subcategory.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_subcategory.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;

@@ -109,7 +109,7 @@ namespace Homebuh
 
         private void changeCatButton_Click(object sender, EventArgs e)
         {
-            if (DebtorsListDataGrid.CurrentRowIndex < 0)
+            if (ds_DebtorsList.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)DebtorsListDataGrid.BindingContext[ds_DebtorsList.Tables[0]];
             DataRowView drv = (DataRowView)cm.Current;
@@ -169,7 +169,7 @@ namespace Homebuh
 
         private void delCatButton_Click(object sender, EventArgs e)
         {
-            if (DebtorsListDataGrid.CurrentRowIndex < 0)
+            if (ds_DebtorsList.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)DebtorsListDataGrid.BindingContext[ds_DebtorsList.Tables[0]];
             DataRowView drv = (DataRowView)cm.Current;

@@ -169,7 +169,7 @@ namespace Homebuh
 
         private void changeCatButton_Click(object sender, EventArgs e)
         {
-            if (this.UnitsDataGrid.CurrentRowIndex >= 0)
+            if (this.ds_Units.Tables[0].Rows.Count > 0)
             {
                 DataRow row = ((DataRowView) this.UnitsDataGrid.BindingContext[this.ds_Units.Tables[0]].Current).Row;
                 // An empty Cikl, as with a DBNull key, means no stored row is selected, so nothing
@@ -242,7 +242,7 @@ namespace Homebuh
 
         private void delCatButton_Click(object sender, EventArgs e)
         {
-            if (this.UnitsDataGrid.CurrentRowIndex >= 0)
+            if (this.ds_Units.Tables[0].Rows.Count > 0)
             {
                 DataRow row = ((DataRowView) this.UnitsDataGrid.BindingContext[this.ds_Units.Tables[0]].Current).Row;
                 if (!(row["Cikl"].ToString() == ""))
