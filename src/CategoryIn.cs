@@ -265,7 +265,7 @@ namespace Homebuh {
             int iSub;
 
             iSub = subcategoryDataGrid.CurrentRowIndex;
-            if (categoryDataGrid.CurrentRowIndex >= 0) {
+            if (ds_category.Tables[0].Rows.Count > 0) {
                 CurrencyManager cm = (CurrencyManager)BindingContext[ds_category.Tables[0]];
                 DataRowView dv = (DataRowView)cm.Current;
                 DataRow myrow = dv.Row;
@@ -339,11 +339,11 @@ namespace Homebuh {
                 mainForm.categoryNext = "creditorsMenuItem";
             if (sender == debtorsMenuItem)
                 mainForm.categoryNext = "debtorsMenuItem";
-            this.DialogResult = DialogResult.Retry;
+            this.DialogResult = DialogResult.Yes;
         }
 
         private void changeCatButton_Click(object sender, System.EventArgs e) {
-            if (categoryDataGrid.CurrentRowIndex < 0)
+            if (ds_category.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_category.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
@@ -388,7 +388,7 @@ namespace Homebuh {
         }
 
         private void delCatButton_Click(object sender, System.EventArgs e) {
-            if (categoryDataGrid.CurrentRowIndex < 0)
+            if (ds_category.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_category.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
@@ -470,7 +470,7 @@ namespace Homebuh {
         }
 
         private void changeSubButton_Click(object sender, System.EventArgs e) {
-            if (subcategoryDataGrid.CurrentRowIndex < 0)
+            if (ds_subcategory.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_subcategory.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
@@ -479,7 +479,7 @@ namespace Homebuh {
                 return;
             mainForm.addCategory.table = "SubcategoryIncomes";
             mainForm.addCategory.fname = "Subcategory";
-            mainForm.addCategory.flt = " category=" + myrow["Cikl"].ToString();
+            mainForm.addCategory.flt = " category=" + myrow["Category"].ToString();
             mainForm.addCategory.Text = Properties.Resources.SubcategoryInChange;
             mainForm.addCategory.descLabel.Text = Properties.Resources.SubcategoryInDesc;
             mainForm.addCategory.valueTextBox.Text = myrow["Subcategory"].ToString();
@@ -533,7 +533,7 @@ namespace Homebuh {
         }
 
         private void delSubButton_Click(object sender, System.EventArgs e) {
-            if (subcategoryDataGrid.CurrentRowIndex < 0)
+            if (ds_subcategory.Tables[0].Rows.Count == 0)
                 return;
             CurrencyManager cm = (CurrencyManager)BindingContext[ds_subcategory.Tables[0]];
             DataRowView dv = (DataRowView)cm.Current;
