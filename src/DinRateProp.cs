@@ -1,21 +1,55 @@
 using System;
-using System.Data;
-using System.Data.SqlServerCe;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class DinRateProp : System.Windows.Forms.Form
+	/// <summary>
+	/// Settings of the rate dynamics report: the balances settings without the users choice,
+	/// the range starting at the first and last day with rates, and the combo holding the
+	/// number of decimals instead of the grouping.
+	/// </summary>
+	public class DinRateProp : OstatkiProp
 	{
-		private MainForm mainForm;
-		public ComboBox round = new ComboBox();
-		public DateTimePicker dateFrom = new DateTimePicker();
-		public DateTimePicker dateTo = new DateTimePicker();
-
-		public DinRateProp(MainForm aForm)
+		public DinRateProp(MainForm aForm) : base(aForm,"rate")
 		{
-			mainForm = aForm;
+			InitializeComponent();
+			round.SelectedIndex = 0;
+		}
+
+		/// <summary>
+		/// Index 0 shows two decimals, index 1 four.
+		/// </summary>
+		public System.Windows.Forms.ComboBox round
+		{
+			get { return group; }
+		}
+
+		private void InitializeComponent()
+		{
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DinRateProp));
+			this.SuspendLayout();
+			// 
+			// label3
+			// 
+			resources.ApplyResources(this.label3, "label3");
+			// 
+			// round
+			// 
+			this.round.Items.Clear();
+			this.round.Items.Add(resources.GetString("round.Items"));
+			this.round.Items.Add(resources.GetString("round.Items1"));
+			// 
+			// label4, names
+			// 
+			this.label4.Visible = false;
+			this.names.Visible = false;
+			// 
+			// DinRateProp
+			// 
+			resources.ApplyResources(this, "$this");
+			this.Name = "DinRateProp";
+			this.ResumeLayout(false);
 		}
 	}
 }
