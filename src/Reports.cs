@@ -216,9 +216,9 @@ namespace Homebuh
             da.Fill(ds_rate,"Rate");
 
             // Change is computed on the client. Each row is compared with the row above it, which
-            // has a later date, so din = this row's rate minus the next later rate. The first row
-            // is compared with itself and gets 0. Example: 10.03 at 95.50 and 09.03 at 95.20 give
-            // din 0 and -0.30. Missing rates count as 0.
+            // has a later date, and that later row gets din = its rate minus this row's rate. The
+            // oldest row keeps 0. Example: 10.03 at 95.50 and 09.03 at 95.20 give din 0.30 and 0.
+            // Missing rates count as 0.
             if (ds_rate.Tables[0].Rows.Count>1)
             {
                 DataRow prev = ds_rate.Tables[0].Rows[0];
@@ -245,7 +245,7 @@ namespace Homebuh
                                 current = Math.Round(current*100)/100;
                                 prevval = Math.Round(prevval*100)/100;
                             }
-                            dr["din"+drv_cur["Cikl"].ToString()] = current-prevval;
+                            prev["din"+drv_cur["Cikl"].ToString()] = prevval-current;
                         }
                     }
                     prev = dr;
