@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Reflection;
+using System.Windows.Forms;
 using Homebuh;
 using Xunit;
 
@@ -52,25 +53,40 @@ namespace HomeBuh.Tests
 			f.refreshAccountsDetail(acc, date, cur);
 		}
 
-		// Opens Reports from the main menu. The incomes and expenses settings it shows first get
-		// first(); then(), if any, runs on the open report, which is closed afterwards.
+		// Opens Reports from the main menu. The incomes and expenses settings it shows on its first
+		// activation get first(); then(), if any, runs on the open report, which is closed after.
 		private static Reports Open(MainForm f, Action<DohodProp> first, Action<Reports> then)
 		{
 			Reports rep = null;
-			Ui.On<DohodProp>(delegate(DohodProp p)
+			Ui.On<DohodProp>(first);
+			Ui.On<Reports>(delegate(Reports r)
 			{
-				first(p);
-				Ui.On<Reports>(delegate(Reports r)
-				{
-					rep = r;
-					if (then != null)
-						then(r);
-					Ui.Click(r, "menuItem2");
-				});
+				rep = r;
+				// Without a window manager the form is never activated: raise it as one would.
+				if (Ui.Get<bool>(r, "starting"))
+					typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(r, new object[] { EventArgs.Empty });
+				if (then != null)
+					then(r);
+				Ui.Click(r, "menuItem2");
 			});
 			typeof(MainForm).GetMethod("menuItem11_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { null, EventArgs.Empty });
 			Assert.NotNull(rep);
 			return rep;
+		}
+
+		// Opens Reports, cancels the first settings, picks another report with menuItem and
+		// builds it with the settings set() chooses.
+		private static Reports Open<T>(MainForm f, string menuItem, Action<T> set) where T : Form
+		{
+			return Open(f, delegate(DohodProp p) { Ui.Click(p, "menuItem2"); }, delegate(Reports r)
+			{
+				Ui.On<T>(delegate(T p)
+				{
+					set(p);
+					Ui.Click(p, "menuItem1");
+				});
+				Ui.Click(r, menuItem);
+			});
 		}
 
 		private static DataTable Table(Reports r, string set, string table)
@@ -148,15 +164,10 @@ namespace HomeBuh.Tests
 			App.Run(delegate
 			{
 				MainForm f = Start();
-				Reports r = Open(f, delegate(DohodProp p) { Ui.Click(p, "menuItem2"); }, delegate(Reports rep)
+				Reports r = Open(f, "menuItem4", delegate(DohodGProp p)
 				{
-					Ui.On<DohodGProp>(delegate(DohodGProp p)
-					{
-						p.group.SelectedIndex = 1;
-						p.useDolg.Checked = true;
-						Ui.Click(p, "menuItem1");
-					});
-					Ui.Click(rep, "menuItem4");
+					p.group.SelectedIndex = 1;
+					p.useDolg.Checked = true;
 				});
 
 				DataTable e = Table(r, "ds_dohodG", "DohodGE");
@@ -184,15 +195,10 @@ namespace HomeBuh.Tests
 			App.Run(delegate
 			{
 				MainForm f = Start();
-				Reports r = Open(f, delegate(DohodProp p) { Ui.Click(p, "menuItem2"); }, delegate(Reports rep)
+				Reports r = Open(f, "menuItem5", delegate(OstatkiProp p)
 				{
-					Ui.On<OstatkiProp>(delegate(OstatkiProp p)
-					{
-						p.dateFrom.Value = new DateTime(2024, 1, 31);
-						p.dateTo.Value = new DateTime(2024, 2, 29);
-						Ui.Click(p, "menuItem1");
-					});
-					Ui.Click(rep, "menuItem5");
+					p.dateFrom.Value = new DateTime(2024, 1, 31);
+					p.dateTo.Value = new DateTime(2024, 2, 29);
 				});
 
 				// Cash: 800 on 31.01, then 500 (01.02), 1000 (05.02), 950 (20.02).
@@ -215,17 +221,17 @@ namespace HomeBuh.Tests
 			App.Run(delegate
 			{
 				MainForm f = Start();
-				Reports r = Open(f, delegate(DohodProp p) { Ui.Click(p, "menuItem2"); }, delegate(Reports rep)
+				DateTime from = DateTime.MinValue, to = DateTime.MinValue;
+				Reports r = Open(f, "menuItem6", delegate(DinRateProp p)
 				{
-					Ui.On<DinRateProp>(delegate(DinRateProp p)
-					{
-						Assert.Equal(new DateTime(2024, 1, 10), p.dateFrom.Value.Date);
-						Assert.Equal(new DateTime(2024, 2, 20), p.dateTo.Value.Date);
-						Ui.Click(p, "menuItem1");
-					});
-					Ui.Click(rep, "menuItem6");
+					from = p.dateFrom.Value.Date;
+					to = p.dateTo.Value.Date;
 				});
 
+				// The range starts at the first and last rate; the change of a date is its rate minus
+				// the rate of the date before, rounded to the two decimals shown.
+				Assert.Equal(new DateTime(2024, 1, 10), from);
+				Assert.Equal(new DateTime(2024, 2, 20), to);
 				DataTable t = Table(r, "ds_rate", "Rate");
 				Assert.Equal(3, t.Rows.Count);
 				Assert.Equal(new DateTime(2024, 2, 20), Convert.ToDateTime(t.Rows[0]["MyDate"]));
