@@ -263,11 +263,11 @@ namespace Homebuh
 			InitializeComponent();
 			
 			categoryDataGrid.DataSource=ds_category.Tables[0];		
-			subcategoryDataGrid.DataSource=ds_subcategory.Tables[0];
 
 			// Called directly so the subcategory grid is filled for the first category row.
 			// Binding alone does not raise CurrentCellChanged.
 			categoryDataGrid_CurrentCellChanged(null,EventArgs.Empty);
+			subcategoryDataGrid.DataSource=ds_subcategory.Tables[0];
 
 			// Column widths are restored only after InitializeComponent has added the table
 			// styles. Dispose saves them back through mainForm.
@@ -310,7 +310,7 @@ namespace Homebuh
 			ds_subcategory.Clear();
 			da_subcategory.Fill(ds_subcategory, "SubCategory");
 			if (row>=ds_subcategory.Tables[0].Rows.Count) row=ds_subcategory.Tables[0].Rows.Count-1;
-			if (row>=0) subcategoryDataGrid.CurrentRowIndex=row;
+			if (row>=0 && subcategoryDataGrid.IsHandleCreated) subcategoryDataGrid.CurrentRowIndex=row;
 			if (subcategoryDataGrid.CurrentRowIndex>=0) subcategoryDataGrid.Select(subcategoryDataGrid.CurrentRowIndex);
 		}
 

@@ -250,9 +250,9 @@ namespace Homebuh {
             InitializeComponent();
 
             categoryDataGrid.DataSource = ds_category.Tables[0];
-            subcategoryDataGrid.DataSource = ds_subcategory.Tables[0];
 
             categoryDataGrid_CurrentCellChanged(null, new EventArgs());
+            subcategoryDataGrid.DataSource = ds_subcategory.Tables[0];
             mainForm.loadColumns(categoryDataGrid);
             mainForm.loadColumns(subcategoryDataGrid);
         }
@@ -282,7 +282,7 @@ namespace Homebuh {
             }
             if (iSub >= ds_subcategory.Tables[0].Rows.Count)
                 iSub = ds_subcategory.Tables[0].Rows.Count - 1;
-            if (iSub >= 0)
+            if (iSub >= 0 && subcategoryDataGrid.IsHandleCreated)
                 subcategoryDataGrid.CurrentRowIndex = iSub;
             if (subcategoryDataGrid.CurrentRowIndex >= 0)
                 subcategoryDataGrid.Select(subcategoryDataGrid.CurrentRowIndex);

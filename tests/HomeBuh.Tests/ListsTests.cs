@@ -116,12 +116,13 @@ namespace HomeBuh.Tests
 			{
 				MainForm f = App.Start();
 				AddPlanExpenses pe = new AddPlanExpenses(f, "Expenses");
-				Enter("kg");
-				Ui.Click(pe, "button1");
 				Enter("Food");
 				Ui.Click(pe, "button3");
 				Enter("Bread");
 				Ui.Click(pe, "button4");
+				// After the subcategory: choosing one selects its remembered unit (none for a new one).
+				Enter("kg");
+				Ui.Click(pe, "button1");
 				Assert.Equal(new[] { "kg", "Food", "Bread" }, new[] { pe.unit.Text, pe.category.Text, pe.subcategory.Text });
 				AddCreditor ac = new AddCreditor(f, "Creditors");
 				Enter("Bank");
