@@ -272,10 +272,13 @@ namespace Homebuh
 					dateFrom.CustomFormat = "dd MMMM yyyy";
 					// For "all time", the range runs from the earliest record date to the latest
 					// in accountsdetail. Both pickers are disabled so the range cannot be edited.
-					dateFrom.Value = Convert.ToDateTime(mainForm.SelectSQL("select min(mydate) from  accountsdetail "));
+					// SelectSQL gives "0" while there are no operations: the range is then today.
+					object first = mainForm.SelectSQL("select min(mydate) from  accountsdetail ");
+					dateFrom.Value = first is DateTime ? (DateTime)first : DateTime.Today;
 					dateTo.Enabled = false;
 					dateTo.Visible = true;
-					dateTo.Value = Convert.ToDateTime(mainForm.SelectSQL("select max(mydate) from  accountsdetail "));
+					object last = mainForm.SelectSQL("select max(mydate) from  accountsdetail ");
+					dateTo.Value = last is DateTime ? (DateTime)last : DateTime.Today;
 					dateTo.CustomFormat = "dd MMMM yyyy";
 					label2.Visible = true;
 					label3.Visible = true;
