@@ -105,6 +105,20 @@ namespace HomeBuh.Tests
 		}
 
 		[Fact]
+		public void ReportsOpenBeforeAnyOperation()
+		{
+			App.Run(delegate
+			{
+				MainForm f = App.Start();
+				Open(f, delegate(DohodProp p)
+				{
+					Assert.Equal(DateTime.Today, Ui.Get<DateTimePicker>(p, "dateFrom").Value.Date);
+					Ui.Click(p, "menuItem2");
+				}, null);
+			});
+		}
+
+		[Fact]
 		public void IncomesAndExpensesByCategoryPerCurrency()
 		{
 			App.Run(delegate
