@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Homebuh;
 using Microsoft.Win32;
@@ -41,6 +42,9 @@ namespace HomeBuh.Tests
 				Ui.Click(f, "menuItem32");
 				Assert.Equal("1", f.SelectSQL("select count(*) from Accounts").ToString());
 				Assert.Equal("Cash", f.ds_accounts.Tables[0].Rows[0]["Account"]);
+				Ui.On<Options>(delegate(Options o) { Ui.Click(o, "button3"); Ui.Click(o, "menuItem1"); });
+				Ui.Click(f, "menuItem32");
+				Assert.Empty(Directory.GetFiles(backups, "*.bak"));
 			});
 		}
 
@@ -135,7 +139,7 @@ namespace HomeBuh.Tests
 		}
 
 		[Fact]
-		public void AboutShowsTheTrialWithoutAStoredKey()
+		public void WithoutAStoredKeyAboutShowsTheTrialAndBuyIsOffered()
 		{
 			App.Run(delegate
 			{
@@ -147,6 +151,7 @@ namespace HomeBuh.Tests
 				});
 				Ui.Click(f, "menuItem15");
 				Assert.Equal(0, f.isregged);
+				Assert.Contains(Ui.Get<MenuItem>(f, "menuItemBuy"), Ui.Get<MenuItem>(f, "menuItem9").MenuItems.Cast<MenuItem>());
 			});
 		}
 	}
