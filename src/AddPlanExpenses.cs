@@ -107,28 +107,13 @@ namespace Homebuh
         }
 
         /// <summary>
-        /// Saves the selected unit as the subcategory's remembered unit and closes with OK;
-        /// menuItem2 does the same after full checks and closes with Yes.
+        /// The checks and the remembered unit of menuItem2, but closes with OK.
         /// </summary>
         private void menuItem1_Click(object sender, EventArgs e)
         {
-            try
-            {
-                // A non-number and a zero or negative amount both end in the catch, so they show
-                // one message.
-                if (Double.Parse(money.Text) <= 0)
-                    throw new System.InvalidOperationException("Incorrect values.");
-            }
-            catch
-            {
-                money.Focus();
-                MessageBox.Show(Properties.Resources.MoneyIncorrect);
-                return;
-            }
-            // A blank or missing unit is stored as SQL null, not as an empty string.
-            mainForm.ExecSQL("update SubCategory" + type + " set [unit]="+((unit.SelectedValue == null || unit.SelectedValue == DBNull.Value) ? "null" : unit.SelectedValue.ToString()) +
-                             " where cikl=" + subcategory.SelectedValue.ToString());
-            DialogResult = DialogResult.OK;
+            menuItem2_Click(sender, e);
+            if (DialogResult == DialogResult.Yes)
+                DialogResult = DialogResult.OK;
         }
 
         private void menuItem2_Click(object sender, EventArgs e)

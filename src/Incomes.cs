@@ -1,18 +1,12 @@
-using System;
-using System.Data;
-using System.Data.SqlServerCe;
-using System.Windows.Forms;
-
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class Incomes : System.Windows.Forms.Form
+	/// <summary>
+	/// The list of the incomes: the list of the expenses with the kind "Incomes".
+	/// </summary>
+	public class Incomes : Expenses
 	{
-		private MainForm mainForm;
-
-		public Incomes(MainForm aForm)
+		public Incomes(MainForm aForm) : base(aForm, "Incomes")
 		{
-			mainForm = aForm;
 		}
 	}
 }
