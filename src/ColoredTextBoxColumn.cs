@@ -176,6 +176,9 @@ namespace Homebuh
 
         protected override void Paint(Graphics g, Rectangle bounds, CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
         {
+            // Mono repaints the grid while its list is being cleared, before it drops the old rows.
+            if (rowNum >= source.Count)
+                return;
             
             // Handlers of NeedBackground may swap both brushes. Their choice is used only for
             // cells not treated as selected.

@@ -70,12 +70,12 @@ namespace Homebuh
 			selcurrency.DisplayMember="NameFull";
 			selcurrency.ValueMember="Cikl";
 			selcurrency.DataSource=mainForm.ds_currency.Tables[0];
-			selcurrency.SelectedValue=mainForm.selectedCurrency;
+			selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
 			selcurrency.SelectedValueChanged+=new System.EventHandler(this.selcurrency_SelectedValueChanged);
 			refreshData();
 			if (selcurrency.SelectedValue.ToString()!=mainForm.selectedCurrency)
 			{
-				selcurrency.SelectedValue=mainForm.selectedCurrency;
+				selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
 				selcurrency_SelectedValueChanged(null,EventArgs.Empty);
 			}
 			operationsDataGrid.ContextMenu=mainForm.columsOrderMenu;
@@ -262,6 +262,7 @@ namespace Homebuh
 				f.subcategory.Focus();
 				f.money.Text="";
 				f.note.Text="";
+				f.discount.Text=0.ToString("0.00");
 				f.subcategory.SelectedValue=System.DBNull.Value;
 				f.unit.SelectedValue=System.DBNull.Value;
 				f.quantity.Text=1.0.ToString("0.00");
@@ -307,12 +308,12 @@ namespace Homebuh
 				return;
 
 			AddExpenses f=new AddExpenses(mainForm,type);
-			f.account.SelectedValue=dr["acikl"].ToString();
+			f.account.SelectedValue=dr["acikl"];
 			f.mydate.Value=Convert.ToDateTime(dr["mydate"]);
-			f.currency.SelectedValue=dr["Numcurrency"].ToString();
-			f.category.SelectedValue=dr["ccikl"].ToString();
+			f.currency.SelectedValue=dr["Numcurrency"];
+			f.category.SelectedValue=dr["ccikl"];
 			f.category_SelectedValueChanged(null,EventArgs.Empty);
-			f.subcategory.SelectedValue=dr["scikl"].ToString();
+			f.subcategory.SelectedValue=dr["scikl"];
 			f.quantity.Text=Convert.ToDouble(dr["quantity"]).ToString("0.00");
 			f.money.Text=Convert.ToDouble(dr["money"]).ToString("0.00");
 			f.note.Text=dr["note"].ToString();

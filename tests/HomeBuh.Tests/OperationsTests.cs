@@ -44,8 +44,8 @@ namespace HomeBuh.Tests
 					Ui.On<AddExpenses>(delegate(AddExpenses d)
 					{
 						d.mydate.Value = new DateTime(2024, 3, 5);
-						d.category.SelectedValue = s[1];
-						d.subcategory.SelectedValue = s[2];
+						d.category.SelectedValue = Convert.ToInt32(s[1]);
+						d.subcategory.SelectedValue = Convert.ToInt32(s[2]);
 						Assert.Equal(s[3], d.unit.SelectedValue.ToString());
 						d.checkBox1.Checked = true;
 						d.quantity.Text = "2" + sep + "00";
@@ -58,7 +58,7 @@ namespace HomeBuh.Tests
 						Assert.Equal(s[0], d.account.SelectedValue.ToString());
 						Assert.Equal(new DateTime(2024, 3, 5), d.mydate.Value.Date);
 						Assert.Equal("", d.money.Text);
-						d.subcategory.SelectedValue = s[2];
+						d.subcategory.SelectedValue = Convert.ToInt32(s[2]);
 						d.money.Text = "5";
 						Ui.Click(d, "menuItem1");
 					});
@@ -108,6 +108,8 @@ namespace HomeBuh.Tests
 				string usd = f.InsertValues("Currency", "NameFull,NameShort,CurDefault", "'Dollar','$',0");
 				f.ds_currency.Clear();
 				f.da_currency.Fill(f.ds_currency, "Currency");
+				// Mono leaves a combo bound to a refilled table without a selection: the user picks one
+				Ui.Get<ComboBox>(f, "selcurrency").SelectedValue = Convert.ToInt32(f.defaultCurrency);
 				f.ExecSQL("insert into Rate (MyCurrency,MyDate,Rate) values (" + usd + ",'03.01.2024',90)");
 				Ui.On<Incomes>(delegate(Incomes l)
 				{
@@ -115,13 +117,13 @@ namespace HomeBuh.Tests
 					{
 						Assert.False(d.discount.Visible);
 						Assert.Equal(Homebuh.Properties.Resources.IncomesAddCaption, d.Text);
-						d.currency.SelectedValue = usd;
+						d.currency.SelectedValue = Convert.ToInt32(usd);
 						d.mydate.Value = new DateTime(2024, 3, 5);
 						// the latest earlier rate is offered
 						Assert.True(d.rate.Visible);
 						Assert.Equal(90.0, double.Parse(d.rate.Text));
 						d.rate.Text = "0";
-						d.subcategory.SelectedValue = s[2];
+						d.subcategory.SelectedValue = Convert.ToInt32(s[2]);
 						d.money.Text = "100";
 						Ui.Click(d, "menuItem1");
 						Assert.Equal(Homebuh.Properties.Resources.RateIncorrect, Ui.Messages[0]);
@@ -135,7 +137,7 @@ namespace HomeBuh.Tests
 					Assert.Equal(91.0, Convert.ToDouble(Rows(l).Rows[0]["Rate"]));
 					Assert.Equal(91.0, Convert.ToDouble(f.SelectSQL("select Rate from Rate where datediff(day,MyDate,'03.05.2024')=0")));
 					Assert.Equal(100.0, Convert.ToDouble(f.SelectSQL("select Incomes from AccountsTemp where Account=" + s[0] + " and Currency=" + usd)));
-					Ui.Get<ComboBox>(l, "selcurrency").SelectedValue = f.defaultCurrency;
+					Ui.Get<ComboBox>(l, "selcurrency").SelectedValue = Convert.ToInt32(f.defaultCurrency);
 					Assert.Equal(1, Rows(l).Rows.Count);
 					Ui.Click(l, "menuItem2");
 				});
@@ -184,7 +186,7 @@ namespace HomeBuh.Tests
 						x.toCheckBox.Checked = false;
 						x.dateFrom.Value = today;
 						x.accCheckBox.Checked = true;
-						x.accListComboBox.SelectedValue = acc2;
+						x.accListComboBox.SelectedValue = Convert.ToInt32(acc2);
 						Ui.Click(x, "menuItem1");
 					});
 					Ui.Click(l, "menuItem1");
@@ -194,7 +196,7 @@ namespace HomeBuh.Tests
 						x.fromCheckBox.Checked = false;
 						x.accCheckBox.Checked = false;
 						x.catCheckBox.Checked = true;
-						x.catListComboBox.SelectedValue = s[1];
+						x.catListComboBox.SelectedValue = Convert.ToInt32(s[1]);
 						// only the subcategories of the chosen category, without the unnamed one
 						Assert.Equal(1, x.subListComboBox.Items.Count);
 						x.subCheckBox.Checked = true;
@@ -202,7 +204,7 @@ namespace HomeBuh.Tests
 						Ui.Click(x, "menuItem1");
 					});
 					Ui.Click(l, "menuItem1");
-					Assert.Equal(103.0, Convert.ToDouble(Rows(l).Rows[Rows(l).Rows.Count - 1]["Money"]));
+					Assert.Equal(203.0, Convert.ToDouble(Rows(l).Rows[Rows(l).Rows.Count - 1]["Money"]));
 					Ui.Click(l, "menuItem2");
 				});
 				Ui.Click(f, "ExpensesMenuItem");
