@@ -2032,10 +2032,9 @@ namespace Homebuh
 					grid.TableStyles[0].GridColumnStyles.Add(myReorderedColumns[i]);
 				}
 				// Mono does not bind the columns added to a grid that is already bound
-				if (grid.DataSource!=null && grid.BindingContext!=null)
-					foreach (DataGridColumnStyle dc in grid.TableStyles[0].GridColumnStyles)
-						if (dc.PropertyDescriptor==null)
-							dc.PropertyDescriptor=grid.BindingContext[grid.DataSource,grid.DataMember].GetItemProperties().Find(dc.MappingName,true);
+				object source=grid.DataSource;
+				grid.DataSource=null;
+				grid.DataSource=source;
 			}
 		}
 
