@@ -263,11 +263,11 @@ namespace Homebuh
 			InitializeComponent();
 			
 			categoryDataGrid.DataSource=ds_category.Tables[0];		
-			subcategoryDataGrid.DataSource=ds_subcategory.Tables[0];
 
 			// Called directly so the subcategory grid is filled for the first category row.
 			// Binding alone does not raise CurrentCellChanged.
 			categoryDataGrid_CurrentCellChanged(null,EventArgs.Empty);
+			subcategoryDataGrid.DataSource=ds_subcategory.Tables[0];
 
 			// Column widths are restored only after InitializeComponent has added the table
 			// styles. Dispose saves them back through mainForm.
@@ -287,7 +287,7 @@ namespace Homebuh
 			// new row count. Example: if row 5 was selected and only 3 rows come back, row 2 is
 			// selected; with 0 rows, nothing is selected.
 			int row=subcategoryDataGrid.CurrentRowIndex;
-			if (categoryDataGrid.CurrentRowIndex<0) // Текущей строки категории нет
+			if (ds_category.Tables[0].Rows.Count==0) // Текущей строки категории нет
 			{
 				da_subcategory.SelectCommand.CommandText="SELECT * FROM SubCategoryExpenses where 1<>1 order by subcategory";
 				ds_subcategory.Clear();
@@ -310,7 +310,7 @@ namespace Homebuh
 			ds_subcategory.Clear();
 			da_subcategory.Fill(ds_subcategory, "SubCategory");
 			if (row>=ds_subcategory.Tables[0].Rows.Count) row=ds_subcategory.Tables[0].Rows.Count-1;
-			if (row>=0) subcategoryDataGrid.CurrentRowIndex=row;
+			if (row>=0 && subcategoryDataGrid.IsHandleCreated) subcategoryDataGrid.CurrentRowIndex=row;
 			if (subcategoryDataGrid.CurrentRowIndex>=0) subcategoryDataGrid.Select(subcategoryDataGrid.CurrentRowIndex);
 		}
 
@@ -385,7 +385,7 @@ namespace Homebuh
 
 		private void changeCatButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки ИЗМЕНИТЬ
-			if (categoryDataGrid.CurrentRowIndex<0) return; // Нет строк
+			if (ds_category.Tables[0].Rows.Count==0) return; // Нет строк
 			CurrencyManager cm=(CurrencyManager)categoryDataGrid.BindingContext[ds_category.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow= curView.Row;
@@ -436,7 +436,7 @@ namespace Homebuh
 
 		private void delCatButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки УДАЛИТЬ
-			if (categoryDataGrid.CurrentRowIndex<0) return; // Нет строк
+			if (ds_category.Tables[0].Rows.Count==0) return; // Нет строк
 			CurrencyManager cm=(CurrencyManager)categoryDataGrid.BindingContext[ds_category.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow= curView.Row;
@@ -532,16 +532,14 @@ namespace Homebuh
 
 		private void changeSubButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки ИЗМЕНИТЬ
-			if (subcategoryDataGrid.CurrentRowIndex<0) return; // Нет подкатегорий для выбранной категории
+			if (ds_subcategory.Tables[0].Rows.Count==0) return; // Нет подкатегорий для выбранной категории
 			CurrencyManager cm=(CurrencyManager)subcategoryDataGrid.BindingContext[ds_subcategory.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow = curView.Row;
 			if (curRow["Cikl"].ToString()=="") return; // Данные не определены
 			mainForm.addCategory.table="SubcategoryExpenses";
 			mainForm.addCategory.fname="Subcategory";
-			// The filter uses the subcategory's own cikl as the category, unlike addSub, which
-			// uses the parent category's cikl.
-			mainForm.addCategory.flt=" category="+curRow["Cikl"].ToString();
+			mainForm.addCategory.flt=" category="+curRow["Category"].ToString();
 			mainForm.addCategory.Text=Homebuh.Properties.Resources.SubcategoryExChange;
 			mainForm.addCategory.descLabel.Text=Homebuh.Properties.Resources.SubcategoryExDesc;
 			mainForm.addCategory.valueTextBox.Text=curRow["Subcategory"].ToString();
@@ -608,7 +606,7 @@ namespace Homebuh
 
 		private void delSubButton_Click(object sender, System.EventArgs e) //OK
 		{ // Обработка нажатия кнопки УДАЛИТЬ
-			if (subcategoryDataGrid.CurrentRowIndex<0) return; // Нет строк
+			if (ds_subcategory.Tables[0].Rows.Count==0) return; // Нет строк
 			CurrencyManager cm=(CurrencyManager)subcategoryDataGrid.BindingContext[ds_subcategory.Tables[0]];
 			DataRowView curView = (DataRowView)cm.Current;
 			DataRow curRow= curView.Row;

@@ -1810,13 +1810,13 @@ namespace Homebuh
 						{
 							if (categoryNext=="debtorsMenuItem")
 							{
-								fff=new DebtorsList(this);
+								fff=new DebtorsList(this,"Debtors");
 							}
 							else
 							{
 								if (categoryNext=="creditorsMenuItem")
 								{
-									fff=new CreditorsList(this);
+									fff=new DebtorsList(this,"Creditors");
 								}
 								else
 								{
@@ -2031,11 +2031,12 @@ namespace Homebuh
 				{
 					grid.TableStyles[0].GridColumnStyles.Add(myReorderedColumns[i]);
 				}
-				// Mono does not bind the columns added to a grid that is already bound
-				object source=grid.DataSource;
-				grid.DataSource=null;
-				grid.DataSource=source;
 			}
+			// Mono binds the columns of a grid only when its table style is added: columns made
+			//	anew for a grid that is already bound stay empty until the style is added again
+			DataGridTableStyle ts=grid.TableStyles[0];
+			grid.TableStyles.Remove(ts);
+			grid.TableStyles.Add(ts);
 		}
 
 		private void menuItem1_Popup(object sender, System.EventArgs e)
@@ -2063,7 +2064,8 @@ namespace Homebuh
 			this.copyMenuItem.Enabled=this.cutMenuItem.Enabled;
 			this.clearMenuItem.Enabled=this.cutMenuItem.Enabled;
 			IDataObject iData = Clipboard.GetDataObject();
-			this.pasteMenuItem.Enabled=iData.GetDataPresent(DataFormats.StringFormat);
+			// an empty clipboard has no data object on Mono
+			this.pasteMenuItem.Enabled=iData!=null && iData.GetDataPresent(DataFormats.StringFormat);
 		}
 
 		private void cutMenuItem_Click(object sender, System.EventArgs e)
@@ -2235,6 +2237,9 @@ namespace Homebuh
 		}
 		private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			// the finalizer, which saves them too, does not run when the program ends here
+			saveColumns(mainDataGrid);
+			saveColumns(mainDataGridDetail);
 			this.Controls.Remove(this.tabControl1);
 		}
 		public System.Windows.Forms.Control ActiveControl(System.Windows.Forms.Form frm)
