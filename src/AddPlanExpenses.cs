@@ -96,7 +96,7 @@ namespace Homebuh
                 currency.DataSource = mainForm.ds_currency.Tables[0];
                 // Setting SelectedValue from code may not raise the handler, so it is called
                 // directly on the next line.
-                currency.SelectedValue = mainForm.selectedCurrency;
+                currency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
                 currency_SelectedValueChanged(null, EventArgs.Empty);
                 note.ContextMenu = mainForm.copyMenu;
 
@@ -107,28 +107,13 @@ namespace Homebuh
         }
 
         /// <summary>
-        /// Saves the selected unit as the subcategory's remembered unit and closes with OK;
-        /// menuItem2 does the same after full checks and closes with Yes.
+        /// The checks and the remembered unit of menuItem2, but closes with OK.
         /// </summary>
         private void menuItem1_Click(object sender, EventArgs e)
         {
-            try
-            {
-                // A non-number and a zero or negative amount both end in the catch, so they show
-                // one message.
-                if (Double.Parse(money.Text) <= 0)
-                    throw new System.InvalidOperationException("Incorrect values.");
-            }
-            catch
-            {
-                money.Focus();
-                MessageBox.Show(Properties.Resources.MoneyIncorrect);
-                return;
-            }
-            // A blank or missing unit is stored as SQL null, not as an empty string.
-            mainForm.ExecSQL("update SubCategory" + type + " set [unit]="+((unit.SelectedValue == null || unit.SelectedValue == DBNull.Value) ? "null" : unit.SelectedValue.ToString()) +
-                             " where cikl=" + subcategory.SelectedValue.ToString());
-            DialogResult = DialogResult.OK;
+            menuItem2_Click(sender, e);
+            if (DialogResult == DialogResult.Yes)
+                DialogResult = DialogResult.OK;
         }
 
         private void menuItem2_Click(object sender, EventArgs e)
@@ -495,7 +480,7 @@ namespace Homebuh
             // is selected.
             string unit2 = mainForm.SelectSQL("select unit from SubCategory"+type+" where cikl=" + subcategory.SelectedValue.ToString()).ToString();
             if (unit2!="" && unit2!="0")
-                unit.SelectedValue = unit2;
+                unit.SelectedValue = Convert.ToInt32(unit2);
             else
                 unit.SelectedValue = DBNull.Value;
         }
