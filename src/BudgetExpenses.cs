@@ -1,18 +1,12 @@
-using System;
-using System.Data;
-using System.Data.SqlServerCe;
-using System.Windows.Forms;
-
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class BudgetExpenses : System.Windows.Forms.Form
+	/// <summary>
+	/// Expense budget: the budget of BudgetIncomes over table BudgetExp, compared with Expenses.
+	/// </summary>
+	public class BudgetExpenses : BudgetIncomes
 	{
-		private MainForm mainForm;
-
-		public BudgetExpenses(MainForm aForm)
+		public BudgetExpenses(MainForm aForm) : base(aForm,"Expenses")
 		{
-			mainForm = aForm;
 		}
 	}
 }

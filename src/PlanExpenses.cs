@@ -1,18 +1,12 @@
-using System;
-using System.Data;
-using System.Data.SqlServerCe;
-using System.Windows.Forms;
-
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class PlanExpenses : System.Windows.Forms.Form
+	/// <summary>
+	/// Planned expenses: the plan list of PlanIncomes over table PlanExpenses.
+	/// </summary>
+	public class PlanExpenses : PlanIncomes
 	{
-		private MainForm mainForm;
-
-		public PlanExpenses(MainForm aForm)
+		public PlanExpenses(MainForm aForm) : base(aForm,"Expenses")
 		{
-			mainForm = aForm;
 		}
 	}
 }

@@ -1,18 +1,12 @@
-using System;
-using System.Data;
-using System.Data.SqlServerCe;
-using System.Windows.Forms;
-
 namespace Homebuh
 {
-	// First version: constructor and the members its callers use; its issue finishes it.
-	public class PlanExpensesEvent : System.Windows.Forms.Form
+	/// <summary>
+	/// Planned expenses that have come due, booked into Expenses as PlanIncomesEvent books incomes.
+	/// </summary>
+	public class PlanExpensesEvent : PlanIncomesEvent
 	{
-		private MainForm mainForm;
-
-		public PlanExpensesEvent(MainForm aForm)
+		public PlanExpensesEvent(MainForm aForm) : base(aForm,"Expenses")
 		{
-			mainForm = aForm;
 		}
 	}
 }

@@ -16,6 +16,7 @@ namespace Homebuh
 		string sumList="";
 		ExpFilter exFilter;
 		string query="";
+		string type;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.MenuItem menuItem1;
@@ -31,20 +32,32 @@ namespace Homebuh
 		private GradientFilledButton addCatButton;
 		private Homebuh.SizableColumnHeaderDataGrid planincomesDataGrid;
 
-		public PlanIncomes(MainForm aForm)
+		public PlanIncomes(MainForm aForm) : this(aForm,"Incomes")
+		{
+		}
+
+		/// <summary>
+		/// aType is "Incomes" or "Expenses": it picks the plan, category and subcategory tables,
+		/// the filter and the entry dialog. A derived kind takes its caption from its own resources.
+		/// </summary>
+		protected PlanIncomes(MainForm aForm, string aType)
 		{
 			mainForm = aForm;
+			type = aType;
 			//
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			new ComponentResourceManager(GetType()).ApplyResources(this, "$this");
+			// The grid name keys the saved column layout, so each kind keeps its own.
+			planincomesDataGrid.Name = "plan"+type.ToLower()+"DataGrid";
 
 			da_incomes = new SqlCeDataAdapter("", mainForm.cn);
 			ds_incomes = new DataSet();			
 			planincomesDataGrid.TableStyles.Add(IncomesDataGridTableStyle);
 
 			flt="";
-			exFilter=new ExpFilter(mainForm,"Incomes");
+			exFilter=new ExpFilter(mainForm,type);
 			if (mainForm.lastmonth==true)
 			{
 				exFilter.fromCheckBox.Checked=true;
@@ -198,7 +211,7 @@ namespace Homebuh
 				" end as PeriodDesc,Period,days,"+
 				"accounts.account,accounts.cikl as acikl,planincomes.mydate,planincomes.cikl,planincomes.pkcikl,Category.Category,Category.cikl as ccikl,"+
 				"SubCategory.SubCategory,SubCategory.Cikl as scikl,Units.Unit,Units.cikl as ucikl,planincomes.Note,planincomes.Numcurrency,planincomes.Money,planincomes.Quantity "+
-				"from accounts,CategoryIncomes as Category,SubcategoryIncomes as Subcategory,planincomes  left join units on units.cikl=planincomes.unit "+
+				"from accounts,Category"+type+" as Category,Subcategory"+type+" as Subcategory,Plan"+type+" as planincomes  left join units on units.cikl=planincomes.unit "+
 				"where accounts.cikl=planincomes.account and planincomes.numcurrency="+mainForm.selectedCurrency+
 				" and planincomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and  accounts.name="+mainForm.currentUser+
 				" {0} order by planincomes.mydate desc";
@@ -209,7 +222,7 @@ namespace Homebuh
 			// The totals query puts count(*) into the MyDate column and sum(money) into Money, so
 			// the totals row shows the row count under the date heading and the sum under the
 			// amount heading.
-			sumList="select count(*) as MyDate,"+sumList+" from accounts,CategoryIncomes as Category,SubcategoryIncomes as Subcategory,planincomes left join units on units.cikl=planincomes.unit where accounts.cikl=planIncomes.account and planincomes.numcurrency="+mainForm.selectedCurrency+
+			sumList="select count(*) as MyDate,"+sumList+" from accounts,Category"+type+" as Category,Subcategory"+type+" as Subcategory,Plan"+type+" as planincomes left join units on units.cikl=planincomes.unit where accounts.cikl=planIncomes.account and planincomes.numcurrency="+mainForm.selectedCurrency+
 				" and planIncomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and accounts.name="+mainForm.currentUser+" {0} ";
 			applyFilter();
 			planincomesDataGrid.DataSource=ds_incomes.Tables[0];
@@ -283,7 +296,7 @@ namespace Homebuh
 			DialogResult result;
 			int period=0,days=0;
 
-			AddPlanExpenses MyAddPE=new AddPlanExpenses(mainForm,"Incomes");
+			AddPlanExpenses MyAddPE=new AddPlanExpenses(mainForm,type);
 			// The loop repeats while the dialog returns Yes, so several entries can be added in a
 			// row. Cancel leaves without writing, and any other result writes once and then stops.
 			while (true)
@@ -343,19 +356,14 @@ namespace Homebuh
 					}
 				}
 
-				// The stored amount is money × quantity (only when checkBox1 is ticked) minus that
-				// product × discount. For example, 10.00 × 3 with discount 0.1 gives 30 − 3 = 27.
 				// Numbers are formatted with MyCultureInfo, so the SQL text does not depend on the
 				// device's decimal separator.
-				mainForm.InsertValues("PlanIncomes","Active,Period,Days,Account,MyDate,SubCategory,Quantity,Unit,Note,NumCurrency,Money",
+				mainForm.InsertValues("Plan"+type,"Active,Period,Days,Account,MyDate,SubCategory,Quantity,Unit,Note,NumCurrency,Money",
 					"1,"+period+","+days+","+MyAddPE.account.SelectedValue.ToString()+",'"+MyAddPE.mydate.Value.ToString("MM.dd.yyyy")+"',"+
 						MyAddPE.subcategory.SelectedValue.ToString()+","+double.Parse(MyAddPE.quantity.Text).ToString(mainForm.MyCultureInfo)+
 						","+(MyAddPE.unit.SelectedValue==null || MyAddPE.unit.SelectedValue==System.DBNull.Value?"null":MyAddPE.unit.SelectedValue.ToString())+",'"+
 						mainForm.fixStr(MyAddPE.note.Text)+"',"+
-						MyAddPE.currency.SelectedValue.ToString()+","+(double.Parse(MyAddPE.money.Text)*
-						(MyAddPE.checkBox1.Checked==true?double.Parse(MyAddPE.quantity.Text):1.0)-
-						double.Parse(MyAddPE.money.Text)*
-						(MyAddPE.checkBox1.Checked==true?double.Parse(MyAddPE.quantity.Text):1.0)*double.Parse(MyAddPE.discount.Text)).ToString(mainForm.MyCultureInfo));
+						MyAddPE.currency.SelectedValue.ToString()+","+planSum(MyAddPE).ToString(mainForm.MyCultureInfo));
 
 				// запись произведена, проверка на нажатие кнопки добавления
 				if (result!=DialogResult.Yes)
@@ -383,6 +391,16 @@ namespace Homebuh
 			refreshData();
 		}
 
+		/// <summary>
+		/// The amount to store: money × quantity (only when checkBox1 is ticked) minus that product
+		/// × discount percent. For example, 10.00 × 3 with discount 10 gives 30 − 3 = 27.
+		/// </summary>
+		private double planSum(AddPlanExpenses MyAddPE)
+		{
+			double sum=double.Parse(MyAddPE.money.Text)*(MyAddPE.checkBox1.Checked==true?double.Parse(MyAddPE.quantity.Text):1.0);
+			return sum-sum*double.Parse(MyAddPE.discount.Text)/100;
+		}
+
 		private void menuItem2_Click(object sender, System.EventArgs e)
 		{
 			this.DialogResult=DialogResult.OK;
@@ -404,7 +422,7 @@ namespace Homebuh
 			if (dr["Cikl"].ToString()=="")
 				return;
 
-			AddPlanExpenses MyAddPE=new AddPlanExpenses(mainForm,"Incomes");
+			AddPlanExpenses MyAddPE=new AddPlanExpenses(mainForm,type);
 			// заполним данными диалоговое окно
 			MyAddPE.account.SelectedValue=dr["acikl"].ToString();
 			MyAddPE.mydate.Value=Convert.ToDateTime(dr["mydate"]);
@@ -458,7 +476,7 @@ namespace Homebuh
 				{
 					try
 					{
-						mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('Planincomes',"+dr["pkCikl"]+")");
+						mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('Plan"+type+"',"+dr["pkCikl"]+")");
 					}
 					catch
 					{
@@ -501,9 +519,7 @@ namespace Homebuh
 					}
 				}
 
-				// The update writes the amount as entered. Unlike an insert, quantity and discount
-				// are not applied here.
-				mainForm.ExecSQL("update PlanIncomes"+
+				mainForm.ExecSQL("update Plan"+type+
 					" set Period="+period+",Days="+days+
 					",Account="+MyAddPE.account.SelectedValue.ToString()+
 					",MyDate='"+MyAddPE.mydate.Value.ToString("MM.dd.yyyy")+"'"+",Unit="+
@@ -511,7 +527,7 @@ namespace Homebuh
 					MyAddPE.currency.SelectedValue.ToString()+
 					",SubCategory="+MyAddPE.subcategory.SelectedValue.ToString()+
 					",quantity="+double.Parse(MyAddPE.quantity.Text).ToString(mainForm.MyCultureInfo)+
-					",money="+double.Parse(MyAddPE.money.Text).ToString(mainForm.MyCultureInfo)+",note='"+mainForm.fixStr(MyAddPE.note.Text)+
+					",money="+planSum(MyAddPE).ToString(mainForm.MyCultureInfo)+",note='"+mainForm.fixStr(MyAddPE.note.Text)+
 					"' where cikl="+dr["Cikl"].ToString());
 				mainForm.saveColumns(planincomesDataGrid);
 				// Yes means "save and add another": the add flow is opened, and it refreshes the
@@ -557,8 +573,8 @@ namespace Homebuh
 
 			// The pkCikl is copied to DeletedItems before the row is deleted, because it cannot be
 			// read afterwards. Rows without a pkCikl are not logged.
-			mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'PlanIncomes' as TableName,pkCikl from PlanIncomes where not pkCikl is null and Cikl="+dr["Cikl"]);
-			mainForm.ExecSQL("delete from PlanIncomes"+
+			mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'Plan"+type+"' as TableName,pkCikl from Plan"+type+" where not pkCikl is null and Cikl="+dr["Cikl"]);
+			mainForm.ExecSQL("delete from Plan"+type+
 				" where cikl="+dr["Cikl"]);
 			mainForm.saveColumns(planincomesDataGrid);
 			refreshData();

@@ -9,6 +9,7 @@ namespace Homebuh
 		public System.Data.SqlServerCe.SqlCeDataAdapter da_incomes;
 		public System.Data.DataSet ds_incomes;
 		private string query="";
+		private string type;
 		/// <summary>
 		/// Plan keys paired index for index with `newdates`; a MinValue date means the plan is
 		/// deleted on confirmation, any other date becomes its new MyDate.
@@ -44,11 +45,24 @@ namespace Homebuh
 			newdates.CopyTo(temp2, 0);
 			newdates=temp2;
 		}
-		public PlanIncomesEvent(MainForm aForm)
+		public PlanIncomesEvent(MainForm aForm) : this(aForm,"Incomes")
+		{
+		}
+
+		/// <summary>
+		/// aType is "Incomes" or "Expenses": it picks the plan table and the table the due entries
+		/// are booked into. A derived kind takes its caption from its own resources; everything,
+		/// showing the form included, happens here, so the kind must arrive with the constructor.
+		/// </summary>
+		protected PlanIncomesEvent(MainForm aForm, string aType)
 		{
 			mainForm=aForm;
+			type=aType;
 
 			InitializeComponent();
+			new System.ComponentModel.ComponentResourceManager(GetType()).ApplyResources(this, "$this");
+			// The grid name keys the saved column layout, so each kind keeps its own.
+			planincomeseventDataGrid.Name="plan"+type.ToLower()+"eventDataGrid";
 			da_incomes=new System.Data.SqlServerCe.SqlCeDataAdapter("",mainForm.cn);
 			ds_incomes=new System.Data.DataSet();
 
@@ -88,7 +102,7 @@ namespace Homebuh
 								rate=mainForm.SelectSQL("select rate from rate where mycurrency="+k["Numcurrency"].ToString()+" and mydate='"+System.Convert.ToDateTime(k["MyDate"]).ToString("MM.dd.yyyy")+"'").ToString();
 							if(rate=="0")
 								rate="null";
-							mainForm.InsertValues("Incomes", "Account,MyDate,SubCategory,Quantity,Unit,Note,NumCurrency,Money,Rate", k["acikl"].ToString()+",'"+System.Convert.ToDateTime(k["MyDate"]).ToString("MM.dd.yyyy")+"',"+k["scikl"].ToString()+","+System.Convert.ToDouble(k["quantity"]).ToString(mainForm.MyCultureInfo)+","+(k["ucikl"]==System.DBNull.Value?"null":k["ucikl"].ToString())+",'"+mainForm.fixStr(k["Note"].ToString())+"',"+k["Numcurrency"].ToString()+","+System.Convert.ToDouble(k["Money"]).ToString(mainForm.MyCultureInfo)+","+rate);
+							mainForm.InsertValues(type, "Account,MyDate,SubCategory,Quantity,Unit,Note,NumCurrency,Money,Rate", k["acikl"].ToString()+",'"+System.Convert.ToDateTime(k["MyDate"]).ToString("MM.dd.yyyy")+"',"+k["scikl"].ToString()+","+System.Convert.ToDouble(k["quantity"]).ToString(mainForm.MyCultureInfo)+","+(k["ucikl"]==System.DBNull.Value?"null":k["ucikl"].ToString())+",'"+mainForm.fixStr(k["Note"].ToString())+"',"+k["Numcurrency"].ToString()+","+System.Convert.ToDouble(k["Money"]).ToString(mainForm.MyCultureInfo)+","+rate);
 							mainForm.refreshAccounts(k["acikl"].ToString(),k["Numcurrency"].ToString());
 							mainForm.refreshAccountsDetail(k["acikl"].ToString(),System.Convert.ToDateTime(k["MyDate"]).ToString("MM.dd.yyyy"),k["Numcurrency"].ToString());
 						}
@@ -104,23 +118,23 @@ namespace Homebuh
 							{
 								// The pkCikl is logged in DeletedItems before the delete, since
 								// the row is gone afterwards.
-								mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'PlanIncomes' as TableName,pkCikl from PlanIncomes where not pkCikl is null and Cikl="+cikls[i].ToString());
-								mainForm.ExecSQL("delete from PlanIncomes where cikl="+cikls[i].ToString());
+								mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'Plan"+type+"' as TableName,pkCikl from Plan"+type+" where not pkCikl is null and Cikl="+cikls[i].ToString());
+								mainForm.ExecSQL("delete from Plan"+type+" where cikl="+cikls[i].ToString());
 							}
 							else
 							{
-								string pk=mainForm.SelectSQL("select pkcikl from PlanIncomes where cikl="+cikls[i].ToString()).ToString();
+								string pk=mainForm.SelectSQL("select pkcikl from Plan"+type+" where cikl="+cikls[i].ToString()).ToString();
 								// A plan with a pkcikl value is also logged in ModifiedItems; the
 								// insert's failure, for example on a duplicate entry, is ignored.
 								if(pk!="0")
 								{
 									try
 									{
-										mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('planincomes',"+pk+")");
+										mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('plan"+type.ToLower()+"',"+pk+")");
 									}
 									catch{}
 								}
-								mainForm.ExecSQL("update PlanIncomes set MyDate='"+newdates[i].ToString("MM.dd.yyyy")+"' where cikl="+cikls[i].ToString());
+								mainForm.ExecSQL("update Plan"+type+" set MyDate='"+newdates[i].ToString("MM.dd.yyyy")+"' where cikl="+cikls[i].ToString());
 							}
 						}
 						Cursor.Current=Cursors.Default;
@@ -241,7 +255,7 @@ namespace Homebuh
 
 				// Only plans whose date is already past (by at least a minute) for the current
 				// user's accounts in this currency are loaded; the newest come first.
-				query+="accounts.account,accounts.cikl as acikl,planincomes.mydate,planincomes.cikl,planincomes.pkcikl,Category.Category,Category.cikl as ccikl,SubCategory.SubCategory,SubCategory.Cikl as scikl,Units.Unit,Units.cikl as ucikl,planincomes.Note,planincomes.Numcurrency,planincomes.Money,planincomes.Quantity from accounts,CategoryIncomes as Category,SubcategoryIncomes as Subcategory,planincomes left join units on planincomes.unit=units.cikl where accounts.cikl=planincomes.account  and planincomes.numcurrency="+myAccount["Cikl"].ToString()+" and planincomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and  accounts.name="+mainForm.currentUser+" and datediff(minute,planincomes.mydate,GETDATE())>0 order by planincomes.mydate desc";
+				query+="accounts.account,accounts.cikl as acikl,planincomes.mydate,planincomes.cikl,planincomes.pkcikl,Category.Category,Category.cikl as ccikl,SubCategory.SubCategory,SubCategory.Cikl as scikl,Units.Unit,Units.cikl as ucikl,planincomes.Note,planincomes.Numcurrency,planincomes.Money,planincomes.Quantity from accounts,Category"+type+" as Category,Subcategory"+type+" as Subcategory,Plan"+type+" as planincomes left join units on planincomes.unit=units.cikl where accounts.cikl=planincomes.account  and planincomes.numcurrency="+myAccount["Cikl"].ToString()+" and planincomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and  accounts.name="+mainForm.currentUser+" and datediff(minute,planincomes.mydate,GETDATE())>0 order by planincomes.mydate desc";
 
 				da_incomes.SelectCommand.CommandText=query;
 				// Each currency fills a separate table named by its full name; the other handlers
@@ -392,7 +406,7 @@ namespace Homebuh
 			// An empty Cikl marks the totals row, which cannot be edited or deleted.
 			if(row["Cikl"].ToString()=="")
 				return;
-			AddExpenses AddIncomes=new AddExpenses(mainForm,"Incomes");
+			AddExpenses AddIncomes=new AddExpenses(mainForm,type);
 			AddIncomes.menuItem1.Enabled=false;
 			AddIncomes.account.SelectedValue=row["acikl"].ToString();
 			AddIncomes.mydate.Value=System.Convert.ToDateTime(row["mydate"]);
