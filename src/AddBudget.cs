@@ -44,8 +44,9 @@ namespace Homebuh
 			DataSet ds_category=new DataSet();
 			da_category.Fill(ds_category, "Category");
 
-			// The blank row with a null Cikl stands for the whole category.
-			da_subcategory=new SqlCeDataAdapter("select SubCategory,Cikl from Subcategory"+type+" where Category=@cat union select '',null order by SubCategory", mainForm.cn);
+			// The blank row with a null Cikl stands for the whole category; the hidden '' subcategory
+			// every category owns is left out, so that blank means the category with all its parts.
+			da_subcategory=new SqlCeDataAdapter("select SubCategory,Cikl from Subcategory"+type+" where Category=@cat and SubCategory<>'' union select '',null order by SubCategory", mainForm.cn);
 			da_subcategory.SelectCommand.Parameters.AddWithValue("@cat", 0);
 			ds_subcategory=new DataSet();
 			da_subcategory.Fill(ds_subcategory, "SubCategory");
