@@ -195,28 +195,28 @@ namespace Homebuh
 
 		/// <summary>
 		/// Shows the entry dialog until it is cancelled or holds a line that the month does not
-		/// have yet; a line with the same category and subcategory is refused with BudgetExists,
-		/// or with BudgetExistsCur when it is planned in another currency.
+		/// have yet in this currency; a line with the same category and subcategory is refused.
 		/// </summary>
 		private bool showAdd(AddBudget dlg, string cikl)
 		{
 			while (dlg.ShowDialog()==DialogResult.OK)
 			{
 				SqlCeCommand cmd=mainForm.cn.CreateCommand();
-				cmd.CommandText="select NumCurrency from Budget"+type.Substring(0,3)+" where Name=@user and MyYear=@year and MyMonth=@month and Category=@cat and "+
+				cmd.CommandText="select count(*) from Budget"+type.Substring(0,3)+" where Name=@user and NumCurrency=@cur and MyYear=@year and MyMonth=@month and Category=@cat and "+
 					(dlg.subcategory.SelectedValue==DBNull.Value?"Subcategory is null":"Subcategory=@sub")+" and Cikl<>@cikl";
 				cmd.Parameters.AddWithValue("@user", Convert.ToInt32(mainForm.currentUser));
+				cmd.Parameters.AddWithValue("@cur", Convert.ToInt32(mainForm.selectedCurrency));
 				cmd.Parameters.AddWithValue("@year", year);
 				cmd.Parameters.AddWithValue("@month", month);
 				cmd.Parameters.AddWithValue("@cat", dlg.category.SelectedValue);
 				if (dlg.subcategory.SelectedValue!=DBNull.Value)
 					cmd.Parameters.AddWithValue("@sub", dlg.subcategory.SelectedValue);
 				cmd.Parameters.AddWithValue("@cikl", Convert.ToInt32(cikl));
-				object cur=cmd.ExecuteScalar();
+				int found=Convert.ToInt32(cmd.ExecuteScalar());
 				cmd.Dispose();
-				if (cur==null)
+				if (found==0)
 					return true;
-				MessageBox.Show(cur.ToString()==mainForm.selectedCurrency ? Properties.Resources.BudgetExists : Properties.Resources.BudgetExistsCur);
+				MessageBox.Show(Properties.Resources.BudgetExistsCur);
 			}
 			return false;
 		}

@@ -309,7 +309,7 @@ namespace HomeBuh.Tests
 					Ui.Click(b, "menuItem2");
 				});
 				Ui.Click(f, "BudgetExpensesMenuItem");
-				Assert.Equal(new[] { Homebuh.Properties.Resources.MoneyIncorrect, Homebuh.Properties.Resources.BudgetExists, Homebuh.Properties.Resources.DelWarning }, Ui.Messages.ToArray());
+				Assert.Equal(new[] { Homebuh.Properties.Resources.MoneyIncorrect, Homebuh.Properties.Resources.BudgetExistsCur, Homebuh.Properties.Resources.DelWarning }, Ui.Messages.ToArray());
 				Assert.Equal("1", Sql(f, "select count(*) from BudgetExp where MyYear=" + today.Year + " and MyMonth=" + today.Month + " and MoneyPlan=20 and Subcategory is null"));
 				Assert.Equal("0", Sql(f, "select count(*) from BudgetExp where MyMonth=" + last.Month));
 			});
