@@ -593,7 +593,7 @@ namespace Homebuh
 			selectedCurrency=this.defaultCurrency;
 			selectedCurrencyShortName=this.defaultCurrencyShortName;
 			if (selectedCurrency!=null) 
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 			else
 			{
 				selectedCurrency="0";
@@ -1505,7 +1505,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1581,7 +1581,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1657,7 +1657,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1688,7 +1688,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1713,7 +1713,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -1740,7 +1740,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2031,6 +2031,11 @@ namespace Homebuh
 				{
 					grid.TableStyles[0].GridColumnStyles.Add(myReorderedColumns[i]);
 				}
+				// Mono does not bind the columns added to a grid that is already bound
+				if (grid.DataSource!=null && grid.BindingContext!=null)
+					foreach (DataGridColumnStyle dc in grid.TableStyles[0].GridColumnStyles)
+						if (dc.PropertyDescriptor==null)
+							dc.PropertyDescriptor=grid.BindingContext[grid.DataSource,grid.DataMember].GetItemProperties().Find(dc.MappingName,true);
 			}
 		}
 
@@ -2172,7 +2177,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2189,7 +2194,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2206,7 +2211,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
@@ -2223,7 +2228,7 @@ namespace Homebuh
 			if (needRefreshAccounts) RefreshAccounts();
 			if (this.selcurrency.SelectedValue.ToString()!=selectedCurrency)
 			{
-				this.selcurrency.SelectedValue=selectedCurrency;
+				this.selcurrency.SelectedValue=Convert.ToInt32(selectedCurrency);
 				RefreshAccountsDetail();
 			}
 			else
