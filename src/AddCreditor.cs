@@ -375,7 +375,7 @@ namespace Homebuh {
 			button3.Visible = false;
 			
 			//выбираем валюту по умолчанию
-			currency.SelectedValue = mainForm.selectedCurrency;
+			currency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
 			// This handler is empty; the rate is set up by the designer-bound handler when
 			// SelectedValue is assigned above.
 			currency_SelectedValueChanged(null, EventArgs.Empty);
@@ -403,7 +403,7 @@ namespace Homebuh {
 
 		private void button1_Click(object sender, System.EventArgs e) {
 			if (type != "Creditors")	{
-				if (new DebtorsList(mainForm).addNew()) {
+				if (new DebtorsList(mainForm, "Debtors").addNew()) {
 					ds_fio.Clear();
 					da_fio.Fill(ds_fio, "FIO");
 					// The newest entry in the list is taken as the one just added.
@@ -411,7 +411,7 @@ namespace Homebuh {
 						"List where Name="+mainForm.currentUser);
 				}
 			}	else	{
-				if (new CreditorsList(mainForm).addNew()) {
+				if (new DebtorsList(mainForm, "Creditors").addNew()) {
 					ds_fio.Clear();
 					da_fio.Fill(ds_fio, "FIO");
 					credListComboBox.SelectedValue = mainForm.SelectSQL("select max(cikl) from " + type + 
