@@ -96,7 +96,7 @@ namespace Homebuh
                 currency.DataSource = mainForm.ds_currency.Tables[0];
                 // Setting SelectedValue from code may not raise the handler, so it is called
                 // directly on the next line.
-                currency.SelectedValue = mainForm.selectedCurrency;
+                currency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
                 currency_SelectedValueChanged(null, EventArgs.Empty);
                 note.ContextMenu = mainForm.copyMenu;
 
@@ -495,7 +495,7 @@ namespace Homebuh
             // is selected.
             string unit2 = mainForm.SelectSQL("select unit from SubCategory"+type+" where cikl=" + subcategory.SelectedValue.ToString()).ToString();
             if (unit2!="" && unit2!="0")
-                unit.SelectedValue = unit2;
+                unit.SelectedValue = Convert.ToInt32(unit2);
             else
                 unit.SelectedValue = DBNull.Value;
         }

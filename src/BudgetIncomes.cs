@@ -60,7 +60,7 @@ namespace Homebuh
 			selcurrency.DisplayMember="NameFull";
 			selcurrency.ValueMember="Cikl";
 			selcurrency.DataSource = mainForm.ds_currency.Tables[0];
-			selcurrency.SelectedValue=mainForm.selectedCurrency;
+			selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
 			selcurrency.SelectedValueChanged += new System.EventHandler(this.selcurrency_SelectedValueChanged);
 			refreshData();
 			budgetincDataGrid.ContextMenu=mainForm.columsOrderMenu;

@@ -72,7 +72,7 @@ namespace Homebuh
 			selcurrency.ValueMember="Cikl";
 			selcurrency.DataSource = mainForm.ds_currency.Tables[0];
 			// задание начального значения и обработчика событий
-			selcurrency.SelectedValue=mainForm.selectedCurrency;
+			selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
 			// The handler is attached only after SelectedValue is set, so setting the start value
 			// does not trigger a second reload.
 			selcurrency.SelectedValueChanged += new System.EventHandler(this.selcurrency_SelectedValueChanged);
@@ -81,7 +81,7 @@ namespace Homebuh
 			// value. The explicit call then reloads with the currency the combo really shows.
 			if (selcurrency.SelectedValue.ToString() != mainForm.selectedCurrency)
 			{
-				selcurrency.SelectedValue=mainForm.selectedCurrency;
+				selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
 				selcurrency_SelectedValueChanged(null, EventArgs.Empty);
 			}
 			// установка меню на переупорядочение колонок во время работы
@@ -424,14 +424,14 @@ namespace Homebuh
 
 			AddPlanExpenses MyAddPE=new AddPlanExpenses(mainForm,type);
 			// заполним данными диалоговое окно
-			MyAddPE.account.SelectedValue=dr["acikl"].ToString();
+			MyAddPE.account.SelectedValue=dr["acikl"];
 			MyAddPE.mydate.Value=Convert.ToDateTime(dr["mydate"]);
-			MyAddPE.currency.SelectedValue=dr["Numcurrency"].ToString();
-			MyAddPE.category.SelectedValue=dr["ccikl"].ToString();
+			MyAddPE.currency.SelectedValue=dr["Numcurrency"];
+			MyAddPE.category.SelectedValue=dr["ccikl"];
 			// The category change handler is called before the subcategory is set, so the
 			// subcategory list can hold the stored value.
 			MyAddPE.category_SelectedValueChanged(null, EventArgs.Empty);
-			MyAddPE.subcategory.SelectedValue=dr["scikl"].ToString();
+			MyAddPE.subcategory.SelectedValue=dr["scikl"];
 			MyAddPE.quantity.Text=Convert.ToDouble(dr["quantity"]).ToString("0.00");
 			MyAddPE.money.Text=dr["money"].ToString();
 			MyAddPE.note.Text=dr["note"].ToString();

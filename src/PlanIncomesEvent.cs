@@ -408,14 +408,14 @@ namespace Homebuh
 				return;
 			AddExpenses AddIncomes=new AddExpenses(mainForm,type);
 			AddIncomes.menuItem1.Enabled=false;
-			AddIncomes.account.SelectedValue=row["acikl"].ToString();
+			AddIncomes.account.SelectedValue=row["acikl"];
 			AddIncomes.mydate.Value=System.Convert.ToDateTime(row["mydate"]);
-			AddIncomes.currency.SelectedValue=row["Numcurrency"].ToString();
-			AddIncomes.category.SelectedValue=row["ccikl"].ToString();
+			AddIncomes.currency.SelectedValue=row["Numcurrency"];
+			AddIncomes.category.SelectedValue=row["ccikl"];
 			// Category and currency handlers are invoked by hand so the subcategory and unit lists
 			// are filled before their values are set.
 			AddIncomes.category_SelectedValueChanged(null,System.EventArgs.Empty);
-			AddIncomes.subcategory.SelectedValue=row["scikl"].ToString();
+			AddIncomes.subcategory.SelectedValue=row["scikl"];
 			AddIncomes.quantity.Text=Convert.ToDouble(row["quantity"]).ToString("0.00");
 			AddIncomes.money.Text=row["money"].ToString();
 			AddIncomes.note.Text=row["note"].ToString();
