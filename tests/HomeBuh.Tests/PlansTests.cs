@@ -55,7 +55,7 @@ namespace HomeBuh.Tests
 				{
 					Ui.On<AddPlanExpenses>(delegate(AddPlanExpenses a)
 					{
-						a.subcategory.SelectedValue = k[2];
+						a.subcategory.SelectedValue = Convert.ToInt32(k[2]);
 						a.money.Text = "10";
 						a.quantity.Text = "3.00";
 						a.checkBox1.Checked = true;
@@ -191,7 +191,7 @@ namespace HomeBuh.Tests
 					{
 						Assert.False(a.menuItem1.Enabled);
 						a.money.Text = "15";
-						a.subcategory.SelectedValue = k[3];
+						a.subcategory.SelectedValue = Convert.ToInt32(k[3]);
 						Ui.Click(a, "menuItem2");
 					});
 					Ui.Click(e, "changeCatButton");
@@ -271,8 +271,8 @@ namespace HomeBuh.Tests
 					{
 						a.money.Text = "50";
 						Ui.Click(a, "menuItem1");
-						Ui.Click(a, "menuItem2");
 					});
+					Ui.On<AddBudget>(delegate(AddBudget a) { Ui.Click(a, "menuItem2"); });
 					Ui.Click(b, "addCatButton");
 					Assert.Equal(2, t.Rows.Count);
 					Assert.Equal(70.0, t.Rows[0]["Dif"]);
