@@ -142,6 +142,7 @@ namespace Homebuh
 			// category
 			// 
 			resources.ApplyResources(this.category, "category");
+			this.category.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.category.Name = "category";
 			// 
 			// label2
@@ -152,6 +153,7 @@ namespace Homebuh
 			// subcategory
 			// 
 			resources.ApplyResources(this.subcategory, "subcategory");
+			this.subcategory.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.subcategory.Name = "subcategory";
 			// 
 			// label3

@@ -404,6 +404,7 @@ namespace Homebuh
 			// selcurrency
 			// 
 			resources.ApplyResources(this.selcurrency, "selcurrency");
+			this.selcurrency.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.selcurrency.Name = "selcurrency";
 			// 
 			// label2
