@@ -1143,6 +1143,8 @@ namespace Homebuh
 		{
 			Currency newf = new Currency(this);
 			newf.ShowDialog();
+			// Mono leaves the re-read list unselected; the device's combo moves to the first row.
+			if (selcurrency.SelectedIndex==-1) selcurrency.SelectedIndex=0;
 			saveColumns(mainDataGrid);
 			saveColumns(mainDataGridDetail);
 			RefreshAccounts();

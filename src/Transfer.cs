@@ -281,7 +281,8 @@ namespace Homebuh
 					applyFilter();
 				} else 
 				{
-					transferDataGrid.DataSource=ds_transfer.Tables[0];
+					flt="";
+					refreshData();
 				}
 			}
 

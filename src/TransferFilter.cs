@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.Data.SqlServerCe;
 using System.Windows.Forms;
 
 namespace Homebuh
@@ -13,8 +11,6 @@ namespace Homebuh
 	{
 		public System.Windows.Forms.CheckBox accInCheckBox;
 		public System.Windows.Forms.ComboBox accInListComboBox;
-		private SqlCeDataAdapter da_accountsIn;
-		private DataSet ds_accountsIn;
 
 		public System.Windows.Forms.CheckBox accOutCheckBox
 		{
@@ -62,30 +58,16 @@ namespace Homebuh
 		public TransferFilter(MainForm aForm) : base(aForm)
 		{
 			InitializeComponent();
-			// Its own table keeps the destination combo off the source combo's binding position.
-			da_accountsIn = new SqlCeDataAdapter("select Account,Cikl from Accounts where Name=@name order by account", mainForm.cn);
-			ds_accountsIn = new DataSet();
-			accInListComboBox.DisplayMember = "Account";
-			accInListComboBox.ValueMember = "Cikl";
 		}
 
 		/// <summary>
-		/// Reads the destination accounts anew on every show, as the base does for the source.
+		/// The destination accounts are read anew on every show, as the base does for the source.
 		/// </summary>
 		protected override void OnVisibleChanged(EventArgs e)
 		{
 			base.OnVisibleChanged(e);
-			if (!Visible)
-				return;
-			object selected = accInListComboBox.SelectedValue;
-			accInListComboBox.DataSource = null;
-			ds_accountsIn.Clear();
-			da_accountsIn.SelectCommand.Parameters.Clear();
-			da_accountsIn.SelectCommand.Parameters.AddWithValue("@name", mainForm.currentUser);
-			da_accountsIn.Fill(ds_accountsIn, "Accounts");
-			accInListComboBox.DataSource = ds_accountsIn.Tables[0];
-			if (selected != null)
-				accInListComboBox.SelectedValue = selected;
+			if (Visible)
+				reloadList(accInListComboBox, "select Account,Cikl from Accounts where Name=@name order by account", "Account");
 		}
 
 		/// <summary>

@@ -15,13 +15,23 @@ namespace HomeBuh.Tests
 			return f.InsertValues("Accounts", "Account,Note,Name", "'" + name + "',''," + f.currentUser);
 		}
 
-		/// <summary>A second currency, as the currency list would add it.</summary>
+		/// <summary>A second currency, added from the world list through the currency form.</summary>
+		static string AddCur(MainForm f, string listName, string fullName)
+		{
+			Ui.On<Currency>(delegate(Currency c) { Ui.Click(c, "addCatButton"); Ui.Click(c, "menuItem2"); });
+			Ui.On<AddCurrency>(delegate(AddCurrency a)
+			{
+				Pick(a.cuListComboBox, listName);
+				a.NameFull.Text = fullName;
+				Ui.Click(a, "menuItem1");
+			});
+			Ui.Click(f, "CurrMenuItem");
+			return f.ds_currency.Tables[0].Select("NameFull='" + fullName + "'")[0]["Cikl"].ToString();
+		}
+
 		static string Dollar(MainForm f)
 		{
-			string cikl = f.InsertValues("Currency", "NameCurrency,NameFull,CurDefault,NameShort,CurrencyList,NumCurrencyUser,mrate", "'USD','Dollar',0,'$',2,2,1");
-			f.ds_currency.Clear();
-			f.da_currency.Fill(f.ds_currency, "Currency");
-			return cikl;
+			return AddCur(f, "Доллар США", "Dollar");
 		}
 
 		static void Pick(ComboBox c, string text)
@@ -130,7 +140,7 @@ namespace HomeBuh.Tests
 				});
 				Ui.On<TransferFilter>(delegate(TransferFilter d)
 				{
-					Assert.True(d.dateFrom.Enabled);
+					Assert.True(d.fromCheckBox.Checked);
 					Assert.Equal("Bank", d.accOutListComboBox.Text);
 					d.accOutCheckBox.Checked = false;
 					d.accInCheckBox.Checked = true;
@@ -258,9 +268,7 @@ namespace HomeBuh.Tests
 			{
 				MainForm f = App.Start();
 				string usd = Dollar(f);
-				string eur = f.InsertValues("Currency", "NameCurrency,NameFull,CurDefault,NameShort,CurrencyList,NumCurrencyUser,mrate", "'EUR','Euro',0,'E',3,3,1");
-				f.ds_currency.Clear();
-				f.da_currency.Fill(f.ds_currency, "Currency");
+				AddCur(f, "Евро", "Euro");
 				int[] rows = new int[2];
 				Ui.On<Rate>(delegate(Rate r)
 				{
