@@ -209,6 +209,8 @@ namespace Homebuh
 		/// </summary>
 		public void cuListComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
+			// Mono leaves the re-read list unselected; the device's list starts at its first row.
+			if (cuListComboBox.SelectedIndex == -1 && cuListComboBox.Items.Count > 0) cuListComboBox.SelectedIndex = 0;
 			DataRowView drv = cuListComboBox.SelectedItem as DataRowView;
 			if (drv == null) return;
 			NameCurrency.Text = drv["NameCurrency"].ToString();

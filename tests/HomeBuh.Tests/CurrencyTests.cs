@@ -375,6 +375,7 @@ namespace HomeBuh.Tests
 				});
 				Ui.On<AddCurrency>(delegate(AddCurrency a)
 				{
+					Assert.NotEqual("", a.NameShort.Text);
 					Pick(a.cuListComboBox, "Евро");
 					Assert.Equal("Евро", a.NameFull.Text);
 					Assert.Equal("EUR", a.ValId.Text);
