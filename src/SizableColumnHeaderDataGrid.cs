@@ -36,6 +36,14 @@ namespace Homebuh
             set { if (IsHandleCreated) base.CurrentRowIndex = value; }
         }
 
+        /// <summary>
+        /// Mono's DataGrid fails when it loses the focus before it has data (a report grid not yet built).
+        /// </summary>
+        protected override void OnLeave(EventArgs e)
+        {
+            if (ListManager != null) base.OnLeave(e);
+        }
+
         private System.ComponentModel.Container components = null;
         int multiply = 1;
         #endregion
