@@ -323,8 +323,8 @@ namespace Homebuh
 		{
 			if (mainForm.accFilter.ShowDialog() == DialogResult.OK)
 			{
-				// Checked conditions are joined with "and". When none is checked, the grid is
-				// bound to the whole table again.
+				// Checked conditions are joined with "and". When none is checked, the filter is
+				// cleared and the whole table is shown again.
 				if ((mainForm.accFilter.toCheckBox.Checked)||(mainForm.accFilter.fromCheckBox.Checked)||(mainForm.accFilter.accCheckBox.Checked))
 				{
                     flt="";
@@ -344,7 +344,10 @@ namespace Homebuh
 					applyFilter();
 				}
 				else
-					exchangeDataGrid.DataSource=ds_exchange.Tables[0];
+				{
+					flt="";
+					refreshData();
+				}
 			}
 		}
 
@@ -372,7 +375,7 @@ namespace Homebuh
 		private void menuItem4_Click(object sender, System.EventArgs e)
 		{
             if (exchangeDataGrid.CurrentRowIndex<0)return;
-            CurrencyManager cm = (CurrencyManager)this.exchangeDataGrid.BindingContext[ds_exchange.Tables[0]];
+            CurrencyManager cm = (CurrencyManager)this.exchangeDataGrid.BindingContext[exchangeDataGrid.DataSource];
             DataRowView drvw = (DataRowView)cm.Current;
             DataRow dr=drvw.Row;
 
@@ -451,7 +454,7 @@ namespace Homebuh
 
         private void menuItem5_Click(object sender, EventArgs e)
         {
-            CurrencyManager cm = (CurrencyManager)this.exchangeDataGrid.BindingContext[ds_exchange.Tables[0]];
+            CurrencyManager cm = (CurrencyManager)this.exchangeDataGrid.BindingContext[exchangeDataGrid.DataSource];
             DataRowView drvw = (DataRowView)cm.Current;
             DataRow dr=drvw.Row;
 

@@ -263,6 +263,8 @@ namespace Homebuh
 				f.money.Text="";
 				f.note.Text="";
 				f.discount.Text=0.ToString("0.00");
+				// set twice: the first moves the bound list to its first row, the second unselects it
+				f.subcategory.SelectedValue=System.DBNull.Value;
 				f.subcategory.SelectedValue=System.DBNull.Value;
 				f.unit.SelectedValue=System.DBNull.Value;
 				f.quantity.Text=1.0.ToString("0.00");

@@ -144,9 +144,7 @@ namespace Homebuh
 			mainForm.ds_users.Clear();
 			mainForm.da_users.Fill(mainForm.ds_users,"users");
 			InitializeComponent();
-			UsersComboBox.DisplayMember="Name";
-			UsersComboBox.ValueMember="Cikl";
-			UsersComboBox.DataSource=mainForm.ds_users.Tables[0];
+			bindUsers(null);
 			string lastUser = mainForm.GetExist( "Users", "LastUser=1" );
 			if (lastUser != "")
 				UsersComboBox.SelectedValue=Convert.ToInt32(lastUser);
@@ -177,6 +175,7 @@ namespace Homebuh
 				e.Cancel = true;
 				Users users = new Users(mainForm);
 				users.ShowDialog(); 
+				bindUsers(null);
 				return;
 			}
 			if (this.DialogResult==DialogResult.OK&&PassTextBox.Enabled)
@@ -227,8 +226,27 @@ namespace Homebuh
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
+			object selected=UsersComboBox.SelectedValue;
 			Users users = new Users(mainForm);
 			users.ShowDialog(); 
+			bindUsers(selected);
+		}
+
+		/// <summary>
+		/// Binds the list to the users table. Users clears and refills that table, and Mono's bound
+		/// combo then loses its items, so it is bound again after it; selected stays chosen while it
+		/// exists, else the first user.
+		/// </summary>
+		private void bindUsers(object selected)
+		{
+			UsersComboBox.DataSource=null;
+			UsersComboBox.DisplayMember="Name";
+			UsersComboBox.ValueMember="Cikl";
+			UsersComboBox.DataSource=mainForm.ds_users.Tables[0];
+			if (selected!=null)
+				UsersComboBox.SelectedValue=selected;
+			if (UsersComboBox.SelectedValue==null && UsersComboBox.Items.Count>0)
+				UsersComboBox.SelectedIndex=0;
 		}
 
 		private void linkLabel1_Click(object sender, System.EventArgs e)

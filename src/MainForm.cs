@@ -633,6 +633,7 @@ namespace Homebuh
 			GC.Collect();
 			Application.DoEvents();
 
+			if (needRefreshAccounts) RefreshAccounts();
 			RefreshAccountsDetail();
 			AccountsGridStyle.MappingName="Accounts";
 
@@ -2035,7 +2036,16 @@ namespace Homebuh
 				}
 			}
 			// Mono binds the columns of a grid only when its table style is added: columns made
-			//	anew for a grid that is already bound stay empty until the style is added again
+			//	anew for a grid that is already bound stay empty until the style is added again.
+			//	Mono also keeps the edit box of every column the grid has had, shown with the text
+			//	of an old column or fill: all are taken away, and adding the style gives the
+			//	columns their own boxes back, hidden until a cell is edited
+			for (int i=grid.Controls.Count-1;i>=0;i--)
+				if (grid.Controls[i] is DataGridTextBox)
+				{
+					grid.Controls[i].Visible=false;
+					grid.Controls.RemoveAt(i);
+				}
 			DataGridTableStyle ts=grid.TableStyles[0];
 			grid.TableStyles.Remove(ts);
 			grid.TableStyles.Add(ts);
@@ -2265,7 +2275,14 @@ namespace Homebuh
 
 		private void menuItemBuy_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process.Start(Homebuh.Properties.Resources.buy_url, "" );
+			try
+			{
+				System.Diagnostics.Process.Start(Homebuh.Properties.Resources.buy_url, "" );
+			}
+			catch (System.ComponentModel.Win32Exception)
+			{
+				MessageBox.Show(string.Format(Homebuh.Properties.Resources.BuyNoBrowser, Homebuh.Properties.Resources.buy_url));
+			}
 		}
 
 		protected override void Dispose( bool disposing )

@@ -122,6 +122,12 @@ namespace Homebuh.Properties
             }
         }
         
+        internal static string BuyNoBrowser {
+            get {
+                return ResourceManager.GetString("BuyNoBrowser", resourceCulture);
+            }
+        }
+        
         internal static string CancelWarningExpenses {
             get {
                 return ResourceManager.GetString("CancelWarningExpenses", resourceCulture);

@@ -134,6 +134,27 @@ namespace HomeBuh.Tests
 		}
 
 		[Fact]
+		public void NoEditBoxWithAnOldValueStaysShownOnTheAccountsGrid()
+		{
+			App.Run(delegate
+			{
+				string cur1, cur2;
+				MainForm f = Start(out cur1, out cur2);
+				AddAccount(f, "Cash", "1000", day1);
+				AddAccount(f, "Card", "300", day1);
+				AddAccount(f, "Spare", "20", day1);
+				Grid(f).CurrentRowIndex = 0;
+				Ui.On<AddAccount>(delegate(AddAccount a) { Fill(a, "Card Visa", "", "350", day1); Ui.Click(a, "menuItem1"); });
+				Ui.Click(f, "changeCatButton");
+				Grid(f).CurrentRowIndex = 2;
+				Ui.Click(f, "delCatButton");
+				Assert.Equal(2, f.ds_accounts.Tables["Accounts"].Rows.Count - 1);
+				foreach (Control c in Grid(f).Controls)
+					Assert.False(c is TextBox && c.Visible, "an edit box shows '" + c.Text + "'");
+			});
+		}
+
+		[Fact]
 		public void AddAccountChecksNameDuplicateAndAmounts()
 		{
 			App.Run(delegate

@@ -262,6 +262,54 @@ namespace HomeBuh.Tests
 		}
 
 		[Fact]
+		public void ExchangeFilterDeletesTheShownRowAndOnceClearedShowsAllRowsAfterAnAdd()
+		{
+			App.Run(delegate
+			{
+				MainForm f = App.Start();
+				string bank = Account(f, "Bank");
+				string rub = f.defaultCurrency, usd = Dollar(f);
+				foreach (string day in new string[] { "04.02.2024", "04.12.2024" })
+					f.InsertValues("Exchange", "Account,MyDate,note,NumCurrencyIn,NumCurrencyOut,MoneyIn,MoneyOut",
+						bank + ",'" + day + "','" + day + "'," + usd + "," + rub + ",1,90");
+				int[] rows = new int[3];
+				Ui.On<Exchange>(delegate(Exchange x)
+				{
+					object grid = Ui.Get<object>(x, "exchangeDataGrid");
+					Ui.Click(x, "menuItem2");
+					rows[0] = Rows(grid);
+					((DataGrid)grid).CurrentRowIndex = 0;
+					Ui.Click(x, "delCatButton");
+					Ui.Click(x, "menuItem2");
+					rows[1] = Rows(grid);
+					Ui.Click(x, "addCatButton");
+					rows[2] = Rows(grid);
+					Ui.Click(x, "menuItem1");
+				});
+				Ui.On<AccFilter>(delegate(AccFilter d)
+				{
+					d.fromCheckBox.Checked = true;
+					d.dateFrom.Value = new DateTime(2024, 4, 5);
+					Ui.Click(d, "menuItem1");
+				});
+				Ui.On<AccFilter>(delegate(AccFilter d) { d.fromCheckBox.Checked = false; Ui.Click(d, "menuItem1"); });
+				Ui.On<AddExchange>(delegate(AddExchange d)
+				{
+					d.mydate.Value = new DateTime(2024, 4, 1);
+					Pick(d.account, "Bank");
+					Pick(d.curOut, "Рубль");
+					d.moneyOut.Text = "90";
+					Pick(d.curIn, "Dollar");
+					d.moneyIn.Text = "1";
+					Ui.Click(d, "menuItem1");
+				});
+				Ui.Click(f, "MoneyExMenuItem");
+				Assert.Equal(new int[] { 1, 1, 2 }, rows);
+				Assert.Equal("04.02.2024", f.SelectSQL("select note from Exchange where note<>''"));
+			});
+		}
+
+		[Fact]
 		public void RatesOfAllOtherCurrenciesAreAddedChangedAndDeletedForADate()
 		{
 			App.Run(delegate

@@ -105,6 +105,16 @@ namespace HomeBuh.Tests
 			return current;
 		}
 
+		/// <summary>The program started again on its database, the user logged in automatically.</summary>
+		public static MainForm Restart()
+		{
+			current.cn.Close();
+			current.Dispose();
+			Options(true);
+			current = new MainForm(Program.Arguments());
+			return current;
+		}
+
 		/// <summary>
 		/// The options back at their defaults and no registration key. Mono caches registry keys,
 		/// so the values are set back rather than the keys deleted.

@@ -12,11 +12,15 @@ namespace HomeBuh.Tests
 	{
 		private static readonly string sep = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
-		/// <summary>An account, and a category with a subcategory (remembering unit "kg") of the kind.</summary>
+		/// <summary>
+		/// An account, and a category with its unnamed row (as CategoryEx adds it) and a subcategory
+		/// (remembering unit "kg") of the kind.
+		/// </summary>
 		private static string[] Setup(MainForm f, string kind)
 		{
 			string acc = f.InsertValues("Accounts", "Account,Name", "'Cash'," + f.currentUser);
 			string cat = f.InsertValues("Category" + kind, "Name,Category", f.currentUser + ",'Food'");
+			f.InsertValues("Subcategory" + kind, "Category,Subcategory", cat + ",''");
 			string unit = f.InsertValues("Units", "Name,Unit", f.currentUser + ",'kg'");
 			string sub = f.InsertValues("Subcategory" + kind, "Category,Subcategory,Unit", cat + ",'Bread'," + unit);
 			return new string[] { acc, cat, sub, unit };
@@ -58,6 +62,10 @@ namespace HomeBuh.Tests
 						Assert.Equal(s[0], d.account.SelectedValue.ToString());
 						Assert.Equal(new DateTime(2024, 3, 5), d.mydate.Value.Date);
 						Assert.Equal("", d.money.Text);
+						Assert.Null(d.subcategory.SelectedValue);
+						d.money.Text = "5";
+						Ui.Click(d, "menuItem1");
+						Assert.Equal(Homebuh.Properties.Resources.SubcategoryIncorrect, Ui.Messages[Ui.Messages.Count - 1]);
 						d.subcategory.SelectedValue = Convert.ToInt32(s[2]);
 						d.money.Text = "5";
 						Ui.Click(d, "menuItem1");
@@ -86,7 +94,7 @@ namespace HomeBuh.Tests
 					Ui.Click(l, "delCatButton");
 					Assert.Equal(3, Rows(l).Rows.Count);
 					Ui.Click(l, "delCatButton");
-					Assert.Equal(2, Ui.Messages.Count);
+					Assert.Equal(3, Ui.Messages.Count);
 					Assert.Equal(2, Rows(l).Rows.Count);
 					Assert.Equal(22.5, Balance(f, "Expenses", s[0]));
 					Ui.Click(l, "menuItem2");

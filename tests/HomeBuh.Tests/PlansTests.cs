@@ -156,12 +156,14 @@ namespace HomeBuh.Tests
 				string[] k = Setup(f, "Expenses");
 				Plan(f, "Expenses", k, 7, 0, today.AddDays(-15), "weekly");
 				Plan(f, "Expenses", k, 0, 0, today.AddDays(-1), "once");
+				string cur = Sql(f, "select NameFull from Currency where CurDefault=1");
 				Ui.On<PlanExpensesEvent>(delegate(PlanExpensesEvent e)
 				{
-					Assert.Equal(5, Ui.Get<DataSet>(e, "ds_incomes").Tables[Sql(f, "select NameFull from Currency where CurDefault=1")].Rows.Count);
+					Assert.Equal(5, Ui.Get<DataSet>(e, "ds_incomes").Tables[cur].Rows.Count);
 					Ui.Click(e, "menuItem1");
 				});
-				ChangeUser(f);
+				f = App.Restart();
+				Assert.Equal(-40.0, Convert.ToDouble(f.ds_accounts.Tables["Accounts"].Select("Account='Cash'")[0]["dif" + f.defaultCurrency]));
 				Assert.Equal("3", Sql(f, "select count(*) from Expenses where Note='weekly'"));
 				Assert.Equal("1", Sql(f, "select count(*) from Expenses where Note='once'"));
 				Assert.Equal("40", Sql(f, "select sum(Money) from Expenses"));

@@ -152,6 +152,10 @@ namespace HomeBuh.Tests
 				Ui.Click(f, "menuItem15");
 				Assert.Equal(0, f.isregged);
 				Assert.Contains(Ui.Get<MenuItem>(f, "menuItemBuy"), Ui.Get<MenuItem>(f, "menuItem9").MenuItems.Cast<MenuItem>());
+				// no browser here: Buy names the purchase page, and the program goes on
+				Ui.Click(f, "menuItemBuy");
+				Assert.False(f.IsDisposed);
+				Assert.Contains(Homebuh.Properties.Resources.buy_url, Ui.Messages.Last());
 			});
 		}
 	}

@@ -33,5 +33,32 @@ namespace HomeBuh.Tests
 				}
 			});
 		}
+
+		[Fact]
+		public void AUserAddedFromTheLogInIsListedWithTheOthersAndLogsInAtOnce()
+		{
+			App.Run(delegate
+			{
+				MainForm f = App.Start();
+				int listed = 0;
+				Ui.On<LoginForm>(delegate(LoginForm l)
+				{
+					Ui.On<Users>(delegate(Users u)
+					{
+						Ui.On<AddUser>(delegate(AddUser a) { a.username.Text = "Cy"; Ui.Click(a, "menuItem1"); });
+						Ui.Click(u, "button1");
+						Ui.Click(u, "menuItem4");
+					});
+					Ui.Click(l, "menuItem1");
+					ComboBox users = Ui.Get<ComboBox>(l, "UsersComboBox");
+					listed = users.Items.Count;
+					users.SelectedIndex = users.FindStringExact("Cy");
+					Ui.Click(l, "menuItem3");
+				});
+				Ui.Click(f, "NameMenuItem");
+				Assert.Equal(2, listed);
+				Assert.Equal(f.SelectSQL("select Cikl from Users where Name='Cy'").ToString(), f.currentUser);
+			});
+		}
 	}
 }
