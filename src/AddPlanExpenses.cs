@@ -111,6 +111,8 @@ namespace Homebuh
         /// </summary>
         private void menuItem1_Click(object sender, EventArgs e)
         {
+            // Mono's ShowDialog keeps the result of the dialog's last showing (Yes after Save+new)
+            DialogResult = DialogResult.None;
             menuItem2_Click(sender, e);
             if (DialogResult == DialogResult.Yes)
                 DialogResult = DialogResult.OK;

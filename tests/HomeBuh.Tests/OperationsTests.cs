@@ -66,6 +66,7 @@ namespace HomeBuh.Tests
 						d.money.Text = "5";
 						Ui.Click(d, "menuItem1");
 						Assert.Equal(Homebuh.Properties.Resources.SubcategoryIncorrect, Ui.Messages[Ui.Messages.Count - 1]);
+						Assert.Equal(DialogResult.None, d.DialogResult);
 						d.subcategory.SelectedValue = Convert.ToInt32(s[2]);
 						d.money.Text = "5";
 						Ui.Click(d, "menuItem1");
