@@ -521,6 +521,7 @@ namespace Homebuh {
 				// The owed balance is the amount plus the schedule's total sum, as the code adds
 				// both.
 				myrest += payTableF.totalsum;
+				payTableF.Dispose();
 			}	else	{
 				if (double.Parse(percent.Text) > 0 )	{
 					// The first percent kind applies the rate once to the whole amount: 1000 at 5
@@ -562,6 +563,7 @@ namespace Homebuh {
 			payTableF.reCalc();
 			
 			payTableF.ShowDialog();
+			payTableF.Dispose();
 		}
 
 		private void backButton_Click(object sender, System.EventArgs e) {
@@ -654,7 +656,7 @@ namespace Homebuh {
 				// shown in red to mark it as taken from another date.
 				if (aa == "0")	{
 					aa = mainForm.SelectSQL("select rate from rate where mycurrency="+
-						currency.SelectedValue.ToString()+" and mydate<='"+mydate.Value.ToString("MM.dd.yyyy")+"'").ToString();
+						currency.SelectedValue.ToString()+" and mydate<='"+mydate.Value.ToString("MM.dd.yyyy")+"' order by mydate desc").ToString();
 					if (aa != "0")	{
 						rate.ForeColor = System.Drawing.Color.Red;
 						rate.Text = aa;

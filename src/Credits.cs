@@ -1012,12 +1012,22 @@ namespace Homebuh
                 // Total is written from the dialog's myrest.
                 mainForm.ExecSQL("update Debtors set Account=" + ff.account.SelectedValue.ToString() + ",DebtorsList=" + ff.credListComboBox.SelectedValue.ToString() + ",MyDate='" + ff.mydate.Value.ToString("MM.dd.yyyy") + "',NumCurrency=" + ff.currency.SelectedValue.ToString() + ",rate=" + double.Parse(ff.rate.Text).ToString(mainForm.MyCultureInfo) + ",money=" + double.Parse(ff.money.Text).ToString(mainForm.MyCultureInfo) + ",total=" + rs.ToString(mainForm.MyCultureInfo) + ",debtpercent=" + double.Parse(ff.percent.Text).ToString(mainForm.MyCultureInfo) + ",percentperiod=" + double.Parse(ff.percentPeriod.Text).ToString(mainForm.MyCultureInfo) + ",percentstr=" + ff.percentStrComboBox.SelectedIndex.ToString() + ",percentperiodstr=" + ff.percentPeriodStrComboBox.SelectedIndex.ToString() + ",debttypeann=" + (ff.samepart.Checked ? "1" : "0") + ",debtstatus=" + (ff.state.Checked ? "1" : "0") + (ff.state.Checked != Convert.ToBoolean(curRow["debtstatus"]) ? (ff.state.Checked ? ",DateClose='" + DateTime.Now.ToString("MM.dd.yyyy") + "'" : ",DateClose=null") : "") + ",note='" + mainForm.fixStr(ff.note.Text) + "' where cikl=" + curRow["Cikl"].ToString());
                 // When the debt moves to another account, the old account is recalculated as well,
-                // on the old date. When only the date changes, the old date is recalculated for
+                // on the old date, and both accounts on the dates of its repayments, which move
+                // with it. When only the date changes, the old date is recalculated for
                 // the same account.
                 if (ff.account.SelectedValue.ToString() != curRow["acikl"].ToString())
                 {
                     mainForm.refreshAccounts(curRow["acikl"].ToString(), ff.currency.SelectedValue.ToString());
                     mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(curRow["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
+                    SqlCeDataAdapter backDates = new SqlCeDataAdapter("select mydate from DebtorsBack where cikldebt=@cikl", mainForm.cn);
+                    backDates.SelectCommand.Parameters.AddWithValue("@cikl", Convert.ToInt32(curRow["Cikl"]));
+                    DataTable backs = new DataTable();
+                    backDates.Fill(backs);
+                    foreach (DataRow b in backs.Rows)
+                    {
+                        mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
+                        mainForm.refreshAccountsDetail(ff.account.SelectedValue.ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
+                    }
                 }
                 else
                 {
@@ -1140,6 +1150,15 @@ namespace Homebuh
                 {
                     mainForm.refreshAccounts(curRow["acikl"].ToString(), ff.currency.SelectedValue.ToString());
                     mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(curRow["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
+                    SqlCeDataAdapter backDates = new SqlCeDataAdapter("select mydate from CreditorsBack where ciklcred=@cikl", mainForm.cn);
+                    backDates.SelectCommand.Parameters.AddWithValue("@cikl", Convert.ToInt32(curRow["Cikl"]));
+                    DataTable backs = new DataTable();
+                    backDates.Fill(backs);
+                    foreach (DataRow b in backs.Rows)
+                    {
+                        mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
+                        mainForm.refreshAccountsDetail(ff.account.SelectedValue.ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
+                    }
                 }
                 else
                 {

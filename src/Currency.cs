@@ -357,7 +357,7 @@ namespace Homebuh {
 
 				}
 				// Если изменился порядковый номер, отдаем старый номер валюте, занимавшей новый
-				if (addForm.numUser.Value != Convert.ToInt16(dr["NumCurrencyUser"])) {
+				if (dr["NumCurrencyUser"] != System.DBNull.Value && addForm.numUser.Value != Convert.ToInt16(dr["NumCurrencyUser"])) {
 					this.mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) select 'Currency',pkcikl from currency where not pkcikl is null and NumCurrencyUser=" + addForm.numUser.Value);
 					this.mainForm.ExecSQL("update Currency set NumCurrencyUser=" + dr["NumCurrencyUser"].ToString() +" where NumCurrencyUser=" + addForm.numUser.Value);
 				}
@@ -421,6 +421,7 @@ namespace Homebuh {
 					this.mainForm.ExecSQL("update Currency set CurDefault=0");
 					this.mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) select 'Currency',pkcikl from currency where not pkcikl is null and cikl="+this.mainForm.defaultCurrency);
                     this.mainForm.defaultCurrencyShortName = addForm.NameShort.Text;
+                    this.mainForm.defaultCurrencyFullName = addForm.NameFull.Text;
 				}
 
 				// If a position other than the last was chosen, the currency already holding it
@@ -482,12 +483,14 @@ namespace Homebuh {
 		{
             Exchange exchangeForm = new Exchange(this.mainForm);
 			exchangeForm.ShowDialog();
+			exchangeForm.Dispose();
 		}
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
             Rate rateForm = new Rate(this.mainForm);
 			rateForm.ShowDialog();
+			rateForm.Dispose();
         }
 
         private void Currency_Closing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -193,7 +193,11 @@ namespace Homebuh
 
             // With fewer than two currencies there is no pair to exchange between, so the grid is
             // left unchanged.
-            if (dvCurrency.Count<2) return;
+            if (dvCurrency.Count<2)
+            {
+                Cursor.Current = Cursors.Default;
+                return;
+            }
 
             string u="";
             
@@ -454,6 +458,7 @@ namespace Homebuh
 
         private void menuItem5_Click(object sender, EventArgs e)
         {
+            if (exchangeDataGrid.CurrentRowIndex<0)return;
             CurrencyManager cm = (CurrencyManager)this.exchangeDataGrid.BindingContext[exchangeDataGrid.DataSource];
             DataRowView drvw = (DataRowView)cm.Current;
             DataRow dr=drvw.Row;

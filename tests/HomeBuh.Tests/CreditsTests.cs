@@ -129,6 +129,7 @@ namespace HomeBuh.Tests
 			{
 				MainForm f = App.Start();
 				string acc = Account(f, "Cash");
+				string card = Account(f, "Card");
 				string bank = Person(f, "Creditors", "Bank");
 				OpenCredits(f, 1, delegate(Credits c)
 				{
@@ -144,6 +145,7 @@ namespace HomeBuh.Tests
 					Ui.On<AddCreditor>(delegate(AddCreditor a)
 					{
 						Assert.Equal(500, Num(a.total.Text));
+						a.account.SelectedValue = Convert.ToInt32(card);
 						a.money.Text = "3000";
 						a.state.Checked = true;
 						Ui.Click(a, "menuItem1");
@@ -155,7 +157,13 @@ namespace HomeBuh.Tests
 					Assert.True(Convert.ToBoolean(row["DebtStatus"]));
 					Assert.Equal(DateTime.Today, Convert.ToDateTime(row["DateClose"]));
 				});
-				Assert.Equal(1000 + 3000 - 500, Balance(f, acc));
+				// The credit moved to Card with its repayment.
+				Assert.Equal(1000, Balance(f, acc));
+				Assert.Equal(1000 + 3000 - 500, Balance(f, card));
+				DataTable days = Ui.Get<DataSet>(f, "ds_accountsdetail").Tables[0];
+				string april = "MyDate=#" + March.AddMonths(1).ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "# and cikl=";
+				Assert.Empty(days.Select(april + acc));
+				Assert.Equal(500, Num(days.Select(april + card)[0]["ex"]));
 			});
 		}
 

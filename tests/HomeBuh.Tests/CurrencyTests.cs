@@ -404,6 +404,27 @@ namespace HomeBuh.Tests
 		}
 
 		[Fact]
+		public void ACurrencyWithNoPositionNumberIsChanged()
+		{
+			App.Run(delegate
+			{
+				MainForm f = App.Start();
+				f.ExecSQL("update Currency set NumCurrencyUser=null");
+				f.ds_currency.Clear();
+				f.da_currency.Fill(f.ds_currency, "Currency");
+				Ui.On<Currency>(delegate(Currency c) { Ui.Click(c, "changeCatButton"); Ui.Click(c, "menuItem2"); });
+				Ui.On<AddCurrency>(delegate(AddCurrency a)
+				{
+					a.NameFull.Text = "Rouble";
+					Ui.Click(a, "menuItem1");
+				});
+				Ui.Click(f, "CurrMenuItem");
+				Assert.Equal("Rouble", f.SelectSQL("select NameFull from Currency").ToString());
+				Assert.Equal("1", f.SelectSQL("select NumCurrencyUser from Currency").ToString());
+			});
+		}
+
+		[Fact]
 		public void CurrencyIsAddedFromTheWorldListMadeDefaultChangedAndDeleted()
 		{
 			App.Run(delegate
