@@ -1474,7 +1474,7 @@ namespace Homebuh
 						if (Convert.ToDouble(dr2["StartBalans"])!=sb || Convert.ToDateTime(dr2["mydate"]).ToString("MM.dd.yyyy")!=dtold.ToString("MM.dd.yyyy"))
 							refreshAccountsDetail(acc,dtold.ToString("MM.dd.yyyy"),((object)dr2["ccikl"]).ToString());
 					}
-					if (double.Parse(((object)dr2["StartBalans"]).ToString())>0)
+					if (double.Parse(((object)dr2["StartBalans"]).ToString())!=0)
 					{
 						// обновление аккаунта базы после изменения строки
 						refreshAccountsDetail(acc,((DateTime)((object)dr2["mydate"])).ToString("MM.dd.yyyy"),((object)dr2["ccikl"]).ToString());

@@ -115,7 +115,7 @@ namespace Homebuh
             try
             {
                 // The shared connection is closed first because Compact needs the database file
-                // free; it is reopened only after the file swap succeeds.
+                // free; it is reopened in finally, whether or not the file swap succeeds.
                 mainForm.cn.Close();
                 // Compact writes a new, defragmented copy to the .tmp file and leaves the source
                 // untouched, so the original survives if this throws.
@@ -127,7 +127,6 @@ namespace Homebuh
                 // caught by the SqlCeException handler.
                 System.IO.File.Delete(srcFile);
                 System.IO.File.Move(trgFile, srcFile);
-                mainForm.cn.Open();
                 MessageBox.Show(Homebuh.Properties.Resources.PackOK);
             }
             catch (SqlCeException sqlexc)
@@ -139,6 +138,7 @@ namespace Homebuh
                 // Dispose is called a second time here so the engine is released even when Compact
                 // throws.
                 en.Dispose();
+                mainForm.cn.Open();
             }
             Cursor.Current = Cursors.Default;
 
@@ -174,7 +174,6 @@ namespace Homebuh
                     ";SSCE:Database Password=" + mainForm.dbpass + ";encryption mode=platform default;SSCE:Encrypt Database=True" +
                     ";Persist Security Info=False;");
                 en.Dispose();
-                mainForm.cn.Open();
              }
             catch (SqlCeException sqlexc)
             {
@@ -183,6 +182,7 @@ namespace Homebuh
             finally
             {
                 en.Dispose();
+                mainForm.cn.Open();
                 // The grid's column layout is saved before refreshData rebuilds the rows, and this
                 // happens whether or not the backup succeeded.
                 mainForm.saveColumns(backupDataGrid);
@@ -239,12 +239,17 @@ namespace Homebuh
                 Cursor.Current = Cursors.Default;
                 return;
             }
-            // The live database is closed, deleted and replaced by a plain copy of the chosen
-            // backup. A failure between Delete and Copy leaves no database and is not caught.
+            // The live database is closed and overwritten by a plain copy of the chosen backup. A
+            // failed copy leaves it as it was, open again, and is not caught.
             mainForm.cn.Close();
-            System.IO.File.Delete(trgFile);
-            System.IO.File.Copy(backuppath + "\\" + dr["BackupName"].ToString(), trgFile);
-            mainForm.cn.Open();
+            try
+            {
+                System.IO.File.Copy(backuppath + "\\" + dr["BackupName"].ToString(), trgFile, true);
+            }
+            finally
+            {
+                mainForm.cn.Open();
+            }
             mainForm.saveColumns(backupDataGrid);
             refreshData();
             // Account views in the main form are reloaded so they show the restored data rather

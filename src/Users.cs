@@ -224,6 +224,7 @@ namespace Homebuh
 
 		private void button2_Click(object sender, System.EventArgs e)
 		{
+			if (mainForm.ds_users.Tables[0].Rows.Count<=0) return;
 			CurrencyManager cm;
 			cm = (CurrencyManager)this.UsersDataGrid.BindingContext[mainForm.ds_users.Tables[0]];
 			DataRowView dr  = (DataRowView)cm.Current;
@@ -268,6 +269,7 @@ namespace Homebuh
 
 		private void button3_Click(object sender, System.EventArgs e)
 		{
+			if (mainForm.ds_users.Tables[0].Rows.Count<=0) return;
 			CurrencyManager cm;
 			cm = (CurrencyManager)this.UsersDataGrid.BindingContext[mainForm.ds_users.Tables[0]];
 			DataRowView dr  = (DataRowView)cm.Current;
@@ -355,6 +357,7 @@ namespace Homebuh
 
 		private void linkLabel2_Click_1(object sender, System.EventArgs e)
 		{
+			if (mainForm.ds_users.Tables[0].Rows.Count<=0) return;
 			CurrencyManager cm;
 			cm = (CurrencyManager)this.UsersDataGrid.BindingContext[mainForm.ds_users.Tables[0]];
 			DataRowView dr  = (DataRowView)cm.Current;
@@ -369,6 +372,7 @@ namespace Homebuh
 			f.question.Text = myrow["RemindQuestion"].ToString();
 			f.answeris = myrow["RemindAnswer"].ToString();
 			if (f.ShowDialog()==DialogResult.OK) MessageBox.Show(Homebuh.Properties.Resources.Password+myrow["Password"].ToString());
+			f.Dispose();
 		}
 
 	}

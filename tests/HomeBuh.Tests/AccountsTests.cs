@@ -117,6 +117,12 @@ namespace HomeBuh.Tests
 				Assert.Equal(150.0, Convert.ToDouble(Row(f, acc)["sb" + cur1]));
 				Assert.Equal(0.0, Convert.ToDouble(Row(f, acc)["sb" + cur2]));
 
+				// a negative balance moved to another day counts on that day
+				Ui.On<AddAccount>(delegate(AddAccount a) { Fill(a, "Purse", "wallet", "-50", day2); Ui.Click(a, "menuItem1"); });
+				Ui.Click(f, "changeCatButton");
+				Assert.Equal(-50.0, Convert.ToDouble(f.SelectSQL("select Incomes from AccountsDetailTemp where Account=" + acc + " and Currency=" + cur1 +
+					" and MyDate='" + day2.ToString("MM.dd.yyyy") + "'")));
+
 				Exchange(f, acc, day2, cur1, 30, cur2, 10);
 
 				// the second confirmation answered No keeps everything

@@ -49,16 +49,51 @@ namespace HomeBuh.Tests
 		}
 
 		[Fact]
+		public void FailedBackupAndRestoreKeepTheDatabaseAndTheConnection()
+		{
+			App.Run(delegate
+			{
+				if (Directory.Exists(backups))
+					Directory.Delete(backups, true);
+				MainForm f = App.Start();
+				Account(f, "Cash");
+				// a backup of the same second is there already
+				Directory.CreateDirectory(backups);
+				for (int i = 0; i < 3; i++)
+					File.WriteAllText(Path.Combine(backups, DateTime.Now.AddSeconds(i).ToString("ddMMyy_HHmmss") + ".bak"), "");
+				Ui.On<Options>(delegate(Options o)
+				{
+					Ui.Click(o, "button1");
+					Assert.Equal("Cash", f.SelectSQL("select Account from Accounts").ToString());
+					// the chosen backup is removed after the list was shown
+					Directory.Delete(backups, true);
+					Assert.ThrowsAny<Exception>(delegate { Ui.Click(o, "button2"); });
+					Ui.Click(o, "menuItem1");
+				});
+				Ui.Click(f, "menuItem32");
+				Assert.Single(Ui.Messages.Where(m => m.Contains("already exists")));
+				Assert.Equal("Cash", f.SelectSQL("select Account from Accounts").ToString());
+			});
+		}
+
+		[Fact]
 		public void CompactKeepsTheDataAndTheConnection()
 		{
 			App.Run(delegate
 			{
 				MainForm f = App.Start();
 				Account(f, "Cash");
+				// a failed compaction (its temporary file is there) keeps the connection
+				string tmp = Path.Combine(Program.AppDirectory, "homebuh.sdf.tmp");
+				File.WriteAllText(tmp, "");
+				Ui.Click(f, "menuItem33");
+				File.Delete(tmp);
+				Assert.Equal("Cash", f.SelectSQL("select Account from Accounts").ToString());
+				Ui.Messages.Clear();
 				Ui.Click(f, "menuItem33");
 				Assert.Equal(new[] { Homebuh.Properties.Resources.PackOK }, Ui.Messages);
 				Assert.Equal("Cash", f.SelectSQL("select Account from Accounts").ToString());
-				Assert.False(File.Exists(Path.Combine(Program.AppDirectory, "homebuh.sdf.tmp")));
+				Assert.False(File.Exists(tmp));
 			});
 		}
 

@@ -13,6 +13,15 @@ namespace HomeBuh.Tests
 			App.Run(delegate
 			{
 				App.Fresh();
+				Ui.On<LoginForm>(delegate(LoginForm l) { Ui.Click(l, "menuItem3"); });
+				// the list is empty yet: edit, delete and the reminder do nothing
+				Ui.On<Users>(delegate(Users u)
+				{
+					Ui.Click(u, "button2");
+					Ui.Click(u, "button3");
+					Ui.Click(u, "linkLabel2");
+					Ui.Click(u, "menuItem4");
+				});
 				App.QueueNewUserLogIn("Ann");
 				MainForm f = new MainForm(Program.Arguments());
 				try
