@@ -193,13 +193,15 @@ namespace Homebuh
 
             // The grid's back brush must be a SolidBrush. Any colour other than white counts as a
             // selected cell.
-            selected = (sbc.ToArgb() != (new System.Drawing.SolidBrush(Color.White)).Color.ToArgb());
+            selected = (sbc.ToArgb() != Color.White.ToArgb());
 
             // When Footer is true, the last row is painted as a footer in Yellow raised by 100 per
             // channel and clamped, so (255, 255, 0) becomes (255, 255, 100).
             Brush brush = selected ? backBrush : ((source.Count - 1 == rowNum && _footer) ? new System.Drawing.SolidBrush(Color.FromArgb(Color.Yellow.R + 100 > 255 ? 255 : Color.Yellow.R + 100, Color.Yellow.G + 100 > 255 ? 255 : Color.Yellow.G + 100 , Color.Yellow.B + 100 > 255 ? 255 : Color.Yellow.B + 100)) : e.BackBrush);
 
             DrawBackground(g, bounds, rowNum, brush, selected);
+            if (brush != backBrush && brush != e.BackBrush)
+                brush.Dispose();
             // Leaves a 2-pixel margin on each side between the text and the cell edge.
             bounds.Inflate(-2, -2);
 
@@ -207,7 +209,7 @@ namespace Homebuh
 
             object dataVal = this.PropertyDescriptor.GetValue(source.List[rowNum]);
 
-            if (dataVal.GetType() == Type.GetType("System.DateTime"))
+            if (dataVal != null && dataVal.GetType() == Type.GetType("System.DateTime"))
             {
 
                 try
@@ -224,7 +226,10 @@ namespace Homebuh
 
             // In a selected footer cell the text is drawn in the same pale yellow as the footer.
             // Other selected cells use the grid's fore brush.
-            g.DrawString(FormatText(dataVal), myFont, selected ? ((source.Count - 1 == rowNum && _footer)  ? new System.Drawing.SolidBrush (Color.FromArgb(Color.Yellow.R + 100 > 255 ? 255 : Color.Yellow.R + 100, Color.Yellow.G + 100 > 255 ? 255 : Color.Yellow.G + 100 , Color.Yellow.B + 100 > 255 ? 255 : Color.Yellow.B + 100)) : foreBrush) : e.ForeBrush, rect, StringFormat);
+            Brush textBrush = selected ? ((source.Count - 1 == rowNum && _footer)  ? new System.Drawing.SolidBrush (Color.FromArgb(Color.Yellow.R + 100 > 255 ? 255 : Color.Yellow.R + 100, Color.Yellow.G + 100 > 255 ? 255 : Color.Yellow.G + 100 , Color.Yellow.B + 100 > 255 ? 255 : Color.Yellow.B + 100)) : foreBrush) : e.ForeBrush;
+            g.DrawString(FormatText(dataVal), myFont, textBrush, rect, StringFormat);
+            if (textBrush != foreBrush && textBrush != e.ForeBrush)
+                textBrush.Dispose();
         }
 
     }

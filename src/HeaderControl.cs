@@ -59,6 +59,11 @@ namespace Homebuh
             this.Left = grid.Left;
             // The strip's bottom row overlaps the grid's top row by one pixel.
             this.Top = grid.Top - this.Height + 1;
+            if (gxOff != null)
+            {
+                gxOff.Dispose();
+                bitmapOff.Dispose();
+            }
             bitmapOff = new Bitmap(this.Width, this.Height);
             gxOff = Graphics.FromImage(bitmapOff);
 
@@ -139,7 +144,7 @@ namespace Homebuh
                         drawArea = new Rectangle(leftPos + 5, (int)(Height - textSize.Height) / 2, (int)textSize.Width, (int)textSize.Height);
                         break;
                     case HorizontalAlignment.Right:
-                        drawArea = new Rectangle((int)(column.Width - (column.Width - textSize.Width)) + leftPos, (int)(Height - textSize.Height) / 2, (int)textSize.Width, (int)textSize.Height);
+                        drawArea = new Rectangle((int)(column.Width - textSize.Width) - 5 + leftPos, (int)(Height - textSize.Height) / 2, (int)textSize.Width, (int)textSize.Height);
                         break;
                     default:
                         break;
@@ -155,7 +160,8 @@ namespace Homebuh
                 gr.DrawString(column.Text, this.Font, textBrush, drawArea);
                 // A black line followed by a white one makes each column divider look raised.
                 gr.DrawLine(borderPen, leftPos, 0, leftPos, this.Height);
-                gr.DrawLine(new Pen(Color.White), leftPos + 1, 0, leftPos + 1, this.Height);
+                using (Pen whitePen = new Pen(Color.White))
+                    gr.DrawLine(whitePen, leftPos + 1, 0, leftPos + 1, this.Height);
                 leftPos += column.Width;
             }
             DrawBorder(gr);

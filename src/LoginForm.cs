@@ -175,6 +175,7 @@ namespace Homebuh
 				e.Cancel = true;
 				Users users = new Users(mainForm);
 				users.ShowDialog(); 
+				users.Dispose();
 				bindUsers(null);
 				return;
 			}
@@ -229,6 +230,7 @@ namespace Homebuh
 			object selected=UsersComboBox.SelectedValue;
 			Users users = new Users(mainForm);
 			users.ShowDialog(); 
+			users.Dispose();
 			bindUsers(selected);
 		}
 
@@ -270,6 +272,7 @@ namespace Homebuh
 			remind.answeris=((System.Object)datarow[0]["RemindAnswer"]).ToString();
 			if (remind.ShowDialog()==DialogResult.OK)
 				MessageBox.Show(Properties.Resources.Password+((System.Object)datarow[0]["Password"]).ToString());
+			remind.Dispose();
 		}
 	}
 }

@@ -1074,11 +1074,12 @@ namespace Homebuh
 		//выполнить запрос
 		public bool ExecSQL(string SQL)
 		{
-			SqlCeCommand sql=cn.CreateCommand();
-			sql.CommandType=CommandType.Text;
-			sql.CommandText=SQL;
-			sql.ExecuteNonQuery();
-			sql.Dispose();
+			using (SqlCeCommand sql=cn.CreateCommand())
+			{
+				sql.CommandType=CommandType.Text;
+				sql.CommandText=SQL;
+				sql.ExecuteNonQuery();
+			}
 			return true;
 		}
 		//========================================================
@@ -1091,12 +1092,16 @@ namespace Homebuh
 			SqlCeResultSet sqlres=sql.ExecuteResultSet(ResultSetOptions.Scrollable);
 			if (!sqlres.HasRows)
 			{
+				sqlres.Close();
+				sql.Dispose();
 				return "0";
 			}
 
 			sqlres.ReadFirst();
 			if ((((Object)sqlres[0]).ToString())=="") 
 			{
+				sqlres.Close();
+				sql.Dispose();
 				return "0";
 			}
 			
@@ -1961,6 +1966,7 @@ namespace Homebuh
 					((int)grid.TableStyles[0].GridColumnStyles[i].Width));
 				kk.SetValue(grid.TableStyles[0].GridColumnStyles[i].MappingName+"Index",i);
 			}
+			kk.Close();
 		}
 
 		public void loadColumns(DataGrid grid)
@@ -1992,6 +1998,7 @@ namespace Homebuh
 					}
 				}
 			}
+			kk.Close();
 			if (!flag)
 			{
 				// убираем повторы
