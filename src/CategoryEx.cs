@@ -445,11 +445,10 @@ namespace Homebuh
 			{
 				try	
 				{
-					mainForm.ExecSQL("delete from CategoryExpenses where cikl="+curRow["Cikl"].ToString());
-					// This runs after the delete and selects from the same table by the same cikl.
-					// The DeletedItems log is written only if the row is still present at that
-					// point.
+					// The DeletedItems log selects the row by its cikl, so it is written before
+					// the delete, while the row is still present.
 					mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'CategoryExpenses' as TableName,pkCikl from CategoryExpenses where not pkCikl is null and cikl="+curRow["Cikl"].ToString());
+					mainForm.ExecSQL("delete from CategoryExpenses where cikl="+curRow["Cikl"].ToString());
 				}
 				catch 
 				{
@@ -615,10 +614,10 @@ namespace Homebuh
 			{
 				try	
 				{
-					// Same order as for categories: the log insert reads the row only after it has
-					// been deleted.
-					mainForm.ExecSQL("delete from SubcategoryExpenses where Cikl="+curRow["Cikl"].ToString());
+					// Same order as for categories: the log insert reads the row before it is
+					// deleted.
 					mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'SubcategoryExpenses' as TableName,pkCikl from SubcategoryExpenses where not pkCikl is null and Cikl="+curRow["Cikl"].ToString());
+					mainForm.ExecSQL("delete from SubcategoryExpenses where Cikl="+curRow["Cikl"].ToString());
 				}
 				catch 
 				{

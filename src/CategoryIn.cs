@@ -398,8 +398,8 @@ namespace Homebuh {
             if (MessageBox.Show(String.Format(Properties.Resources.DelWarningCatIn,myrow["Category"].ToString()),Properties.Resources.MainFormCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2)!=DialogResult.Yes)
                 return;
             try {
-                mainForm.ExecSQL("delete from CategoryIncomes where cikl=" + myrow["Cikl"]);
                 mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'CategoryIncomes' as TableName,pkCikl from CategoryIncomes where not pkCikl is null and cikl=" + myrow["Cikl"]);
+                mainForm.ExecSQL("delete from CategoryIncomes where cikl=" + myrow["Cikl"]);
             } catch {
                 MessageBox.Show(Properties.Resources.NoCascadeCategory);
                 return;
@@ -543,8 +543,8 @@ namespace Homebuh {
             if (MessageBox.Show(Properties.Resources.DelWarning,Properties.Resources.MainFormCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2)!=DialogResult.Yes)
                 return;
             try {
-                mainForm.ExecSQL("delete from SubcategoryIncomes where Cikl=" + myrow["Cikl"]);
                 mainForm.ExecSQL("insert into DeletedItems (TableName,pkCikl) select 'SubcategoryIncomes' as TableName,pkCikl from SubcategoryIncomes where not pkCikl is null and Cikl=" + myrow["Cikl"]);
+                mainForm.ExecSQL("delete from SubcategoryIncomes where Cikl=" + myrow["Cikl"]);
             } catch {
                 MessageBox.Show(Properties.Resources.NoCascadeSubCategory);
                 return;

@@ -36,6 +36,7 @@ namespace HomeBuh.Tests
 				MainForm f = App.Start();
 				string cat = "select count(*) from Category" + kind + " where name=" + f.currentUser + " and Category=";
 				string sub = "select count(*) from Subcategory" + kind + " where Subcategory=";
+				string gone = "select count(*) from DeletedItems where TableName='";
 				List<string> seen = new List<string>();
 				Ui.On<Form>(delegate(Form c)
 				{
@@ -49,14 +50,17 @@ namespace HomeBuh.Tests
 					Enter("Rolls");
 					Ui.Click(c, "changeSubButton");
 					seen.Add(Sql(f, cat + "'Meals'") + Sql(f, sub + "'Rolls'") + Sql(f, sub + "'Bread'"));
+					// Synced rows (the sync, not here, sets pkCikl) leave a DeletedItems record.
+					f.ExecSQL("update Category" + kind + " set pkCikl=8");
+					f.ExecSQL("update Subcategory" + kind + " set pkCikl=7");
 					Ui.Click(c, "delSubButton");
-					seen.Add(Sql(f, sub + "'Rolls'") + Sql(f, cat + "'Meals'"));
+					seen.Add(Sql(f, sub + "'Rolls'") + Sql(f, cat + "'Meals'") + Sql(f, gone + "Subcategory" + kind + "' and pkCikl=7"));
 					Ui.Click(c, "delCatButton");
-					seen.Add(Sql(f, cat + "'Meals'") + Sql(f, "select count(*) from Subcategory" + kind));
+					seen.Add(Sql(f, cat + "'Meals'") + Sql(f, "select count(*) from Subcategory" + kind) + Sql(f, gone + "Category" + kind + "' and pkCikl=8"));
 					Ui.Click(c, "menuItem7");
 				});
 				Ui.Click(f, menu);
-				Assert.Equal(new[] { "111", "110", "01", "00" }, seen);
+				Assert.Equal(new[] { "111", "110", "011", "001" }, seen);
 				Assert.Equal(2, Ui.Messages.Count);
 			});
 		}
