@@ -79,9 +79,11 @@ namespace Homebuh
 			refreshData();
 			// If the stored currency is not among the list's values, the combo keeps another
 			// value. The explicit call then reloads with the currency the combo really shows.
-			if (selcurrency.SelectedValue.ToString() != mainForm.selectedCurrency)
+			if (selcurrency.SelectedValue==null || selcurrency.SelectedValue.ToString() != mainForm.selectedCurrency)
 			{
 				selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
+				// Mono leaves the combo unselected; the device's combo keeps a row.
+				if (selcurrency.SelectedIndex==-1) selcurrency.SelectedIndex=0;
 				selcurrency_SelectedValueChanged(null, EventArgs.Empty);
 			}
 			// установка меню на переупорядочение колонок во время работы
@@ -215,6 +217,7 @@ namespace Homebuh
 				"where accounts.cikl=planincomes.account and planincomes.numcurrency="+mainForm.selectedCurrency+
 				" and planincomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and  accounts.name="+mainForm.currentUser+
 				" {0} order by planincomes.mydate desc";
+			MyAddPE.Dispose();
 			// The {0} placeholder takes " and " plus the current filter, or nothing when no filter
 			// is set; the same substitution is repeated in applyFilter, so both places must build
 			// it the same way.
@@ -387,6 +390,7 @@ namespace Homebuh
 				selcurrency.SelectedValue=MyAddPE.currency.SelectedValue;
 				selcurrency_SelectedValueChanged(null, EventArgs.Empty);
 			}
+			MyAddPE.Dispose();
 			mainForm.saveColumns(planincomesDataGrid);
 			refreshData();
 		}

@@ -375,6 +375,7 @@ namespace Homebuh
 					selcurrency.SelectedValue=myAccount["cikl"];
 				}
 			}
+			AddIncomes.Dispose();
 
 			if(planincomeseventDataGrid.CurrentRowIndex>=0)
 			{
