@@ -689,7 +689,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Debtors.account and Debtors.DebtorsList=DebtorsList.cikl and "+
                                                 string.Format(flt_dohod,"Debtors")+
                                                 (dohodProp.dontuseBack.Checked ? " and Debtors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodE");
 
                 fields="";
@@ -737,7 +737,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Creditors.account and CreditorsBack.CiklCred=Creditors.cikl and Creditors.CreditorsList=CreditorsList.cikl and "+
                                                 string.Format(flt_dohod,"CreditorsBack")+
                                                 (dohodProp.dontuseBack.Checked ? " and Creditors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodE");
 
             }
@@ -752,9 +752,9 @@ namespace Homebuh
 
 
             // The first grouping column that is checked is passed as the label column for
-            // addRezRow2; it falls back to SubCategory.
+            // addRezRow2; with count alone there is none, and the total row gets no label.
             mainForm.addRezRow2(dohodDataGridE,ds_dohod.Tables["DohodE"],null,
-                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : "SubCategory",
+                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : dohodProp.subcategories.Checked ? "SubCategory" : "",
                                                 strInv);
 
             fields="";
@@ -921,7 +921,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Creditors.account and Creditors.CreditorsList=CreditorsList.cikl and "+
                                                 string.Format(flt_dohod,"Creditors")+
                                                 (dohodProp.dontuseBack.Checked ? " and Creditors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodI");
 
                 // отданы долги
@@ -968,7 +968,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Debtors.account and DebtorsBack.CiklDebt=Debtors.cikl and Debtors.DebtorsList=DebtorsList.cikl and "+
                                                 string.Format(flt_dohod,"DebtorsBack")+
                                                 (dohodProp.dontuseBack.Checked ? " and Debtors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodI");
             }
 
@@ -978,7 +978,7 @@ namespace Homebuh
             }
 
             mainForm.addRezRow2(dohodDataGridI,ds_dohod.Tables["DohodI"],null,
-                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : "SubCategory",
+                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : dohodProp.subcategories.Checked ? "SubCategory" : "",
                                                 strInv);
 
             // The summary query returns one row with zero money columns. Two more rows are added

@@ -172,6 +172,31 @@ namespace HomeBuh.Tests
 			});
 		}
 
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void DebtsAreCountedWithCategoriesOrCountAlone(bool categories)
+		{
+			App.Run(delegate
+			{
+				MainForm f = Start();
+				Reports r = Open(f, delegate(DohodProp p)
+				{
+					p.accounts.Checked = false;
+					p.subcategories.Checked = false;
+					p.categories.Checked = categories;
+					p.count.Checked = !categories;
+					p.useDolg.Checked = true;
+					Ui.Click(p, "menuItem1");
+				}, null);
+
+				// The 300 rub lent is an expense, the $20 borrowed an income.
+				DataTable s = Table(r, "ds_dohod", "DohodS");
+				Assert.Equal(new double[] { 550, 1500, 950 }, new double[] { Money(s.Rows[0], "s" + rub), Money(s.Rows[1], "s" + rub), Money(s.Rows[2], "s" + rub) });
+				Assert.Equal(new double[] { 10, 120, 110 }, new double[] { Money(s.Rows[0], "s" + usd), Money(s.Rows[1], "s" + usd), Money(s.Rows[2], "s" + usd) });
+			});
+		}
+
 		[Fact]
 		public void IncomesAndExpensesByMonth()
 		{
