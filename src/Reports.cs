@@ -1252,6 +1252,7 @@ namespace Homebuh
 
             tbc = new ColoredTextBoxColumn();
             tbc.MappingName = "MyDate1";
+            tbc.Format = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
             tbc.Width = 80;
             tbc.HeaderText = Properties.Resources.Date;
             if (dohodGroup==1)
@@ -1631,6 +1632,7 @@ namespace Homebuh
 
                         mainForm.saveColumns(dohodGDataGridE);
                         mainForm.saveColumns(dohodGDataGridI);
+                        mainForm.saveColumns(dohodGDataGridS);
 
                         refreshDohodG();
                     }                
@@ -1752,7 +1754,7 @@ namespace Homebuh
             mainForm.saveColumns(dohodDataGridI);
             mainForm.saveColumns(dohodGDataGridI);
             mainForm.saveColumns(dohodDataGridS);
-            mainForm.saveColumns(dohodDataGridS);
+            mainForm.saveColumns(dohodGDataGridS);
             mainForm.saveColumns(ostatkiDataGrid);
 
 			if( disposing )
