@@ -627,9 +627,9 @@ namespace Homebuh
                 strExpenses = strExpenses + " as money";
             }
 
-            // fields always ends with a comma, and Substring drops it for GROUP BY. At least one
-            // of accounts, categories, subcategories or count must be checked; with an empty list
-            // Substring gets -1 and throws.
+            // fields always ends with a comma, and Substring drops it for GROUP BY. With none of
+            // accounts, categories, subcategories or count checked the list is empty and the
+            // sums are taken over all rows, without GROUP BY.
             da.SelectCommand.CommandText = "select "+
                                             fields+
                                             strExpenses+(dohodProp.count.Checked ? ",Sum(expenses.Quantity) as Quantity" : "")+
@@ -637,7 +637,7 @@ namespace Homebuh
                                             " (expenses left join units on units.cikl=expenses.unit) "                                              +strWhere+
                                             " where accounts.cikl=expenses.account and expenses.subcategory=subcategory.cikl and subcategory.category=category.cikl and "+
                                             string.Format(flt_dohod,"Expenses")+
-                                            " group by "+fields.Substring(0,fields.Length-1);
+                                            (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
             da.Fill(ds_dohod,"DohodE");
             dohodDataGridE.DataSource = ds_dohod.Tables["DohodE"];
 
@@ -868,7 +868,7 @@ namespace Homebuh
                                             " (Incomes left join units on units.cikl=Incomes.unit) "                                              +strWhere+
                                             " where accounts.cikl=Incomes.account and Incomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and "+
                                             string.Format(flt_dohod,"Incomes")+
-                                            " group by "+fields.Substring(0,fields.Length-1);
+                                            (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
             da.Fill(ds_dohod,"DohodI");
             dohodDataGridI.DataSource = ds_dohod.Tables["DohodI"];
 

@@ -173,9 +173,10 @@ namespace HomeBuh.Tests
 		}
 
 		[Theory]
-		[InlineData(true)]
-		[InlineData(false)]
-		public void DebtsAreCountedWithCategoriesOrCountAlone(bool categories)
+		[InlineData(true, false)]
+		[InlineData(false, true)]
+		[InlineData(false, false)]
+		public void DebtsAreCountedWithCategoriesOrCountAloneOrNoGrouping(bool categories, bool count)
 		{
 			App.Run(delegate
 			{
@@ -185,7 +186,7 @@ namespace HomeBuh.Tests
 					p.accounts.Checked = false;
 					p.subcategories.Checked = false;
 					p.categories.Checked = categories;
-					p.count.Checked = !categories;
+					p.count.Checked = count;
 					p.useDolg.Checked = true;
 					Ui.Click(p, "menuItem1");
 				}, null);
