@@ -627,9 +627,9 @@ namespace Homebuh
                 strExpenses = strExpenses + " as money";
             }
 
-            // fields always ends with a comma, and Substring drops it for GROUP BY. At least one
-            // of accounts, categories, subcategories or count must be checked; with an empty list
-            // Substring gets -1 and throws.
+            // fields always ends with a comma, and Substring drops it for GROUP BY. With none of
+            // accounts, categories, subcategories or count checked the list is empty and the
+            // sums are taken over all rows, without GROUP BY.
             da.SelectCommand.CommandText = "select "+
                                             fields+
                                             strExpenses+(dohodProp.count.Checked ? ",Sum(expenses.Quantity) as Quantity" : "")+
@@ -637,7 +637,7 @@ namespace Homebuh
                                             " (expenses left join units on units.cikl=expenses.unit) "                                              +strWhere+
                                             " where accounts.cikl=expenses.account and expenses.subcategory=subcategory.cikl and subcategory.category=category.cikl and "+
                                             string.Format(flt_dohod,"Expenses")+
-                                            " group by "+fields.Substring(0,fields.Length-1);
+                                            (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
             da.Fill(ds_dohod,"DohodE");
             dohodDataGridE.DataSource = ds_dohod.Tables["DohodE"];
 
@@ -689,7 +689,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Debtors.account and Debtors.DebtorsList=DebtorsList.cikl and "+
                                                 string.Format(flt_dohod,"Debtors")+
                                                 (dohodProp.dontuseBack.Checked ? " and Debtors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodE");
 
                 fields="";
@@ -737,7 +737,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Creditors.account and CreditorsBack.CiklCred=Creditors.cikl and Creditors.CreditorsList=CreditorsList.cikl and "+
                                                 string.Format(flt_dohod,"CreditorsBack")+
                                                 (dohodProp.dontuseBack.Checked ? " and Creditors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodE");
 
             }
@@ -752,9 +752,9 @@ namespace Homebuh
 
 
             // The first grouping column that is checked is passed as the label column for
-            // addRezRow2; it falls back to SubCategory.
+            // addRezRow2; with count alone there is none, and the total row gets no label.
             mainForm.addRezRow2(dohodDataGridE,ds_dohod.Tables["DohodE"],null,
-                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : "SubCategory",
+                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : dohodProp.subcategories.Checked ? "SubCategory" : "",
                                                 strInv);
 
             fields="";
@@ -868,7 +868,7 @@ namespace Homebuh
                                             " (Incomes left join units on units.cikl=Incomes.unit) "                                              +strWhere+
                                             " where accounts.cikl=Incomes.account and Incomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and "+
                                             string.Format(flt_dohod,"Incomes")+
-                                            " group by "+fields.Substring(0,fields.Length-1);
+                                            (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
             da.Fill(ds_dohod,"DohodI");
             dohodDataGridI.DataSource = ds_dohod.Tables["DohodI"];
 
@@ -921,7 +921,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Creditors.account and Creditors.CreditorsList=CreditorsList.cikl and "+
                                                 string.Format(flt_dohod,"Creditors")+
                                                 (dohodProp.dontuseBack.Checked ? " and Creditors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodI");
 
                 // отданы долги
@@ -968,7 +968,7 @@ namespace Homebuh
                                                 " where accounts.cikl=Debtors.account and DebtorsBack.CiklDebt=Debtors.cikl and Debtors.DebtorsList=DebtorsList.cikl and "+
                                                 string.Format(flt_dohod,"DebtorsBack")+
                                                 (dohodProp.dontuseBack.Checked ? " and Debtors.DebtStatus=0": "")+
-                                                " group by "+fields.Substring(0,fields.Length-1);
+                                                (fields=="" ? "" : " group by "+fields.Substring(0,fields.Length-1));
                 da.Fill(ds_dohod,"DohodI");
             }
 
@@ -978,7 +978,7 @@ namespace Homebuh
             }
 
             mainForm.addRezRow2(dohodDataGridI,ds_dohod.Tables["DohodI"],null,
-                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : "SubCategory",
+                                                dohodProp.accounts.Checked ? "Account" : dohodProp.categories.Checked ? "Category" : dohodProp.subcategories.Checked ? "SubCategory" : "",
                                                 strInv);
 
             // The summary query returns one row with zero money columns. Two more rows are added
@@ -1252,6 +1252,7 @@ namespace Homebuh
 
             tbc = new ColoredTextBoxColumn();
             tbc.MappingName = "MyDate1";
+            tbc.Format = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
             tbc.Width = 80;
             tbc.HeaderText = Properties.Resources.Date;
             if (dohodGroup==1)
@@ -1631,6 +1632,7 @@ namespace Homebuh
 
                         mainForm.saveColumns(dohodGDataGridE);
                         mainForm.saveColumns(dohodGDataGridI);
+                        mainForm.saveColumns(dohodGDataGridS);
 
                         refreshDohodG();
                     }                
@@ -1752,7 +1754,7 @@ namespace Homebuh
             mainForm.saveColumns(dohodDataGridI);
             mainForm.saveColumns(dohodGDataGridI);
             mainForm.saveColumns(dohodDataGridS);
-            mainForm.saveColumns(dohodDataGridS);
+            mainForm.saveColumns(dohodGDataGridS);
             mainForm.saveColumns(ostatkiDataGrid);
 
 			if( disposing )
