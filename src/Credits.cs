@@ -1019,15 +1019,7 @@ namespace Homebuh
                 {
                     mainForm.refreshAccounts(curRow["acikl"].ToString(), ff.currency.SelectedValue.ToString());
                     mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(curRow["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
-                    SqlCeDataAdapter backDates = new SqlCeDataAdapter("select mydate from DebtorsBack where cikldebt=@cikl", mainForm.cn);
-                    backDates.SelectCommand.Parameters.AddWithValue("@cikl", Convert.ToInt32(curRow["Cikl"]));
-                    DataTable backs = new DataTable();
-                    backDates.Fill(backs);
-                    foreach (DataRow b in backs.Rows)
-                    {
-                        mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
-                        mainForm.refreshAccountsDetail(ff.account.SelectedValue.ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
-                    }
+                    refreshBackDates("select mydate from DebtorsBack where cikldebt=@cikl", curRow, ff.account.SelectedValue.ToString(), ff.currency.SelectedValue.ToString());
                 }
                 else
                 {
@@ -1055,6 +1047,21 @@ namespace Homebuh
             }
             ff.Dispose();
 
+        }
+
+        // The repayments move with a debt to its new account, so both accounts are recalculated
+        // on the repayments' dates.
+        private void refreshBackDates(string sql, DataRow curRow, string account, string currency)
+        {
+            SqlCeDataAdapter backDates = new SqlCeDataAdapter(sql, mainForm.cn);
+            backDates.SelectCommand.Parameters.AddWithValue("@cikl", Convert.ToInt32(curRow["Cikl"]));
+            DataTable backs = new DataTable();
+            backDates.Fill(backs);
+            foreach (DataRow b in backs.Rows)
+            {
+                mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), currency);
+                mainForm.refreshAccountsDetail(account, Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), currency);
+            }
         }
 
         private void debtDataGrid_DoubleClick(object sender, EventArgs e)
@@ -1150,15 +1157,7 @@ namespace Homebuh
                 {
                     mainForm.refreshAccounts(curRow["acikl"].ToString(), ff.currency.SelectedValue.ToString());
                     mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(curRow["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
-                    SqlCeDataAdapter backDates = new SqlCeDataAdapter("select mydate from CreditorsBack where ciklcred=@cikl", mainForm.cn);
-                    backDates.SelectCommand.Parameters.AddWithValue("@cikl", Convert.ToInt32(curRow["Cikl"]));
-                    DataTable backs = new DataTable();
-                    backDates.Fill(backs);
-                    foreach (DataRow b in backs.Rows)
-                    {
-                        mainForm.refreshAccountsDetail(curRow["acikl"].ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
-                        mainForm.refreshAccountsDetail(ff.account.SelectedValue.ToString(), Convert.ToDateTime(b["mydate"]).ToString("MM.dd.yyyy"), ff.currency.SelectedValue.ToString());
-                    }
+                    refreshBackDates("select mydate from CreditorsBack where ciklcred=@cikl", curRow, ff.account.SelectedValue.ToString(), ff.currency.SelectedValue.ToString());
                 }
                 else
                 {
