@@ -280,9 +280,11 @@ namespace Homebuh
             // The handler is attached after the first load, so filling the combo doesn't trigger
             // reloads. If the stored currency differs from the combo's default, it is applied and
             // both grids are rebuilt.
-            if (selcurrency.SelectedValue.ToString() != mainForm.selectedCurrency)
+            if (selcurrency.SelectedValue == null || selcurrency.SelectedValue.ToString() != mainForm.selectedCurrency)
             {
                 selcurrency.SelectedValue = Convert.ToInt32(mainForm.selectedCurrency);
+                // Mono leaves the combo unselected; the device's combo keeps a row.
+                if (selcurrency.SelectedIndex == -1) selcurrency.SelectedIndex = 0;
                 selcurrency_SelectedValueChanged_1(null, EventArgs.Empty);
             }
             debtDataGrid.ContextMenu = mainForm.columsOrderMenu;

@@ -73,9 +73,11 @@ namespace Homebuh
 			selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
 			selcurrency.SelectedValueChanged+=new System.EventHandler(this.selcurrency_SelectedValueChanged);
 			refreshData();
-			if (selcurrency.SelectedValue.ToString()!=mainForm.selectedCurrency)
+			if (selcurrency.SelectedValue==null || selcurrency.SelectedValue.ToString()!=mainForm.selectedCurrency)
 			{
 				selcurrency.SelectedValue=Convert.ToInt32(mainForm.selectedCurrency);
+				// Mono leaves the combo unselected; the device's combo keeps a row.
+				if (selcurrency.SelectedIndex==-1) selcurrency.SelectedIndex=0;
 				selcurrency_SelectedValueChanged(null,EventArgs.Empty);
 			}
 			operationsDataGrid.ContextMenu=mainForm.columsOrderMenu;
