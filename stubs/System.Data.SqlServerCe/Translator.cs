@@ -139,8 +139,8 @@ namespace System.Data.SqlServerCe
                         Walk(st, null);
                         parts.Add(Generate(st));
                     }
-                    else if (st is AlterTableAlterColumnStatement) { }          // D11: the script has the final column types
-                    else if (st is AlterTableAddTableElementStatement && ((AlterTableAddTableElementStatement)st).Definition.ColumnDefinitions.Count == 0) { } // D12
+                    else if (st is AlterTableAlterColumnStatement) { }          // the script has the final column types
+                    else if (st is AlterTableAddTableElementStatement && ((AlterTableAddTableElementStatement)st).Definition.ColumnDefinitions.Count == 0) { } // ADD CONSTRAINT: the script has the keys
                     else
                     {
                         result.Ddl = true;
@@ -186,12 +186,12 @@ namespace System.Data.SqlServerCe
             var bq = node as BinaryQueryExpression;
             if (bq != null) FixUnion(bq, QueryColumns(bq, scope).Select(c => c.Type).ToList());
             var from = node as FromClause;
-            if (from != null && from.TableReferences.Count > 1)   // D25: comma binds weaker than JOIN in T-SQL
+            if (from != null && from.TableReferences.Count > 1)   // comma binds weaker than JOIN in T-SQL
                 for (int i = 0; i < from.TableReferences.Count; i++)
                     if (from.TableReferences[i] is JoinTableReference)
                         from.TableReferences[i] = new JoinParenthesisTableReference { Join = from.TableReferences[i] };
             var join = node as JoinTableReference;
-            if (join != null && join.SecondTableReference is JoinTableReference)   // D25: "A join B join C on x on y"
+            if (join != null && join.SecondTableReference is JoinTableReference)   // "A join B join C on x on y"
                 join.SecondTableReference = new JoinParenthesisTableReference { Join = join.SecondTableReference };
             var cmp = node as BooleanComparisonExpression;
             if (cmp != null)
@@ -244,7 +244,7 @@ namespace System.Data.SqlServerCe
             return ps;
         }
 
-        // Expression rewrites (D1, D2, D6, D9).
+        // Expression rewrites.
         TSqlFragment Replace(TSqlFragment f, Scope scope)
         {
             var e = f as ScalarExpression;
@@ -284,7 +284,7 @@ namespace System.Data.SqlServerCe
 
         static StringLiteral Str(string v) { return new StringLiteral { Value = v }; }
 
-        // D3-D5: quote the unit of datediff/datepart/dateadd (SQLite would read it as a column); date literals.
+        // Quote the unit of datediff/datepart/dateadd (SQLite would read it as a column); date literals.
         void FixFunction(FunctionCall fc)
         {
             string n = fc.FunctionName.Value.ToLowerInvariant();
@@ -295,7 +295,7 @@ namespace System.Data.SqlServerCe
             for (int i = 1; i < fc.Parameters.Count; i++) FixDate(fc.Parameters[i]);
         }
 
-        // 2.1: a 'M.d.yyyy' / 'M/d/yyyy' literal in a date context becomes 'yyyy-MM-dd 00:00:00'.
+        // A 'M.d.yyyy' / 'M/d/yyyy' literal in a date context becomes 'yyyy-MM-dd 00:00:00'.
         static void FixDate(ScalarExpression e)
         {
             while (e is ParenthesisExpression) e = ((ParenthesisExpression)e).Expression;
@@ -311,7 +311,7 @@ namespace System.Data.SqlServerCe
             catch (ArgumentOutOfRangeException) { }
         }
 
-        // D26: CASE with a datetime branch: '' becomes 1900-01-01 (SQL Server's conversion of '').
+        // CASE with a datetime branch: '' becomes 1900-01-01 (SQL Server's conversion of '').
         void FixCase(CaseExpression c, Scope scope)
         {
             var branches = Branches(c).ToList();
@@ -334,7 +334,7 @@ namespace System.Data.SqlServerCe
             if (els != null) yield return els;
         }
 
-        // 2.1 rule 4: literals at the date positions of INSERT (cols) VALUES / SELECT.
+        // Literals at the date positions of INSERT (cols) VALUES / SELECT.
         void FixInsert(InsertSpecification ins)
         {
             var target = ins.Target as NamedTableReference;
@@ -351,7 +351,7 @@ namespace System.Data.SqlServerCe
             if (sel != null) FixUnion(sel.Select, types);
         }
 
-        // 2.1 rule 5: a date literal in a column that is a date in the union (or insert target).
+        // A date literal in a column that is a date in the union (or insert target).
         static void FixUnion(QueryExpression q, List<Type> types)
         {
             while (q is QueryParenthesisExpression) q = ((QueryParenthesisExpression)q).QueryExpression;
@@ -366,7 +366,7 @@ namespace System.Data.SqlServerCe
             }
         }
 
-        // D22, D23: an unqualified GROUP BY / ORDER BY name that is a "T.name" item of the select list
+        // An unqualified GROUP BY / ORDER BY name that is a "T.name" item of the select list
         // is bound to that item (SQL Server did; SQLite reports it ambiguous).
         static void BindNames(QuerySpecification qs)
         {
@@ -408,7 +408,7 @@ namespace System.Data.SqlServerCe
             }
         }
 
-        // D21: "select rate from rate where ... and mydate<='d'" read as the first row = the latest rate.
+        // "select rate from rate where ... and mydate<='d'" read as the first row = the latest rate.
         void LatestFirst(SelectStatement sel)
         {
             var qs = sel.QueryExpression as QuerySpecification;
