@@ -161,7 +161,7 @@ namespace Homebuh
 			if (autoLogin)
 			{
 				if (UsersComboBox.SelectedValue!=null)
-					mainForm.currentUser =((System.Object)UsersComboBox.SelectedValue).ToString();
+					mainForm.currentUser =UsersComboBox.SelectedValue.ToString();
 				else
 					AutoLoginCheckBox.Checked=false;
 			}
@@ -183,14 +183,14 @@ namespace Homebuh
 			{
 				DataRow[] datarow;
 				datarow = mainForm.ds_users.Tables[0].Select("Cikl="+UsersComboBox.SelectedValue);
-				if (PassTextBox.Text!=((System.Object)datarow[0]["Password"]).ToString())
+				if (PassTextBox.Text!=datarow[0]["Password"].ToString())
 				{
 					MessageBox.Show(Properties.Resources.PassIncorrect);
 					e.Cancel = true;
 					return;
 				}
 			}
-			mainForm.currentUser =((System.Object)UsersComboBox.SelectedValue).ToString();
+			mainForm.currentUser =UsersComboBox.SelectedValue.ToString();
 			mainForm.ExecSQL("update users set LastUser=0");
 			mainForm.ExecSQL("update users set LastUser=1 where cikl="+UsersComboBox.SelectedValue);
 			mainForm.mainRegKey.SetValue("AutoLogin",this.AutoLoginCheckBox.Checked);
@@ -262,16 +262,16 @@ namespace Homebuh
 				return;
 			DataRow[] datarow;
 			datarow = mainForm.ds_users.Tables[0].Select("Cikl="+UsersComboBox.SelectedValue);
-			if (((System.Object)datarow[0]["RemindQuestion"]).ToString()=="")
+			if (datarow[0]["RemindQuestion"].ToString()=="")
 			{
 				MessageBox.Show(Properties.Resources.RemindQuestionNotUsed);
 				return;
 			}
 			Remind remind = new Remind();
-			remind.question.Text=((System.Object)datarow[0]["RemindQuestion"]).ToString();
-			remind.answeris=((System.Object)datarow[0]["RemindAnswer"]).ToString();
+			remind.question.Text=datarow[0]["RemindQuestion"].ToString();
+			remind.answeris=datarow[0]["RemindAnswer"].ToString();
 			if (remind.ShowDialog()==DialogResult.OK)
-				MessageBox.Show(Properties.Resources.Password+((System.Object)datarow[0]["Password"]).ToString());
+				MessageBox.Show(Properties.Resources.Password+datarow[0]["Password"].ToString());
 			remind.Dispose();
 		}
 	}

@@ -707,9 +707,9 @@ namespace Homebuh
 			double d1,d2;
 			foreach (DataRow dr in tmp.Tables[0].Rows)
 			{
-				cur=((object)dr["Currency"]).ToString();
-				acc=((object)dr["Account"]).ToString();
-				cikl=((object)dr["cikl"]).ToString();
+				cur=dr["Currency"].ToString();
+				acc=dr["Account"].ToString();
+				cikl=dr["cikl"].ToString();
 				d1=Convert.ToDouble(SelectSQL("Select sum(Money) from Expenses where Account="+acc+" and NumCurrency="+cur));
 				d1+=Convert.ToDouble(SelectSQL("Select Sum(MyMoney) from AccountTransfer where AccountOut="+acc+" and NumCurrency="+cur));
 				d1+=Convert.ToDouble(SelectSQL("Select Sum(Money) from Debtors where Account="+acc+" and NumCurrency="+cur));
@@ -758,13 +758,13 @@ namespace Homebuh
 			AccountsGridStyle.GridColumnStyles.Add(SomeColumn);
 			foreach (DataRowView drw in dw)
 			{
-				if (Convert.ToBoolean(((Object)drw["CurDefault"]).ToString()))
+				if (Convert.ToBoolean(drw["CurDefault"].ToString()))
 				{
-					defaultCurrency=((Object)drw["Cikl"]).ToString();
-					defaultCurrencyShortName=((Object)drw["NameShort"]).ToString();
-					defaultCurrencyFullName=((Object)drw["NameFull"]).ToString();
+					defaultCurrency=drw["Cikl"].ToString();
+					defaultCurrencyShortName=drw["NameShort"].ToString();
+					defaultCurrencyFullName=drw["NameFull"].ToString();
 				}
-				string cikl=((Object)drw["Cikl"]).ToString();
+				string cikl=drw["Cikl"].ToString();
 				strColList=strColList+",ac"+cikl+".StartBalans as sb"+cikl+
 					",ac"+cikl+".Expenses as ex"+cikl+
 					",ac"+cikl+".Incomes as in"+cikl+
@@ -773,39 +773,39 @@ namespace Homebuh
 				strColList3="on Accounts.cikl=ac"+cikl+".Account and ac"+cikl+".Currency="+cikl+strColList3;
 				SomeColumn = new ColoredTextBoxColumn();
 				SomeColumn.MappingName = "sb"+cikl;
-				SomeColumn.Format="0.00 '"+(curdescr?((Object)drw["NameShort"]).ToString():"")+"'";
-				SomeColumn.NullText="0.00 "+(curdescr?((Object)drw["NameShort"]).ToString():"");
+				SomeColumn.Format="0.00 '"+(curdescr?drw["NameShort"].ToString():"")+"'";
+				SomeColumn.NullText="0.00 "+(curdescr?drw["NameShort"].ToString():"");
 				SomeColumn.Alignment=HorizontalAlignment.Center;
 				SomeColumn.NeedBackground+=new ColoredTextBoxColumn.NeedBackgroundEventHandler(this.MoneyColumnPaint);
 				SomeColumn.HeaderText =Homebuh.Properties.Resources.StartBalansColumnDescr+
-					(ds_currency.Tables[0].Rows.Count>1?"\n"+((Object)drw["NameFull"]).ToString():"");
+					(ds_currency.Tables[0].Rows.Count>1?"\n"+drw["NameFull"].ToString():"");
 				SomeColumn.Width=88;
 				AccountsGridStyle.GridColumnStyles.Add(SomeColumn);
 			}
 			foreach (DataRowView drw in dw)
 			{
-				string cikl=((Object)drw["Cikl"]).ToString();
+				string cikl=drw["Cikl"].ToString();
 				SomeColumn = new ColoredTextBoxColumn();
 				SomeColumn.MappingName = "ex"+cikl;
-				SomeColumn.Format="0.00 '"+(curdescr?((Object)drw["NameShort"]).ToString():"")+"'";
-				SomeColumn.NullText="0.00 "+(curdescr?((Object)drw["NameShort"]).ToString():"");
+				SomeColumn.Format="0.00 '"+(curdescr?drw["NameShort"].ToString():"")+"'";
+				SomeColumn.NullText="0.00 "+(curdescr?drw["NameShort"].ToString():"");
 				SomeColumn.Alignment=HorizontalAlignment.Center;
 				SomeColumn.NeedBackground+=new ColoredTextBoxColumn.NeedBackgroundEventHandler(this.MoneyColumnPaint);
 				SomeColumn.HeaderText =Homebuh.Properties.Resources.ExpensesColumnDescr+
-					(ds_currency.Tables[0].Rows.Count>1?"\n"+((Object)drw["NameFull"]).ToString():"");
+					(ds_currency.Tables[0].Rows.Count>1?"\n"+drw["NameFull"].ToString():"");
 				SomeColumn.Width=75;
 				AccountsGridStyle.GridColumnStyles.Add(SomeColumn);
 			}
 			foreach (DataRowView drw in dw)
 			{
-				string cikl=((Object)drw["Cikl"]).ToString();
+				string cikl=drw["Cikl"].ToString();
 				SomeColumn = new ColoredTextBoxColumn();
 				SomeColumn.MappingName = "in"+cikl;
-				SomeColumn.Format="0.00 '"+(curdescr?((Object)drw["NameShort"]).ToString():"")+"'";
+				SomeColumn.Format="0.00 '"+(curdescr?drw["NameShort"].ToString():"")+"'";
 				SomeColumn.Alignment=HorizontalAlignment.Center;
 				SomeColumn.NeedBackground+=new ColoredTextBoxColumn.NeedBackgroundEventHandler(this.MoneyColumnPaint);
-				SomeColumn.NullText="0.00 "+(curdescr?((Object)drw["NameShort"]).ToString():"");
-				SomeColumn.HeaderText =Homebuh.Properties.Resources.IncomesColumnDescr+(ds_currency.Tables[0].Rows.Count>1?"\n"+((Object)drw["NameFull"]).ToString():"");
+				SomeColumn.NullText="0.00 "+(curdescr?drw["NameShort"].ToString():"");
+				SomeColumn.HeaderText =Homebuh.Properties.Resources.IncomesColumnDescr+(ds_currency.Tables[0].Rows.Count>1?"\n"+drw["NameFull"].ToString():"");
 				SomeColumn.Width=75;
 				AccountsGridStyle.GridColumnStyles.Add(SomeColumn);
 			}
@@ -813,14 +813,14 @@ namespace Homebuh
 			string strSumList="";
 			foreach (DataRowView drw in dw)
 			{
-				string cikl=((Object)drw["Cikl"]).ToString();
+				string cikl=drw["Cikl"].ToString();
 				SomeColumn = new ColoredTextBoxColumn();
 				SomeColumn.MappingName = "dif"+cikl;
-				SomeColumn.Format="0.00 '"+(curdescr?((Object)drw["NameShort"]).ToString():"")+"'";
-				SomeColumn.NullText="0.00 "+(curdescr?((Object)drw["NameShort"]).ToString():"");
+				SomeColumn.Format="0.00 '"+(curdescr?drw["NameShort"].ToString():"")+"'";
+				SomeColumn.NullText="0.00 "+(curdescr?drw["NameShort"].ToString():"");
 				SomeColumn.Alignment=HorizontalAlignment.Center;
 				SomeColumn.NeedBackground+=new ColoredTextBoxColumn.NeedBackgroundEventHandler(this.MoneyColumnPaint);
-				SomeColumn.HeaderText = Homebuh.Properties.Resources.RestColumnDescr+(ds_currency.Tables[0].Rows.Count>1?"\n"+((Object)drw["NameFull"]).ToString():"");
+				SomeColumn.HeaderText = Homebuh.Properties.Resources.RestColumnDescr+(ds_currency.Tables[0].Rows.Count>1?"\n"+drw["NameFull"].ToString():"");
 				SomeColumn.Width=75;
 				AccountsGridStyle.GridColumnStyles.Add(SomeColumn);
 				strSumList=strSumList+",sum(ac"+cikl+".StartBalans) as sb"+cikl+
@@ -915,10 +915,10 @@ namespace Homebuh
 			double d1,d2;
 			foreach (DataRow dr in tmp.Tables[0].Rows)
 			{
-				cur=((object)dr["Currency"]).ToString();
-				acc=((object)dr["Account"]).ToString();
-				dat=((DateTime)((object)dr["MyDate"])).ToString("MM.dd.yyyy");
-				cikl=((object)dr["cikl"]).ToString();
+				cur=dr["Currency"].ToString();
+				acc=dr["Account"].ToString();
+				dat=((DateTime)dr["MyDate"]).ToString("MM.dd.yyyy");
+				cikl=dr["cikl"].ToString();
 				d1=Convert.ToDouble(SelectSQL("Select sum(Money) from Expenses where Account="+acc+" and NumCurrency="+cur+" and mydate='"+dat+"'"));
 				d1+=Convert.ToDouble(SelectSQL("Select Sum(MyMoney) from AccountTransfer where AccountOut="+acc+
 					" and NumCurrency="+cur+" and mydate='"+dat+"'"));
@@ -1048,7 +1048,7 @@ namespace Homebuh
 			{
 				return "";
 			}
-			string rs=((Object)drc[0]["Cikl"]).ToString();
+			string rs=drc[0]["Cikl"].ToString();
 			inds.Dispose();
 			inadp.Dispose();
 			return rs;
@@ -1064,7 +1064,7 @@ namespace Homebuh
 			sqlinsert.CommandText=" SELECT @@IDENTITY ";
 			SqlCeResultSet res=sqlinsert.ExecuteResultSet(ResultSetOptions.Scrollable);
 			res.ReadFirst();
-			string rs=((Object)res[0]).ToString();
+			string rs=res[0].ToString();
 			if (rs=="") rs="0";
 			res.Close();
 			sqlinsert.Dispose();
@@ -1098,7 +1098,7 @@ namespace Homebuh
 			}
 
 			sqlres.ReadFirst();
-			if ((((Object)sqlres[0]).ToString())=="") 
+			if (sqlres[0].ToString()=="") 
 			{
 				sqlres.Close();
 				sql.Dispose();
@@ -1217,7 +1217,7 @@ namespace Homebuh
 					((DataRow)dr)[dc.ColumnName]=tmp.Tables[0].Rows[0][dc.ColumnName];
 				}
 			}
-			if (cntName!="") grid.TableStyles[0].GridColumnStyles[cntName].NullText=(((object)tmp.Tables[0].Rows[0][cntName]).ToString());
+			if (cntName!="") grid.TableStyles[0].GridColumnStyles[cntName].NullText=tmp.Tables[0].Rows[0][cntName].ToString();
 			return dr;
 		}
 		
@@ -1415,14 +1415,14 @@ namespace Homebuh
 						fixStr(win.note.Text)+"',"+currentUser);
 				foreach (DataRow dr2 in win.ds_сur.Tables[0].Rows)
 				{
-					if (((object)dr2["StartBalans"]).ToString()!="")
+					if (dr2["StartBalans"].ToString()!="")
 					{
 						InsertValues("StartBalans","AccountSb,NumCurrency,StartBalans,MyDate",
-							acc+","+((object)dr2["ccikl"]).ToString()+","+(double.Parse(((object)dr2["StartBalans"]).ToString())).ToString(MyCultureInfo)+",'"+
-							((DateTime)((object)dr2["MyDate"])).ToString("MM.dd.yyyy")+"'");
+							acc+","+dr2["ccikl"].ToString()+","+(double.Parse(dr2["StartBalans"].ToString())).ToString(MyCultureInfo)+",'"+
+							((DateTime)dr2["MyDate"]).ToString("MM.dd.yyyy")+"'");
 						// обновление аккаунта базы после добавления новой строки
-						refreshAccountsDetail(acc,((DateTime)((object)dr2["mydate"])).ToString("MM.dd.yyyy"),((object)dr2["ccikl"]).ToString());
-						refreshAccounts(acc,((object)dr2["ccikl"]).ToString());
+						refreshAccountsDetail(acc,((DateTime)dr2["mydate"]).ToString("MM.dd.yyyy"),dr2["ccikl"].ToString());
+						refreshAccounts(acc,dr2["ccikl"].ToString());
 					}
 				}
 				saveColumns(mainDataGrid);
@@ -1450,41 +1450,41 @@ namespace Homebuh
 			CurrencyManager cm=(CurrencyManager)mainDataGrid.BindingContext[ds_accounts.Tables[0]];
 			DataRowView drv=(DataRowView)cm.Current;
 			DataRow dr = drv.Row;
-			string acc=((Object)dr["Cikl"]).ToString();
+			string acc=dr["Cikl"].ToString();
 			if (acc=="")return;
 			AddAccount win = new AddAccount(this,acc);
-			win.account.Text=((Object)dr["Account"]).ToString();
-			win.note.Text=((Object)dr["Note"]).ToString();
+			win.account.Text=dr["Account"].ToString();
+			win.note.Text=dr["Note"].ToString();
 			if (win.ShowDialog()==DialogResult.OK)
 			{
-				if (((Object)dr["pkCikl"]).ToString()!="")
+				if (dr["pkCikl"].ToString()!="")
 						ExecSQL("insert into ModifiedItems (TableName,pkCikl) values ('Accounts',"+dr["pkCikl"]+")");
 								
 				ExecSQL("update Accounts set Account='"+fixStr(win.account.Text)+"', note='"+fixStr(win.note.Text)+
 					"' where cikl="+acc);
 				foreach (DataRow dr2 in win.ds_сur.Tables[0].Rows)
 				{
-					if (((Object)dr2["Cikl"]).ToString()=="")
+					if (dr2["Cikl"].ToString()=="")
 					{
 						InsertValues("StartBalans","AccountSb,NumCurrency,StartBalans,MyDate",
-							acc+","+((object)dr2["ccikl"]).ToString()+","+(double.Parse(((object)dr2["StartBalans"]).ToString())).ToString(MyCultureInfo)+",'"+
-							((DateTime)((object)dr2["MyDate"])).ToString("MM.dd.yyyy")+"'");
+							acc+","+dr2["ccikl"].ToString()+","+(double.Parse(dr2["StartBalans"].ToString())).ToString(MyCultureInfo)+",'"+
+							((DateTime)dr2["MyDate"]).ToString("MM.dd.yyyy")+"'");
 					}
 					else
 					{
-						DateTime dtold=Convert.ToDateTime(SelectSQL("select mydate from StartBalans where cikl="+((Object)dr2["Cikl"]).ToString()));
-						double sb=Convert.ToDouble(SelectSQL("select StartBalans from StartBalans where cikl="+((Object)dr2["Cikl"]).ToString()));
-						ExecSQL("update StartBalans set StartBalans="+(double.Parse(((object)dr2["StartBalans"]).ToString())).ToString(MyCultureInfo)+", MyDate='"+((DateTime)((object)dr2["MyDate"])).ToString("MM.dd.yyyy")+"' "+
-							"where cikl="+((Object)dr2["Cikl"]).ToString());
+						DateTime dtold=Convert.ToDateTime(SelectSQL("select mydate from StartBalans where cikl="+dr2["Cikl"].ToString()));
+						double sb=Convert.ToDouble(SelectSQL("select StartBalans from StartBalans where cikl="+dr2["Cikl"].ToString()));
+						ExecSQL("update StartBalans set StartBalans="+(double.Parse(dr2["StartBalans"].ToString())).ToString(MyCultureInfo)+", MyDate='"+((DateTime)dr2["MyDate"]).ToString("MM.dd.yyyy")+"' "+
+							"where cikl="+dr2["Cikl"].ToString());
 						if (Convert.ToDouble(dr2["StartBalans"])!=sb || Convert.ToDateTime(dr2["mydate"]).ToString("MM.dd.yyyy")!=dtold.ToString("MM.dd.yyyy"))
-							refreshAccountsDetail(acc,dtold.ToString("MM.dd.yyyy"),((object)dr2["ccikl"]).ToString());
+							refreshAccountsDetail(acc,dtold.ToString("MM.dd.yyyy"),dr2["ccikl"].ToString());
 					}
-					if (double.Parse(((object)dr2["StartBalans"]).ToString())!=0)
+					if (double.Parse(dr2["StartBalans"].ToString())!=0)
 					{
 						// обновление аккаунта базы после изменения строки
-						refreshAccountsDetail(acc,((DateTime)((object)dr2["mydate"])).ToString("MM.dd.yyyy"),((object)dr2["ccikl"]).ToString());
+						refreshAccountsDetail(acc,((DateTime)dr2["mydate"]).ToString("MM.dd.yyyy"),dr2["ccikl"].ToString());
 					}
-					refreshAccounts(acc,((object)dr2["ccikl"]).ToString());
+					refreshAccounts(acc,dr2["ccikl"].ToString());
 					cn.Close();
 					cn.Open();
 					GC.Collect();
@@ -1528,9 +1528,9 @@ namespace Homebuh
 			CurrencyManager cm=(CurrencyManager)mainDataGrid.BindingContext[ds_accounts.Tables[0]];
 			DataRowView drv=(DataRowView)cm.Current;
 			DataRow dr = drv.Row;
-			if (((Object)dr["Cikl"]).ToString()=="") return;
+			if (dr["Cikl"].ToString()=="") return;
 
-			if (MessageBox.Show(String.Format(Homebuh.Properties.Resources.DelWarningAccount,((Object)dr["Account"]).ToString()),
+			if (MessageBox.Show(String.Format(Homebuh.Properties.Resources.DelWarningAccount,dr["Account"].ToString()),
 				Homebuh.Properties.Resources.MainFormCaption,
 				MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button2)!=DialogResult.Yes)
 				return;
@@ -1566,11 +1566,11 @@ namespace Homebuh
 					ExecSQL("delete from Creditors where account="+dr["Cikl"]);
 					ExecSQL("delete from AccountTransfer where accountin="+dr["Cikl"]+" or accountout="+dr["Cikl"]);
 
-					ExecSQL("delete from AccountsDetail where account="+((Object)dr["Cikl"]).ToString());
-					ExecSQL("delete from AccountsDetailTemp where account="+((Object)dr["Cikl"]).ToString());
-					ExecSQL("delete from AccountsTemp where account="+((Object)dr["Cikl"]).ToString());
+					ExecSQL("delete from AccountsDetail where account="+dr["Cikl"].ToString());
+					ExecSQL("delete from AccountsDetailTemp where account="+dr["Cikl"].ToString());
+					ExecSQL("delete from AccountsTemp where account="+dr["Cikl"].ToString());
 
-					ExecSQL("delete from Accounts where cikl="+((Object)dr["Cikl"]).ToString());
+					ExecSQL("delete from Accounts where cikl="+dr["Cikl"].ToString());
 					saveColumns(mainDataGrid);
 					saveColumns(mainDataGridDetail);
 					RefreshAccounts();
@@ -1959,11 +1959,11 @@ namespace Homebuh
 		public void saveColumns(DataGrid grid)
 		{
 			RegistryKey kk=Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh\\"+
-				((Object)grid.Name).ToString());
+				grid.Name.ToString());
 			for (int i=0;i<grid.TableStyles[0].GridColumnStyles.Count;i++)
 			{
 				kk.SetValue(grid.TableStyles[0].GridColumnStyles[i].MappingName+"Width",
-					((int)grid.TableStyles[0].GridColumnStyles[i].Width));
+					grid.TableStyles[0].GridColumnStyles[i].Width);
 				kk.SetValue(grid.TableStyles[0].GridColumnStyles[i].MappingName+"Index",i);
 			}
 			kk.Close();
@@ -1972,7 +1972,7 @@ namespace Homebuh
 		public void loadColumns(DataGrid grid)
 		{
 			RegistryKey kk=Registry.CurrentUser.CreateSubKey("Software\\SolmeRio\\HomeBuh\\"+
-				((Object)grid.Name).ToString());
+				grid.Name.ToString());
 			DataGridColumnStyle[] myReorderedColumns=new DataGridColumnStyle[grid.TableStyles[0].GridColumnStyles.Count];
 			int nindex=0;
 			int j;
@@ -2122,7 +2122,7 @@ namespace Homebuh
 		private void pasteMenuItem_Click(object sender, System.EventArgs e)
 		{
 			TextBox tb=(TextBox)((ContextMenu)((MenuItem)sender).Parent).SourceControl;
-			string pastText=((Object)Clipboard.GetDataObject().GetData(DataFormats.Text,true)).ToString();
+			string pastText=Clipboard.GetDataObject().GetData(DataFormats.Text,true).ToString();
 			int selStart;
 			if (tb.SelectionLength>0)
 			{
