@@ -49,8 +49,7 @@ namespace Homebuh
 
                 // Column text is compared as strings, so "10" sorts before "9". The negative
                 // multiplier reverses the order for descending sorts.
-                int cr = (a.CompareTo(b)) * (ascending ? 1 : -1);                
-                return cr;
+                return (a.CompareTo(b)) * (ascending ? 1 : -1);
             }
         }
     }
