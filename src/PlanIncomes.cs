@@ -379,8 +379,7 @@ namespace Homebuh
 				MyAddPE.note.Text="";
 				MyAddPE.subcategory.SelectedValue=System.DBNull.Value;
 				MyAddPE.unit.SelectedValue=System.DBNull.Value;
-				double v=1;
-				MyAddPE.quantity.Text=v.ToString("0.00");
+				MyAddPE.quantity.Text=1d.ToString("0.00");
 				MyAddPE.checkBox1.Checked=false;
 				MyAddPE.checkBox1_CheckStateChanged(null,EventArgs.Empty);
 			}

@@ -79,35 +79,17 @@ namespace Homebuh
                     DataRow[] rowArray = this.mainForm.ds_users.Tables[0].Select("cust=1");
                     foreach (DataRow row in rowArray)
                     {
-                        MainForm form = this.mainForm;
-                        string tableName = "Units";
                         // The column names differ in case from the single-user branch; Unit and
                         // unit name the same column because SQL Server Compact compares
                         // identifiers without regard to case.
-                        string names = "[name],Unit";
-                        string[] valueParts = new string[5];
-                        valueParts[0] = "'";
-                        valueParts[1] = row["cikl"].ToString();
-                        valueParts[2] = "','";
-                        valueParts[3] = this.mainForm.fixStr(this.mainForm.addCategory.valueTextBox.Text);
-                        valueParts[4] = "'";
-                        form.InsertValues(tableName, names, string.Concat(valueParts));
+                        this.mainForm.InsertValues("Units", "[name],Unit", "'" + row["cikl"].ToString() + "','" + this.mainForm.fixStr(this.mainForm.addCategory.valueTextBox.Text) + "'");
                     }
                 }
                 else
                 {
-                    MainForm form = this.mainForm;
-                    string tableName = "Units";
-                    string names = "[name],unit";
-                    string[] valueParts = new string[5];
-                    valueParts[0] = "'";
                     // Here the user key goes in quoted, while the adapter query compares it
                     // unquoted.
-                    valueParts[1] = this.mainForm.currentUser;
-                    valueParts[2] = "','";
-                    valueParts[3] = this.mainForm.fixStr(this.mainForm.addCategory.valueTextBox.Text);
-                    valueParts[4] = "'";
-                    form.InsertValues(tableName, names, string.Concat(valueParts));
+                    this.mainForm.InsertValues("Units", "[name],unit", "'" + this.mainForm.currentUser + "','" + this.mainForm.fixStr(this.mainForm.addCategory.valueTextBox.Text) + "'");
                 }
                 return true;
             }
@@ -195,11 +177,9 @@ namespace Homebuh
                                 // rename, because afterwards the old Unit value no longer finds
                                 // the row. Rows whose pkcikl is null are not logged.
                                 this.mainForm.ExecSQL("insert into ModifiedItems (TableName,pkCikl) select 'Units',pkcikl from Units where not pkcikl is null and Unit='" + this.mainForm.fixStr(row["Unit"].ToString()) + "' and Name=" + row2["cikl"].ToString());
-                                MainForm form = this.mainForm;
                                 // The rename in all users matches by the old unit text, not by
                                 // key, so every user's unit with that exact name is changed.
-                                string[] textArray1 = new string[] { "update Units set Unit='", this.mainForm.fixStr(this.mainForm.addCategory.valueTextBox.Text), "' where Unit='", this.mainForm.fixStr(row["Unit"].ToString()), "' and name=", row2["cikl"].ToString() };
-                                form.ExecSQL(string.Concat(textArray1));
+                                this.mainForm.ExecSQL("update Units set Unit='" + this.mainForm.fixStr(this.mainForm.addCategory.valueTextBox.Text) + "' where Unit='" + this.mainForm.fixStr(row["Unit"].ToString()) + "' and name=" + row2["cikl"].ToString());
                             }
                         }
                         else
