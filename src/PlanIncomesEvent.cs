@@ -84,16 +84,16 @@ namespace Homebuh
 				if(ShowDialog()==DialogResult.OK)
 				{
 					Cursor.Current=Cursors.WaitCursor;
-					foreach (System.Data.DataRow myAccount in mainForm.ds_currency.Tables[0].Rows)
+					foreach (System.Data.DataRow currency in mainForm.ds_currency.Tables[0].Rows)
 					{
 						// The last row of each table is the totals row added by addRezRow2; it is
 						// removed so it is not booked as an income.
-						if(ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.Count>0)
+						if(ds_incomes.Tables[currency["NameFull"].ToString()].Rows.Count>0)
 						{
-							ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.RemoveAt(ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.Count-1);
+							ds_incomes.Tables[currency["NameFull"].ToString()].Rows.RemoveAt(ds_incomes.Tables[currency["NameFull"].ToString()].Rows.Count-1);
 						}
 
-						foreach(System.Data.DataRow k in ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows)
+						foreach(System.Data.DataRow k in ds_incomes.Tables[currency["NameFull"].ToString()].Rows)
 						{
 							// The literal "null" is inserted into SQL text as-is; default-currency
 							// incomes and missing (0) rates are stored without a rate.
@@ -168,7 +168,7 @@ namespace Homebuh
 
 		private  bool refreshData()
 		{
-			bool f=true;
+			bool noneDue=true;
 			Cursor.Current=Cursors.WaitCursor;
 
 			IncomesDataGridTableStyle.GridColumnStyles.Clear();
@@ -249,23 +249,23 @@ namespace Homebuh
 			AddPlanExpenses AddIncomes=new AddPlanExpenses(mainForm,"");
 
 
-			foreach(System.Data.DataRow myAccount in mainForm.ds_currency.Tables[0].Rows)
+			foreach(System.Data.DataRow currency in mainForm.ds_currency.Tables[0].Rows)
 			{
 				query="select case period when 0 then '"+AddIncomes.period.Items[0].ToString()+"' when 1 then '"+AddIncomes.period.Items[1].ToString()+"' when 7 then '"+AddIncomes.period.Items[2].ToString()+"' when 30 then '"+AddIncomes.period.Items[3].ToString()+"' when 91 then '"+AddIncomes.period.Items[4].ToString()+"' when 365 then '"+AddIncomes.period.Items[5].ToString()+"' else '"+AddIncomes.period.Items[6].ToString()+"' end as PeriodDesc,Period,days,";
 
 				// Only plans whose date is already past (by at least a minute) for the current
 				// user's accounts in this currency are loaded; the newest come first.
-				query+="accounts.account,accounts.cikl as acikl,planincomes.mydate,planincomes.cikl,planincomes.pkcikl,Category.Category,Category.cikl as ccikl,SubCategory.SubCategory,SubCategory.Cikl as scikl,Units.Unit,Units.cikl as ucikl,planincomes.Note,planincomes.Numcurrency,planincomes.Money,planincomes.Quantity from accounts,Category"+type+" as Category,Subcategory"+type+" as Subcategory,Plan"+type+" as planincomes left join units on planincomes.unit=units.cikl where accounts.cikl=planincomes.account  and planincomes.numcurrency="+myAccount["Cikl"].ToString()+" and planincomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and  accounts.name="+mainForm.currentUser+" and datediff(minute,planincomes.mydate,GETDATE())>0 order by planincomes.mydate desc";
+				query+="accounts.account,accounts.cikl as acikl,planincomes.mydate,planincomes.cikl,planincomes.pkcikl,Category.Category,Category.cikl as ccikl,SubCategory.SubCategory,SubCategory.Cikl as scikl,Units.Unit,Units.cikl as ucikl,planincomes.Note,planincomes.Numcurrency,planincomes.Money,planincomes.Quantity from accounts,Category"+type+" as Category,Subcategory"+type+" as Subcategory,Plan"+type+" as planincomes left join units on planincomes.unit=units.cikl where accounts.cikl=planincomes.account  and planincomes.numcurrency="+currency["Cikl"].ToString()+" and planincomes.subcategory=subcategory.cikl and subcategory.category=category.cikl and  accounts.name="+mainForm.currentUser+" and datediff(minute,planincomes.mydate,GETDATE())>0 order by planincomes.mydate desc";
 
 				da_incomes.SelectCommand.CommandText=query;
 				// Each currency fills a separate table named by its full name; the other handlers
 				// look tables up by the combo box text, which is the same name.
-				da_incomes.Fill(ds_incomes,myAccount["NameFull"].ToString());
+				da_incomes.Fill(ds_incomes,currency["NameFull"].ToString());
 				// Iterates backwards because rows are appended to and removed from this same table
 				// inside the loop; appended copies sit past `i` and are never revisited.
-				for(int i=ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.Count-1;i>=0;i--)
+				for(int i=ds_incomes.Tables[currency["NameFull"].ToString()].Rows.Count-1;i>=0;i--)
 				{
-					System.Data.DataRow row=ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows[i];
+					System.Data.DataRow row=ds_incomes.Tables[currency["NameFull"].ToString()].Rows[i];
 					int period=System.Convert.ToInt32(row["Period"]);
 					int days=System.Convert.ToInt32(row["days"]);
 					int cikl1=System.Convert.ToInt32(row["Cikl"]);
@@ -336,12 +336,12 @@ namespace Homebuh
 							// now is recorded as the plan's next date.
 							if((dd<System.DateTime.Now)&&((day&days)==day))
 							{
-								System.Data.DataRow aa=ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.Add(new object[]{});
-								foreach(System.Data.DataColumn k in ds_incomes.Tables[myAccount["NameFull"].ToString()].Columns)
+								System.Data.DataRow copy=ds_incomes.Tables[currency["NameFull"].ToString()].Rows.Add(new object[]{});
+								foreach(System.Data.DataColumn k in ds_incomes.Tables[currency["NameFull"].ToString()].Columns)
 								{
-									aa[k.ColumnName]=row[k.ColumnName];
+									copy[k.ColumnName]=row[k.ColumnName];
 								}
-								aa["MyDate"]=dd;
+								copy["MyDate"]=dd;
 							}
 							else if(dd>=System.DateTime.Now)
 							{
@@ -354,25 +354,25 @@ namespace Homebuh
 
 					if(remove)
 					{
-						ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.Remove(row);
+						ds_incomes.Tables[currency["NameFull"].ToString()].Rows.Remove(row);
 					}
 				}
 
 				// The grid ends up showing the last currency that has due entries.
-				if(ds_incomes.Tables[myAccount["NameFull"].ToString()].Rows.Count>0)
+				if(ds_incomes.Tables[currency["NameFull"].ToString()].Rows.Count>0)
 				{
-					f=false;
-					IncomesDataGridTableStyle.MappingName=myAccount["NameFull"].ToString();
+					noneDue=false;
+					IncomesDataGridTableStyle.MappingName=currency["NameFull"].ToString();
 					ColoredTextBoxColumn tb1=(ColoredTextBoxColumn)IncomesDataGridTableStyle.GridColumnStyles["Money"];
-					tb1.Format="0.00 \'"+(mainForm.curdescr?myAccount["NameShort"].ToString():"")+"\'";
-					tb1.NullText="0.00 "+(mainForm.curdescr?myAccount["NameShort"].ToString():"");
+					tb1.Format="0.00 \'"+(mainForm.curdescr?currency["NameShort"].ToString():"")+"\'";
+					tb1.NullText="0.00 "+(mainForm.curdescr?currency["NameShort"].ToString():"");
 
-					ds_incomes.Tables[myAccount["NameFull"].ToString()].DefaultView.Sort="MyDate DESC";
-					planincomeseventDataGrid.DataSource=ds_incomes.Tables[myAccount["NameFull"].ToString()];
+					ds_incomes.Tables[currency["NameFull"].ToString()].DefaultView.Sort="MyDate DESC";
+					planincomeseventDataGrid.DataSource=ds_incomes.Tables[currency["NameFull"].ToString()];
 					// Appends a totals row keyed on MyDate and Money; every handler that
 					// reattaches the table removes the previous one first.
-					mainForm.addRezRow2(planincomeseventDataGrid,ds_incomes.Tables[myAccount["NameFull"].ToString()],null,"MyDate","Money");
-					selcurrency.SelectedValue=myAccount["cikl"];
+					mainForm.addRezRow2(planincomeseventDataGrid,ds_incomes.Tables[currency["NameFull"].ToString()],null,"MyDate","Money");
+					selcurrency.SelectedValue=currency["cikl"];
 				}
 			}
 			AddIncomes.Dispose();
@@ -383,7 +383,7 @@ namespace Homebuh
 			}
 			mainForm.loadColumns(planincomeseventDataGrid);
 			Cursor.Current=Cursors.Default;
-			return f;
+			return noneDue;
 		}
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
