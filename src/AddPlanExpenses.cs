@@ -34,9 +34,9 @@ namespace Homebuh
             type = aType;
             InitializeComponent();
             qUpDown.Maximum = 10000;
-            Double selMoney = 1;
+            Double value = 1;
             period_days.Text = "1";
-            quantity.Text = selMoney.ToString("0.00");
+            quantity.Text = value.ToString("0.00");
             if (type!="")
             {
                 if (type != "Expenses")
@@ -253,7 +253,7 @@ namespace Homebuh
         /// </summary>
         private void discount_TextChanged(object sender, EventArgs e)
         {
-            Double selMoney = 0;
+            Double value = 0;
             try
             {
                 dUpDown.Value = Convert.ToInt32(Double.Parse(discount.Text));
@@ -261,7 +261,7 @@ namespace Homebuh
             catch
             {
                 
-                discount.Text = selMoney.ToString("0.00");
+                discount.Text = value.ToString("0.00");
             }
         }
 
@@ -270,14 +270,14 @@ namespace Homebuh
         /// </summary>
         private void quantity_TextChanged(object sender, EventArgs e)
         {
-            Double selMoney = 1;
+            Double value = 1;
             try
             {
                 qUpDown.Value = Convert.ToInt32(Double.Parse(quantity.Text));
             }
             catch
             {
-                quantity.Text = selMoney.ToString("0.00");
+                quantity.Text = value.ToString("0.00");
             }
         }
 
@@ -288,32 +288,32 @@ namespace Homebuh
         /// </summary>
         private void qUpDown_ValueChanged(object sender, EventArgs e)
         {
-            Double selMoney = 1;
+            Double value = 1;
             try
             {
-                selMoney = Double.Parse(quantity.Text) - Convert.ToInt32(Double.Parse(quantity.Text));
-                selMoney += Convert.ToDouble(qUpDown.Value);
+                value = Double.Parse(quantity.Text) - Convert.ToInt32(Double.Parse(quantity.Text));
+                value += Convert.ToDouble(qUpDown.Value);
 
-                quantity.Text = selMoney.ToString("0.00");
+                quantity.Text = value.ToString("0.00");
             }
             catch
             {
-                quantity.Text = selMoney.ToString("0.00");
+                quantity.Text = value.ToString("0.00");
             }
         }
 
         private void dUpDown_ValueChanged(object sender, EventArgs e)
         {
-            Double selMoney = 0;
+            Double value = 0;
             try
             {
-                selMoney = Double.Parse(discount.Text) - Convert.ToInt32(Double.Parse(discount.Text));
-                selMoney += Convert.ToDouble(dUpDown.Value);
-                discount.Text = selMoney.ToString("0.00");
+                value = Double.Parse(discount.Text) - Convert.ToInt32(Double.Parse(discount.Text));
+                value += Convert.ToDouble(dUpDown.Value);
+                discount.Text = value.ToString("0.00");
             }
             catch
             {
-                discount.Text = selMoney.ToString("0.00");
+                discount.Text = value.ToString("0.00");
             }
 
         }
