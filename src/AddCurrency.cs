@@ -31,8 +31,8 @@ namespace Homebuh
 		public System.Windows.Forms.CheckBox makeDefault;
 		public System.Windows.Forms.NumericUpDown numUser;
 		public System.Windows.Forms.ComboBox rate;
-		public SqlCeDataAdapter da_сurrencylist;
-		public DataSet ds_сurrencylist;
+		public SqlCeDataAdapter da_currencylist;
+		public DataSet ds_currencylist;
 		private MainForm mainForm;
 
 		private void InitializeComponent()
@@ -195,12 +195,12 @@ namespace Homebuh
 			InitializeComponent();
 			// Currency replaces the command text and refills the same "CurrencyList" table before
 			// every show, so the combo stays bound to it.
-			da_сurrencylist = new SqlCeDataAdapter("SELECT * FROM Currencylist order by NameCurrency", mainForm.cn);
-			ds_сurrencylist = new DataSet();
-			da_сurrencylist.Fill(ds_сurrencylist, "CurrencyList");
+			da_currencylist = new SqlCeDataAdapter("SELECT * FROM Currencylist order by NameCurrency", mainForm.cn);
+			ds_currencylist = new DataSet();
+			da_currencylist.Fill(ds_currencylist, "CurrencyList");
 			cuListComboBox.DisplayMember = "NameCurrency";
 			cuListComboBox.ValueMember = "Cikl";
-			cuListComboBox.DataSource = ds_сurrencylist.Tables[0];
+			cuListComboBox.DataSource = ds_currencylist.Tables[0];
 			rate.SelectedIndex = 0;
 		}
 

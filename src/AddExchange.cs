@@ -33,10 +33,10 @@ namespace Homebuh
 		private MainForm mainForm;
 		public System.Data.SqlServerCe.SqlCeDataAdapter da_accounts;
 		public System.Data.DataSet ds_accounts;
-		public System.Data.SqlServerCe.SqlCeDataAdapter da_сurIn;
-		public System.Data.DataSet ds_сurIn;
-		public System.Data.SqlServerCe.SqlCeDataAdapter da_сurOut;
-		public System.Data.DataSet ds_сurOut;
+		public System.Data.SqlServerCe.SqlCeDataAdapter da_curIn;
+		public System.Data.DataSet ds_curIn;
+		public System.Data.SqlServerCe.SqlCeDataAdapter da_curOut;
+		public System.Data.DataSet ds_curOut;
 
 
 		protected override void Dispose( bool disposing )
@@ -202,16 +202,16 @@ namespace Homebuh
 			ds_accounts = new System.Data.DataSet();
 			da_accounts.Fill(ds_accounts,"Accounts");
 																							   
-			da_сurIn = new System.Data.SqlServerCe.SqlCeDataAdapter("SELECT Cikl,NameFull FROM Currency order by numcurrencyuser",mainForm.cn);
-			ds_сurIn = new System.Data.DataSet();
-			da_сurIn.Fill(ds_сurIn,"Currency");
+			da_curIn = new System.Data.SqlServerCe.SqlCeDataAdapter("SELECT Cikl,NameFull FROM Currency order by numcurrencyuser",mainForm.cn);
+			ds_curIn = new System.Data.DataSet();
+			da_curIn.Fill(ds_curIn,"Currency");
 
 			// A second adapter and dataset for the same query keeps curOut off the table that
 			// curIn is bound to. Two combo boxes on one table share a binding position, so picking
 			// one currency would move the other.
-			da_сurOut = new System.Data.SqlServerCe.SqlCeDataAdapter("SELECT Cikl,NameFull FROM Currency order by numcurrencyuser",mainForm.cn);
-			ds_сurOut = new System.Data.DataSet();
-			da_сurOut.Fill(ds_сurOut,"Currency");
+			da_curOut = new System.Data.SqlServerCe.SqlCeDataAdapter("SELECT Cikl,NameFull FROM Currency order by numcurrencyuser",mainForm.cn);
+			ds_curOut = new System.Data.DataSet();
+			da_curOut.Fill(ds_curOut,"Currency");
 			
 			
 			InitializeComponent();
@@ -221,11 +221,11 @@ namespace Homebuh
 
 			curIn.DisplayMember = "NameFull";
 			curIn.ValueMember = "Cikl";
-			curIn.DataSource = ds_сurIn.Tables[0];
+			curIn.DataSource = ds_curIn.Tables[0];
 
 			curOut.DisplayMember = "NameFull";
 			curOut.ValueMember = "Cikl";
-			curOut.DataSource = ds_сurOut.Tables[0];
+			curOut.DataSource = ds_curOut.Tables[0];
 
 		
 		}

@@ -311,9 +311,9 @@ namespace Homebuh {
 			// Выбрана запись новой валюты? (поле Cikl == "")
 			if (dr["Cikl"].ToString() == "") return;
 			// Перечитываем список выбора
-            addForm.da_сurrencylist.SelectCommand.CommandText = "SELECT * FROM Currencylist --where Currencylist.cikl not in (select Currencylist from Currency)  order by NameCurrency";
-			this.addForm.ds_сurrencylist.Clear();
-			this.addForm.da_сurrencylist.Fill(this.addForm.ds_сurrencylist,"CurrencyList");
+            addForm.da_currencylist.SelectCommand.CommandText = "SELECT * FROM Currencylist --where Currencylist.cikl not in (select Currencylist from Currency)  order by NameCurrency";
+			this.addForm.ds_currencylist.Clear();
+			this.addForm.da_currencylist.Fill(this.addForm.ds_currencylist,"CurrencyList");
 			// Заполняем поля формы добавления
 			addForm.cuListComboBox.SelectedValue = Convert.ToInt32(dr["CurrencyList"]);
 			addForm.NameCurrency.Text = dr["NameCurrency"].ToString();
@@ -395,9 +395,9 @@ namespace Homebuh {
 		private void addCatButton_Click(object sender, System.EventArgs e)
 		{
 			// Перечитываем список выбора
-            addForm.da_сurrencylist.SelectCommand.CommandText = "SELECT * FROM Currencylist where Currencylist.cikl not in (select Currencylist from Currency)  order by NameCurrency";
-			this.addForm.ds_сurrencylist.Clear();
-			this.addForm.da_сurrencylist.Fill(this.addForm.ds_сurrencylist,"CurrencyList");
+            addForm.da_currencylist.SelectCommand.CommandText = "SELECT * FROM Currencylist where Currencylist.cikl not in (select Currencylist from Currency)  order by NameCurrency";
+			this.addForm.ds_currencylist.Clear();
+			this.addForm.da_currencylist.Fill(this.addForm.ds_currencylist,"CurrencyList");
 			// Заполняем поля формы добавления
 			addForm.NameCurrency.Text = "";
 			addForm.NameFull.Text = "";
