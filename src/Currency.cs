@@ -104,8 +104,8 @@ namespace Homebuh {
             this.CurrencyDataGrid.Name = "CurrencyDataGrid";
             this.CurrencyDataGrid.RowHeadersVisible = false;
             this.CurrencyDataGrid.TableStyles.Add(this.dataGridTableStyle1);
-            this.CurrencyDataGrid.LostFocus += new System.EventHandler(this.categoryDataGrid_LostFocus);
-            this.CurrencyDataGrid.DoubleClick += new System.EventHandler(this.CreditorsListDataGrid_DoubleClick);
+            this.CurrencyDataGrid.LostFocus += new System.EventHandler(this.CurrencyDataGrid_LostFocus);
+            this.CurrencyDataGrid.DoubleClick += new System.EventHandler(this.CurrencyDataGrid_DoubleClick);
             // 
             // dataGridTableStyle1
             // 
@@ -459,7 +459,7 @@ namespace Homebuh {
 		/// <summary>
 		/// A double click opens the same edit dialog as the "Change" button.
 		/// </summary>
-		private void CreditorsListDataGrid_DoubleClick(object sender, System.EventArgs e)
+		private void CurrencyDataGrid_DoubleClick(object sender, System.EventArgs e)
 		{
 			changeCatButton_Click(null,EventArgs.Empty);
 		}
@@ -468,7 +468,7 @@ namespace Homebuh {
 		/// The DataGrid drops the visible row highlight when it loses focus, so the current row is
 		/// selected again.
 		/// </summary>
-		private void categoryDataGrid_LostFocus(object sender, System.EventArgs e)
+		private void CurrencyDataGrid_LostFocus(object sender, System.EventArgs e)
 		{
 			//Снова ставим курсор на прежнюю позицию
 			if (CurrencyDataGrid.CurrentRowIndex >= 0)
