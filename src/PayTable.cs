@@ -283,10 +283,10 @@ namespace Homebuh
                 double proc = percent_dolg * percentperiod;
                 // In annuity mode the principal is the fixed payment minus this month's interest,
                 // so it grows as interest shrinks.
-                dataRow["Dolg"] = (double)(sameparts ? (dolgperiod - proc) : dolgperiod);
+                dataRow["Dolg"] = sameparts ? (dolgperiod - proc) : dolgperiod;
                 dataRow["Percent"] = proc;
 
-                dataRow["Sum"] = (double)(sameparts ? dolgperiod : (dolgperiod + proc));
+                dataRow["Sum"] = sameparts ? dolgperiod : (dolgperiod + proc);
 
                 percent_dolg = percent_dolg - (sameparts ? (dolgperiod - proc) : dolgperiod);
 

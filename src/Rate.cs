@@ -216,7 +216,7 @@ namespace Homebuh
 			CurrencyManager cm = (CurrencyManager) rateDataGrid.BindingContext[ds_rate.Tables[0]];
 			DataRowView dv = (DataRowView)cm.Current;
 			DataRow row = dv.Row;
-			AddRate maintypes = new AddRate(mainForm,((System.Object)row["mydate"]).ToString());
+			AddRate maintypes = new AddRate(mainForm,row["mydate"].ToString());
 			if (maintypes.ShowDialog()==DialogResult.OK)
 			{
 				mainForm.saveColumns(rateDataGrid);
@@ -247,7 +247,7 @@ namespace Homebuh
 			CurrencyManager cm = (CurrencyManager) rateDataGrid.BindingContext[ds_rate.Tables[0]];
 			DataRowView dv = (DataRowView)cm.Current;
 			DataRow row = dv.Row;
-			if (((System.Object)row["mydate"]).ToString()=="")
+			if (row["mydate"].ToString()=="")
 				return;
 			if (MessageBox.Show(
 				Properties.Resources.DelWarning,
