@@ -216,8 +216,8 @@ namespace Homebuh
 			CurrencyManager cm = (CurrencyManager) rateDataGrid.BindingContext[ds_rate.Tables[0]];
 			DataRowView dv = (DataRowView)cm.Current;
 			DataRow row = dv.Row;
-			AddRate maintypes = new AddRate(mainForm,row["mydate"].ToString());
-			if (maintypes.ShowDialog()==DialogResult.OK)
+			AddRate addForm = new AddRate(mainForm,row["mydate"].ToString());
+			if (addForm.ShowDialog()==DialogResult.OK)
 			{
 				mainForm.saveColumns(rateDataGrid);
 				refreshData();
@@ -232,8 +232,8 @@ namespace Homebuh
 		private void menuItem6_Click(object sender, System.EventArgs e)
 		{
 			
-			AddRate maintypes = new AddRate(mainForm,"");
-			if (maintypes.ShowDialog()==DialogResult.OK)
+			AddRate addForm = new AddRate(mainForm,"");
+			if (addForm.ShowDialog()==DialogResult.OK)
 			{
 				mainForm.saveColumns(rateDataGrid);
 				refreshData();
