@@ -50,7 +50,7 @@ namespace Homebuh {
 		public string cikl; //идентификатор счета(для определения, что новая операция)...
 		public bool isAppend; //для определения, что операция стандартная, не переводная
 		public double myrest; //сумма перевода
-		public string s; //имя признака прихода или расхода
+		public string backDebtColumn; //столбец возвратов со ссылкой на долг
 		public CreditorsBack back;
 		private int TabOriginalHeight;
 
@@ -322,7 +322,7 @@ namespace Homebuh {
 			myrest = 0;
 			isAppend = true;
 			cikl = "";
-			s = "cikldebt";
+			backDebtColumn = "cikldebt";
 			mainForm = aForm;
 			type = aType;
 			//
@@ -331,9 +331,9 @@ namespace Homebuh {
 			InitializeComponent();
 			//предварительная настройка
 			if (type == "Creditors")	{
-				// s and the list table name both follow type: "Creditors" reads from
+				// backDebtColumn and the list table name both follow type: "Creditors" reads from
 				// CreditorsList, any other value uses its own name plus "List".
-				s = "ciklcred";
+				backDebtColumn = "ciklcred";
 				backButton.Text = Resources.CreditBack;
 				Text = Resources.CreditFormTitle;
 				label7.Text = Resources.SimpleCredit;
