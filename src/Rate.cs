@@ -171,7 +171,6 @@ namespace Homebuh
 
 		private void refreshData()
 		{
-			DataView dataview = new DataView(mainForm.ds_currency.Tables[0]);
 			this.rateDataGridTableStyle.GridColumnStyles.Clear();
 			
 			DataGridTextBoxColumn column;
