@@ -171,7 +171,6 @@ namespace Homebuh
 
 		private void refreshData()
 		{
-			DataView dataview = new DataView(mainForm.ds_currency.Tables[0]);
 			this.rateDataGridTableStyle.GridColumnStyles.Clear();
 			
 			DataGridTextBoxColumn column;
@@ -216,8 +215,8 @@ namespace Homebuh
 			CurrencyManager cm = (CurrencyManager) rateDataGrid.BindingContext[ds_rate.Tables[0]];
 			DataRowView dv = (DataRowView)cm.Current;
 			DataRow row = dv.Row;
-			AddRate maintypes = new AddRate(mainForm,((System.Object)row["mydate"]).ToString());
-			if (maintypes.ShowDialog()==DialogResult.OK)
+			AddRate addForm = new AddRate(mainForm,row["mydate"].ToString());
+			if (addForm.ShowDialog()==DialogResult.OK)
 			{
 				mainForm.saveColumns(rateDataGrid);
 				refreshData();
@@ -232,8 +231,8 @@ namespace Homebuh
 		private void menuItem6_Click(object sender, System.EventArgs e)
 		{
 			
-			AddRate maintypes = new AddRate(mainForm,"");
-			if (maintypes.ShowDialog()==DialogResult.OK)
+			AddRate addForm = new AddRate(mainForm,"");
+			if (addForm.ShowDialog()==DialogResult.OK)
 			{
 				mainForm.saveColumns(rateDataGrid);
 				refreshData();
@@ -247,7 +246,7 @@ namespace Homebuh
 			CurrencyManager cm = (CurrencyManager) rateDataGrid.BindingContext[ds_rate.Tables[0]];
 			DataRowView dv = (DataRowView)cm.Current;
 			DataRow row = dv.Row;
-			if (((System.Object)row["mydate"]).ToString()=="")
+			if (row["mydate"].ToString()=="")
 				return;
 			if (MessageBox.Show(
 				Properties.Resources.DelWarning,
