@@ -29,8 +29,8 @@ namespace Homebuh
 		private System.Windows.Forms.DateTimePicker startDate;
 		private MainForm mainForm;
 		private string acc;
-		public System.Data.SqlServerCe.SqlCeDataAdapter da_сur;
-		public System.Data.DataSet ds_сur;
+		public System.Data.SqlServerCe.SqlCeDataAdapter da_cur;
+		public System.Data.DataSet ds_cur;
 		// строка валюты, показанная в полях под гридом
 		private int editRow = -1;
 
@@ -180,12 +180,12 @@ namespace Homebuh
 			this.acc = acc;
 
 			// по строке на каждую валюту, со стартовым балансом счета, если он есть
-			da_сur = new SqlCeDataAdapter("select StartBalans.Cikl, Currency.Cikl as ccikl, Currency.NameFull, StartBalans.StartBalans, StartBalans.MyDate "+
+			da_cur = new SqlCeDataAdapter("select StartBalans.Cikl, Currency.Cikl as ccikl, Currency.NameFull, StartBalans.StartBalans, StartBalans.MyDate "+
 				"from Currency left join StartBalans on StartBalans.NumCurrency=Currency.Cikl and StartBalans.AccountSb=@acc order by Currency.NumCurrencyUser", mainForm.cn);
-			da_сur.SelectCommand.Parameters.AddWithValue("@acc", acc == "" ? -1 : Convert.ToInt32(acc));
-			ds_сur = new DataSet();
-			da_сur.Fill(ds_сur, "Currency");
-			foreach (DataRow dr in ds_сur.Tables[0].Rows)
+			da_cur.SelectCommand.Parameters.AddWithValue("@acc", acc == "" ? -1 : Convert.ToInt32(acc));
+			ds_cur = new DataSet();
+			da_cur.Fill(ds_cur, "Currency");
+			foreach (DataRow dr in ds_cur.Tables[0].Rows)
 			{
 				if (dr["MyDate"] == DBNull.Value) dr["MyDate"] = DateTime.Today;
 			}
@@ -194,7 +194,7 @@ namespace Homebuh
 			note.ContextMenu = mainForm.copyMenu;
 			account.ContextMenu = mainForm.copyMenu;
 			startBalans.ContextMenu = mainForm.copyMenu;
-			curDataGrid.DataSource = ds_сur.Tables[0];
+			curDataGrid.DataSource = ds_cur.Tables[0];
 			showRow();
 		}
 
@@ -203,7 +203,7 @@ namespace Homebuh
 		{
 			editRow = curDataGrid.CurrentRowIndex;
 			if (editRow < 0) return;
-			DataRow dr = ds_сur.Tables[0].Rows[editRow];
+			DataRow dr = ds_cur.Tables[0].Rows[editRow];
 			startBalans.Text = dr["StartBalans"] == DBNull.Value ? "" : Convert.ToDouble(dr["StartBalans"]).ToString("0.00");
 			startDate.Value = (DateTime)dr["MyDate"];
 		}
@@ -212,7 +212,7 @@ namespace Homebuh
 		private bool storeRow()
 		{
 			if (editRow < 0) return true;
-			DataRow dr = ds_сur.Tables[0].Rows[editRow];
+			DataRow dr = ds_cur.Tables[0].Rows[editRow];
 			if (startBalans.Text.Trim() == "")
 			{
 				dr["StartBalans"] = DBNull.Value;
@@ -273,12 +273,12 @@ namespace Homebuh
 			//	у записанных пустой баланс - ноль; грид больше не нужен
 			editRow = -1;
 			curDataGrid.DataSource = null;
-			for (int i = ds_сur.Tables[0].Rows.Count - 1; i >= 0; i--)
+			for (int i = ds_cur.Tables[0].Rows.Count - 1; i >= 0; i--)
 			{
-				DataRow dr = ds_сur.Tables[0].Rows[i];
+				DataRow dr = ds_cur.Tables[0].Rows[i];
 				if (dr["StartBalans"] != DBNull.Value) continue;
 				if (dr["Cikl"] == DBNull.Value)
-					ds_сur.Tables[0].Rows.Remove(dr);
+					ds_cur.Tables[0].Rows.Remove(dr);
 				else
 					dr["StartBalans"] = 0;
 			}

@@ -1413,7 +1413,7 @@ namespace Homebuh
 				// запись стартового баланса в start balans
 				string acc=InsertValues("Accounts","Account,Note,Name","'"+fixStr(win.account.Text)+"','"+
 						fixStr(win.note.Text)+"',"+currentUser);
-				foreach (DataRow dr2 in win.ds_сur.Tables[0].Rows)
+				foreach (DataRow dr2 in win.ds_cur.Tables[0].Rows)
 				{
 					if (dr2["StartBalans"].ToString()!="")
 					{
@@ -1462,7 +1462,7 @@ namespace Homebuh
 								
 				ExecSQL("update Accounts set Account='"+fixStr(win.account.Text)+"', note='"+fixStr(win.note.Text)+
 					"' where cikl="+acc);
-				foreach (DataRow dr2 in win.ds_сur.Tables[0].Rows)
+				foreach (DataRow dr2 in win.ds_cur.Tables[0].Rows)
 				{
 					if (dr2["Cikl"].ToString()=="")
 					{
