@@ -181,56 +181,56 @@ namespace Homebuh
             payTableDataGrid.DataSource = ds.Tables[0];
 
             payTableDataGridTableStyle1.GridColumnStyles.Clear();
-            ColoredTextBoxColumn TableStyle;
+            ColoredTextBoxColumn col;
 
-            TableStyle = new ColoredTextBoxColumn();
-            TableStyle.MappingName = "Npp";
-            TableStyle.Width = 35;
-            TableStyle.HeaderText = "N";
-            TableStyle.NullText = "";
+            col = new ColoredTextBoxColumn();
+            col.MappingName = "Npp";
+            col.Width = 35;
+            col.HeaderText = "N";
+            col.NullText = "";
 
-            this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
+            this.payTableDataGridTableStyle1.GridColumnStyles.Add(col);
 
-            TableStyle = new ColoredTextBoxColumn();
-            TableStyle.MappingName = "Date";
-            TableStyle.Format = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
-            TableStyle.Width = 100;
-            TableStyle.NullText = "";
-            TableStyle.HeaderText = Homebuh.Properties.Resources.Date;
+            col = new ColoredTextBoxColumn();
+            col.MappingName = "Date";
+            col.Format = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
+            col.Width = 100;
+            col.NullText = "";
+            col.HeaderText = Homebuh.Properties.Resources.Date;
 
-            this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
+            this.payTableDataGridTableStyle1.GridColumnStyles.Add(col);
 
-            TableStyle = new ColoredTextBoxColumn();
-            TableStyle.MappingName = "Dolg";
-            TableStyle.Width = 60;
-            TableStyle.Format = "0.00";
-            TableStyle.NullText = "0.00";
-            TableStyle.HeaderText = Homebuh.Properties.Resources.PayTableMain;
-            this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
+            col = new ColoredTextBoxColumn();
+            col.MappingName = "Dolg";
+            col.Width = 60;
+            col.Format = "0.00";
+            col.NullText = "0.00";
+            col.HeaderText = Homebuh.Properties.Resources.PayTableMain;
+            this.payTableDataGridTableStyle1.GridColumnStyles.Add(col);
 
-            TableStyle = new ColoredTextBoxColumn();
-            TableStyle.MappingName = "Percent";
-            TableStyle.Width = 60;
-            TableStyle.Format = "0.00";
-            TableStyle.NullText = "0.00";
-            TableStyle.HeaderText = Homebuh.Properties.Resources.PayTablePercent;
-            this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
+            col = new ColoredTextBoxColumn();
+            col.MappingName = "Percent";
+            col.Width = 60;
+            col.Format = "0.00";
+            col.NullText = "0.00";
+            col.HeaderText = Homebuh.Properties.Resources.PayTablePercent;
+            this.payTableDataGridTableStyle1.GridColumnStyles.Add(col);
 
-            TableStyle = new ColoredTextBoxColumn();
-            TableStyle.MappingName = "Sum";
-            TableStyle.Width = 60;
-            TableStyle.Format = "0.00";
-            TableStyle.NullText = "0.00";
-            TableStyle.HeaderText = Homebuh.Properties.Resources.PayTableSum;
-            this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
+            col = new ColoredTextBoxColumn();
+            col.MappingName = "Sum";
+            col.Width = 60;
+            col.Format = "0.00";
+            col.NullText = "0.00";
+            col.HeaderText = Homebuh.Properties.Resources.PayTableSum;
+            this.payTableDataGridTableStyle1.GridColumnStyles.Add(col);
 
-            TableStyle = new ColoredTextBoxColumn();
-            TableStyle.MappingName = "Rest";
-            TableStyle.Width = 60;
-            TableStyle.Format = "0.00";
-            TableStyle.NullText = "";
-            TableStyle.HeaderText = Homebuh.Properties.Resources.PayTableRest;
-            this.payTableDataGridTableStyle1.GridColumnStyles.Add(TableStyle);
+            col = new ColoredTextBoxColumn();
+            col.MappingName = "Rest";
+            col.Width = 60;
+            col.Format = "0.00";
+            col.NullText = "";
+            col.HeaderText = Homebuh.Properties.Resources.PayTableRest;
+            this.payTableDataGridTableStyle1.GridColumnStyles.Add(col);
 
             // Runs after all column styles are added, so the restored layout applies to these
             // columns.
